@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AI_StatObject
+{
+    public int id;
+    public int topspeed;
+    public int accel;
+    public int health;
+    public int nitro;
+    public int stunPower;
+    public int techPower;
+    public float aiDifficulty = 0.5f;
+    public List<AI_Tech> tech;
+    public float chanceOfNukDodge = 0.5f;
+    public float hpPercentage = 1f;
+
+    /// <summary>
+    /// tec and usage are parallel arrays, and usage needs at least as many entries as tec.
+    /// </summary>
+    public AI_StatObject(int _i, int[] tec, int[] usage, float statMultiplier, float techStunMultiplier, float _difficulty)
+    {
+        this.setup(_i, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
+        return;
+    }
+
+    /// <summary>
+    /// Picks two distinct gadgets from ids 0 to 5, plus repair (6). Turbo and shield get 4 uses,
+    /// others 20. Range(2, 3) is int-exclusive, so repair always gets 2.
+    /// </summary>
+    public AI_StatObject(int _i, float statMultiplier, float techStunMultiplier, float _difficulty)
+    {
+        int num = UnityEngine.Random.Range(0, 6);
+        int r2 = UnityEngine.Random.Range(0, 6);
+        while (r2 == num)
+        {
+            r2 = UnityEngine.Random.Range(0, 6);
+        }
+        int usage = ((num == 0) || (num == 3)) ? 4 : 20;
+        int[] tec = {num, r2, 6};
+        int[] usage2 = {usage, ((r2 == 0) || (r2 == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
+        this.setup(_i, tec, usage2, statMultiplier, techStunMultiplier, _difficulty);
+        return;
+    }
+
+    public AI_StatObject(int _i, float statMultiplier, float techStunMultiplier, float _difficulty, bool canHaveTurbo)
+    {
+        int num = UnityEngine.Random.Range(0, 6);
+        int r2 = UnityEngine.Random.Range(0, 6);
+        while (r2 == num)
+        {
+            r2 = UnityEngine.Random.Range(0, 6);
+        }
+        // Turbo is swapped for rocket or main gun. The swap can make both slots equal, for example
+        // 0 and 2 become 2 and 2.
+        if (!canHaveTurbo)
+        {
+            if (num == 0)
+            {
+                num = 2;
+            }
+            if (r2 == 0)
+            {
+                r2 = 4;
+            }
+        }
+        int num2 = ((num == 0) || (num == 3)) ? 4 : 20;
+        int[] tec = {num, r2, 6};
+        int[] usage = {num2, ((r2 == 0) || (r2 == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
+        this.setup(_i, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
+        return;
+    }
+
+    /// <summary>
+    /// Stats are the car's default parameters scaled down with int truncation. For example, 95 ×
+    /// 0.9 gives 85.
+    /// </summary>
+    public void setup(int _i, int[] tec, int[] usage, float statMultiplier, float techStunMultiplier, float _difficulty)
+    {
+        this.id = _i;
+        int[] parameters = CarInfo.listCarStatsDefault[this.id].getParameters();
+        this.topspeed = (int)((float)parameters[0] * statMultiplier);
+        this.accel = (int)((float)parameters[1] * statMultiplier);
+        // hpPercentage is still its default of 1 here unless it is set before the constructor runs
+        // setup.
+        this.health = (int)((float)parameters[2] * statMultiplier * this.hpPercentage);
+        this.nitro = (int)((float)parameters[3] * statMultiplier);
+        this.techPower = (int)((float)parameters[4] * techStunMultiplier);
+        this.stunPower = (int)((float)parameters[5] * techStunMultiplier);
+        this.tech = new List<AI_Tech>();
+        int i = 0;
+        while (i < tec.Length)
+        {
+            // The owner is left null, so it must be assigned before use(), which dereferences it.
+            this.tech.Add(new AI_Tech(tec[i], usage[i], null));
+            i++;
+        }
+        this.aiDifficulty = _difficulty;
+    }
+}
+
+public class AI_Tech
+{
+    public int id;
+    public int usage;
+    public AI_Player owner;
+
+    public AI_Tech(int _id, int usa, AI_Player _owner)
+    {
+        this.id = _id;
+        this.usage = usa;
+        this.owner = _owner;
+    }
+
+    public bool isAvailable()
+    {
+        return (this.usage > 0);
+    }
+
+    /// <summary>
+    /// use() spends one charge before dispatching. An unknown id still costs a charge but does
+    /// nothing.
+    /// </summary>
+    public void use()
+    {
+        if (this.usage <= 0)
+        {
+            return;
+        }
+        this.usage--;
+        switch (this.id)
+        {
+            case 0:
+                this.owner.onTurboButtonClick();
+                break;
+            case 1:
+                this.owner.onShockButtonClick();
+                break;
+            case 2:
+                this.owner.onRocketButtonClick();
+                break;
+            case 3:
+                this.owner.onShieldButtonClick();
+                break;
+            case 4:
+                this.owner.onMainGun();
+                break;
+            case 5:
+                this.owner.onBackGun();
+                break;
+            case 6:
+                this.owner.onRepairButtonClick();
+                break;
+        }
+    }
+
+    public bool isTurbo()
+    {
+        return this.id == 0;
+    }
+
+    public bool isShock()
+    {
+        return this.id == 1;
+    }
+
+    public bool isRocket()
+    {
+        return this.id == 2;
+    }
+
+    public bool isShield()
+    {
+        return this.id == 3;
+    }
+
+    public bool isMainGun()
+    {
+        return this.id == 4;
+    }
+
+    public bool isBackGun()
+    {
+        return this.id == 5;
+    }
+
+    public bool isHealth()
+    {
+        return this.id == 6;
+    }
+
+}

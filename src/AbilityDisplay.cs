@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class AbilityDisplay : MonoBehaviour {
+
+	public UILabel labelTitle;
+	public UILabel labelContent;
+	private int temCar;
+
+	void Start () {
+			updateUI ();
+	}
+
+	/// <summary>
+	/// Polls for a new selection; labels refresh only when the car index changes.
+	/// </summary>
+	void FixedUpdate(){
+		if(temCar != CarInfo.currentCar)
+			updateUI ();
+	}
+
+	void updateUI(){
+		temCar = CarInfo.currentCar;
+		labelTitle.text = CarInfo.list_ability[CarInfo.currentCar,0];
+		labelContent.text = CarInfo.list_ability[CarInfo.currentCar,1];
+	}
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MaintainRotation : MonoBehaviour {
+
+	public Vector3 rotation;
+	
+	void Update () {
+	
+		transform.rotation = Quaternion.Euler (rotation);
+	}
+}

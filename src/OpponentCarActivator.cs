@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class OpponentCarActivator : MonoBehaviour {
+	
+	private bool haveChecked = false;
+	public int opponentNumber;
+	
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class PromptDifficulty : MonoBehaviour {
+	public GoogleAnalyticsV3 GA3;
+	public UILabel labelStars;
+	public UILabel labelcarUnlock;
+	public PopupPrompt prompt;
+	public GameObject[] carIcons;
+
+	public void Init(int diff){
+		prompt.onEnter();
+		string stars = string.Empty;
+		for (int i =0;i<diff;i++){
+			stars += "{S}";
+		}
+		labelStars.text = stars;
+
+		foreach (GameObject go in carIcons){
+			go.SetActive(false);
+		}
+
+		if (diff>=2){
+			carIcons[diff-2].SetActive(true);
+			labelcarUnlock.alpha=1;
+		}else{
+			labelcarUnlock.alpha=0;
+		}
+		
+		GA3.LogEvent("Difficulty Unlock",(diff)+" star","Platform "+PlatformInfo.currentPlatform.ToString(),1);
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class PromptTechRecommand : MonoBehaviour {
+    public CourseSelectHelper helper;
+    public PopupPrompt prompt;
+    public GameObject[] techIcons0;
+    public GameObject[] techIcons1;
+	public int id0 , id1;
+	public int missionId;
+
+	
+	public void Init(int mId0, int mId1, string descr ,  int mMissionId){
+		prompt.onEnter();
+
+		foreach (GameObject go in techIcons0){
+			go.SetActive(false);
+		}
+		foreach (GameObject go in techIcons1){
+			go.SetActive(false);
+		}
+		missionId = mMissionId;
+		id0 = mId0;
+		id1 = mId1;
+		techIcons0[mId0].SetActive(true);
+		techIcons1[mId1].SetActive(true);
+	}
+
+    public void onCancelBtn() {
+        prompt.onExit();
+        helper.singlePane.onSinglePlayerEnter();
+        helper.onExit();
+    }
+
+	public void onStartBtn(){
+        RaceInfo.tech[0] = id0;
+		RaceInfo.tech[1] = id1;
+		prompt.onExit();
+		helper.singlePane.onSinglePlayerEnter();
+		helper.onExit();
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class ScorePanelController : MonoBehaviour
+{
+
+	public void onBackButtonClick()
+    {
+
+    }
+
+    public void onShopButtonClick()
+    {
+
+    }
+
+    public void onRetryButtonClick()
+    {
+
+    }   
+}

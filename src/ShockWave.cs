@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShockWave : MonoBehaviour 
+{
+    public float radius;
+}

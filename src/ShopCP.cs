@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ShopCP : MonoBehaviour 
+{
+	void Start () 
+    {
+	    
+	}
+
+    void Update()
+    {
+
+    }
+}

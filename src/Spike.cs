@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Spike : MonoBehaviour {
+
+	public Spike() {
+	}
+
+	public void Destroy ()
+	{
+		Object.Destroy (this.gameObject);
+	}
+}

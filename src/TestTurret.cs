@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TestTurret : MonoBehaviour {
+
+	void Start () 
+	{
+	    
+	}
+	
+	void Update () 
+	{
+	    
+	}
+}

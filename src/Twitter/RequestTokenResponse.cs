@@ -1,0 +1,13 @@
+namespace Twitter {
+
+    public class RequestTokenResponse {
+        
+        public string Token {
+            get;set;
+        }
+
+        public string TokenSecret {
+            get;set;
+        }
+    }
+}
