@@ -389,7 +389,7 @@ public class PoliceCarV2 : MonoBehaviour {
 	}
 
 	public void onWreck(){
-		audio.mute = true;
+		this.audio.mute = true;
 
 		removeMuzzleFlare ();
 		weaponContr.Stop ();

@@ -1,0 +1,89 @@
+// The host's part: the typed commands that stand for a player's input (click, type, key, hold, release, wait, show, quit).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Example
+{
+    public class Host
+    {
+        readonly TextWriter output;
+
+        public Host(TextWriter output) { this.output = output; }
+
+        /// <summary>Runs one command line; false when the program should stop.</summary>
+        public bool Execute(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return true;
+            string rest = words.Length > 1 ? string.Join(" ", words.Skip(1)) : null;
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    EngineHost.Run(float.Parse(rest ?? "0", CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    output.Write(Show());
+                    break;
+                case "click":
+                    Click(words.ElementAtOrDefault(1), words.ElementAtOrDefault(2));
+                    break;
+                case "type":
+                    Type(words.ElementAtOrDefault(1), words.ElementAtOrDefault(2) ?? "");
+                    break;
+                case "key":
+                case "hold":
+                case "release":
+                    if (!Enum.TryParse(rest, true, out KeyCode key)) { output.WriteLine("unknown key " + rest); break; }
+                    if (words[0] != "release") Input.PressKey(key);
+                    if (words[0] == "key") EngineHost.Frame();
+                    if (words[0] != "hold") Input.ReleaseKey(key);
+                    EngineHost.Frame();
+                    break;
+                default:
+                    output.WriteLine("unknown command " + words[0] + " (click, type, key, hold, release, wait, show, quit)");
+                    break;
+            }
+            return !Application.quitRequested;
+        }
+
+        void Click(string target, string arg)
+        {
+            string[] parts = (target ?? "").Split('.');
+            if (parts.Length != 2 || !EngineHost.Invoke(parts[0], parts[1], arg))
+                output.WriteLine("no handler " + target);
+            EngineHost.Frame();
+        }
+
+        void Type(string target, string text)
+        {
+            string[] parts = (target ?? "").Split('.');
+            Component c = parts.Length == 2 ? Scene.Find(parts[0]) : null;
+            FieldInfo f = c?.GetType().GetField(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            object value = f?.GetValue(c);
+            if (value is UIInput input) input.value = text;
+            else if (f != null && f.FieldType == typeof(string)) f.SetValue(c, text);
+            else { output.WriteLine("no input " + target); return; }
+            EngineHost.Frame();
+        }
+
+        /// <summary>The active scene's visible labels, then the player's purse.</summary>
+        public static string Show()
+        {
+            var text = new StringWriter();
+            text.WriteLine("scene " + EngineHost.loadedLevelName);
+            foreach (UILabel label in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UILabel>()))
+                if (label.isVisible && !string.IsNullOrEmpty(label.text))
+                    text.WriteLine(Path(label.transform) + ": " + label.text.Replace("\n", " | "));
+            text.Write(Game.Purse());
+            return text.ToString();
+        }
+
+        static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+    }
+}

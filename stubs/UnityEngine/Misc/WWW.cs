@@ -1,0 +1,101 @@
+// Stand-in for UnityEngine.WWW: an HTTP GET sent to GAME_SERVER_URL (path and query kept), or, with no server set, no request at all.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : IEngineWait, IDisposable
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static int pending;
+        /// <summary>Every URL the code asked for, as written in the code (the host reads it).</summary>
+        public static readonly List<string> requestedURLs = new List<string>();
+        /// <summary>Requests still on their way (the host can wait for this to reach 0).</summary>
+        public static int pendingRequests { get { return Volatile.Read(ref pending); } }
+
+        readonly string address;
+        byte[] body = new byte[0];
+        string failure;
+        volatile bool done;
+
+        public WWW(string url)
+        {
+            address = url;
+            lock (requestedURLs) requestedURLs.Add(url);
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            if (string.IsNullOrEmpty(server))
+            {
+                failure = "Cannot resolve destination host";
+                done = true;
+                return;
+            }
+            Interlocked.Increment(ref pending);
+            _ = Fetch(server.TrimEnd('/') + PathAndQuery(url));
+        }
+
+        public string url { get { return address; } }
+        public bool isDone { get { return done; } }
+        public float progress { get { return done ? 1f : 0f; } }
+        public string error { get { return done ? failure : null; } }
+        public byte[] bytes { get { return done ? body : new byte[0]; } }
+        public string text
+        {
+            get
+            {
+                if (!done) return "";
+                byte[] b = body;
+                int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(b, skip, b.Length - skip);
+            }
+        }
+        bool IEngineWait.keepWaiting { get { return !done; } }
+        public void Dispose() { }
+
+        // The part after scheme, host and port ("/a/b.php?x=1"); a URL without a host is taken as a path.
+        static string PathAndQuery(string url)
+        {
+            int scheme = url.IndexOf("://", StringComparison.Ordinal);
+            if (scheme < 0) return url.StartsWith("/") ? url : "/" + url;
+            int start = scheme + 3, cut = url.Length;
+            foreach (char c in "/?#")
+            {
+                int i = url.IndexOf(c, start);
+                if (i >= 0 && i < cut) cut = i;
+            }
+            string rest = url.Substring(cut);
+            return rest.StartsWith("/") ? rest : "/" + rest;
+        }
+
+        async Task Fetch(string target)
+        {
+            try
+            {
+                using (HttpResponseMessage response = await client.GetAsync(target).ConfigureAwait(false))
+                {
+                    body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    if (!response.IsSuccessStatusCode)
+                        failure = (int)response.StatusCode + " " + (response.ReasonPhrase ?? response.StatusCode.ToString());
+                }
+            }
+            catch (Exception e)
+            {
+                body = new byte[0];
+                failure = e.Message;
+            }
+            finally
+            {
+                done = true;
+                Interlocked.Decrement(ref pending);
+            }
+        }
+
+        /// <summary>Form-style escaping of UTF-8 text: spaces become '+', other reserved characters %XX.</summary>
+        public static string EscapeURL(string s) { return s == null ? null : WebUtility.UrlEncode(s); }
+        public static string UnEscapeURL(string s) { return s == null ? null : WebUtility.UrlDecode(s); }
+    }
+}
