@@ -1,6 +1,8 @@
 // Helpers that keep the scene builders short: make objects with their components, and fill a component's
-// still-empty object fields with the scene's object of that type, else a new blank one (as the scene would hold them).
+// still-empty fields as the saved scene holds them: an engine object field gets the scene's game component of
+// that type, else a new blank object under the component's own object; arrays, lists and strings start empty.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -10,11 +12,15 @@ namespace Example
 {
     public static class Scene
     {
+        /// <summary>The components that a script takes from its own object with GetComponent, as its scene object holds them.</summary>
+        static readonly Dictionary<string, Type[]> ownParts = new Dictionary<string, Type[]>();
+
+        public static void Needs(string typeName, params Type[] parts) { ownParts[typeName] = parts; }
+
         /// <summary>A new object under the parent (or at the root) holding a component of type T.</summary>
         public static T Add<T>(string name, Transform parent = null) where T : Component
         {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
+            GameObject go = Node(name, parent);
             return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
@@ -37,31 +43,51 @@ namespace Example
             return EngineHost.SceneObjects().Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
         }
 
-        /// <summary>Fills every still-empty field of these components that holds an engine object: the scene's
-        /// component of that type if there is one, else a new blank object under the component's own object.</summary>
+        /// <summary>Fills the components' empty fields, then those of every game component this brought in.</summary>
         public static void Fill(params Component[] components)
         {
-            foreach (Component c in components)
+            var queue = new Queue<Component>(components);
+            while (queue.Count > 0)
+            {
+                Component c = queue.Dequeue();
+                for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    if (ownParts.TryGetValue(t.Name, out Type[] parts))
+                        foreach (Type part in parts)
+                            if (c.GetComponent(part) == null) Enqueue(queue, c.gameObject.AddComponent(part));
                 for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || (UnityEngine.Object)f.GetValue(c) != null) continue;
-                        if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
-                        f.SetValue(c, Blank(f.FieldType, f.Name, c.transform));
+                        if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                        object value = f.GetValue(c);
+                        if (f.FieldType == typeof(string)) { if (value == null) f.SetValue(c, ""); }
+                        else if (f.FieldType.IsArray) { if (value == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0)); }
+                        else if (typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.IsGenericType) { if (value == null) f.SetValue(c, Activator.CreateInstance(f.FieldType)); }
+                        else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)value == null)
+                            f.SetValue(c, Blank(f.FieldType, f.Name, c.transform, queue));
                     }
+            }
         }
 
-        static UnityEngine.Object Blank(Type type, string name, Transform owner)
+        static void Enqueue(Queue<Component> queue, Component c)
+        {
+            if (c.GetType().Assembly != typeof(MonoBehaviour).Assembly || ownParts.ContainsKey(c.GetType().Name)) queue.Enqueue(c);
+        }
+
+        static UnityEngine.Object Blank(Type type, string name, Transform owner, Queue<Component> queue)
         {
             if (type == typeof(GameObject)) return Node(name, owner);
             if (type == typeof(Transform)) return Node(name, owner).transform;
             if (typeof(Component).IsAssignableFrom(type))
             {
-                Component found = EngineHost.SceneObjects().Select(g => g.GetComponent(type)).FirstOrDefault(x => x != null);
-                if (found != null) return found;
-                if (type.IsAbstract) return null;
-                var go = Node(name, owner);
-                return go.GetComponent(type) ?? go.AddComponent(type);
+                if (type.Assembly != typeof(MonoBehaviour).Assembly)
+                {
+                    Component found = EngineHost.SceneObjects().Select(g => g.GetComponent(type)).FirstOrDefault(x => x != null);
+                    if (found != null) return found;
+                }
+                if (type.IsAbstract || type == typeof(Component) || type == typeof(MonoBehaviour)) return null;
+                Component made = Node(name, owner).AddComponent(type);
+                Enqueue(queue, made);
+                return made;
             }
             try { return type.IsAbstract ? null : (UnityEngine.Object)Activator.CreateInstance(type); }
             catch (MissingMethodException) { return null; }

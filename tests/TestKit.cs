@@ -1,5 +1,8 @@
-// Shared set-up: a fresh engine, a private save folder and the game's scenes registered as example builds them.
+// Shared set-up: a fresh engine and a private save folder; the game started as a program (fresh statics each
+// start, as a player's device would) and driven by the typed commands.
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using Example;
 using UnityEngine;
@@ -12,14 +15,16 @@ namespace Tests
     public abstract class TestKit : IDisposable
     {
         protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "racing-test-" + Guid.NewGuid().ToString("N"));
+        /// <summary>Settings for the started program (GAME_DATA_DIR is set already).</summary>
+        protected readonly Dictionary<string, string> settings = new Dictionary<string, string>();
 
         protected TestKit()
         {
+            Directory.CreateDirectory(dataDir);
+            settings["GAME_DATA_DIR"] = dataDir;
+            settings["GAME_RANDOM_SEED"] = "1";
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-            Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             EngineHost.Reset();
-            UnityEngine.Random.InitState(1);
             Game.Register();
         }
 
@@ -29,13 +34,26 @@ namespace Tests
             if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
         }
 
-        /// <summary>Runs the typed commands as the player would and returns what they printed.</summary>
-        protected static string Run(params string[] commands)
+        /// <summary>Starts the program, types the commands (then quit) and returns all it printed.</summary>
+        protected string Play(params string[] commands)
         {
-            var output = new StringWriter();
-            var host = new Host(output);
-            foreach (string c in commands) host.Execute(c);
-            return output.ToString();
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            foreach (var pair in settings) start.Environment[pair.Key] = pair.Value;
+            using (Process p = Process.Start(start))
+            {
+                var errors = p.StandardError.ReadToEndAsync();
+                foreach (string c in commands) p.StandardInput.WriteLine(c);
+                p.StandardInput.WriteLine("quit");
+                string output = p.StandardOutput.ReadToEnd();
+                if (!p.WaitForExit(120000)) p.Kill(true);
+                return output + errors.Result;
+            }
         }
     }
 }
