@@ -239,7 +239,7 @@ public class AI_RayCaster : MonoBehaviour
         }
         else if (state.currentSpeed >= car.currentSpeed)
         {
-            if (state.carType == AI_CarState.CarType.Player)
+            if (state.carType == AI_CarState.vehicleType.PLAYER)
             {
                 StageMaster.current.onSlowDown();
             }

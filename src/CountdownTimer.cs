@@ -67,7 +67,7 @@ public class CountdownTimer : MonoBehaviour {
             // clock stays frozen until a bonus arrives.
             if (revivePan.getReviveCount() <= 1 && CourseMission.list[CourseMission.currentMission].currentGameRule == CourseMission.GameRule.Survival) {
                 freezeClock = true;
-                StartCoroutine(revivePan.onEnter(RevivePanel.EnterMove.DoNothing));
+                StartCoroutine(revivePan.onEnter(RevivePanel.modeTimeout));
 			}
 			else {
 				StageMaster.current.onInfinteRunTimeOut ();

@@ -36,7 +36,7 @@ public class GarageManager : MonoBehaviour {
 		gameObject.SetActive(true);
 		TutorialManager.instance.onEnterGarage();
 		statsPan.resetStats(CarInfo.currentCar);
-		NaviInfo.previousUIScreen = NaviInfo.UIScreenCode.Garage;
+		NaviInfo.previousUIScreen = NaviInfo.UISCREEN_GARAGE;
 		UICarModel.instance.loadModel(CarInfo.currentCar);
 		// The direction is set before Play so the panel always tweens forward on entry.
 		GetComponent<UIPlayTween>().playDirection = AnimationOrTween.Direction.Forward;

@@ -272,15 +272,15 @@ public class LoadingScreen : MonoBehaviour
 		Debug.Log ("carry1" + RaceInfo.techCountInRace [RaceInfo.tech [1]]);
 
 		//carry slot 3 for health
-		inventoryItemCount = RaceInfo.techInventory [(int)RaceInfo.TECH_TYPE.TECH_HEALTH];
-		current_carryLimit = carryLimit [(int)RaceInfo.TECH_TYPE.TECH_HEALTH];
+		inventoryItemCount = RaceInfo.techInventory [RaceInfo.KEY_REPAIR];
+		current_carryLimit = carryLimit [RaceInfo.KEY_REPAIR];
 		
 		if (inventoryItemCount >= current_carryLimit) {
-			RaceInfo.techCountInRace [(int)RaceInfo.TECH_TYPE.TECH_HEALTH] = current_carryLimit;
+			RaceInfo.techCountInRace [RaceInfo.KEY_REPAIR] = current_carryLimit;
 		} else {
-			RaceInfo.techCountInRace [(int)RaceInfo.TECH_TYPE.TECH_HEALTH] = inventoryItemCount;
+			RaceInfo.techCountInRace [RaceInfo.KEY_REPAIR] = inventoryItemCount;
 		}
-		Debug.Log ("carryheath" + RaceInfo.techCountInRace [(int)RaceInfo.TECH_TYPE.TECH_HEALTH]);
+		Debug.Log ("carryheath" + RaceInfo.techCountInRace [RaceInfo.KEY_REPAIR]);
 	}
 
 	public void onBackBtn ()

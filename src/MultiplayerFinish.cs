@@ -157,7 +157,7 @@ public class MultiplayerFinish : MonoBehaviour
 		
 		labelLapResult.text = "LAPSE RESULT  " + CountdownTimer.getFormatedTimeInString(RaceInfo.raceTime);
 		
-		if(NaviInfo.nextScreen == (int)NaviInfo.UIScreen.wreckfinish)
+		if(NaviInfo.nextScreen == NaviInfo.UISCREEN_CARWRECKED)
 		{
 			labelLapResult.text = "LAPSE RESULT  CAR WRECKED";
 		}

@@ -137,7 +137,7 @@ public class MultiplayerPan : Photon.MonoBehaviour
 
 		playCarSelect.onSinglePlayerEnter();
 		
-		NaviInfo.previousUIScreen = (int)NaviInfo.UIScreen.multiplayer;
+		NaviInfo.previousUIScreen = NaviInfo.UISCREEN_MULTIPLAYER;
 	}
 	
 	public void onEnterCarSelectInvite()
@@ -146,7 +146,7 @@ public class MultiplayerPan : Photon.MonoBehaviour
 
 		playCarSelect_invite.onSinglePlayerEnter();
 		
-		NaviInfo.previousUIScreen = (int)NaviInfo.UIScreen.multiplayer;
+		NaviInfo.previousUIScreen = NaviInfo.UISCREEN_MULTIPLAYER;
 	}
 	
 	public void onExitCarSelect()

@@ -3,6 +3,9 @@ using System.Collections;
 
 public class Queries  {
 	
+	// querytype codes of leaderboardQ.php: 0 = the player's rank and record in one column.
+	public enum QueryType { getRankPerRecord = 0 }
+
 	private const string secretKey = "YOUR_SECRET_KEY"; // Edit this value and make sure it's the same as the one stored on the server
 
 	

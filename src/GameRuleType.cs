@@ -1,0 +1,7 @@
+/// <summary>
+/// Course codes for StageMaster.setGameRules(int). An online PvP race plays by the mayhem rules,
+/// as ModePvp does with 4.
+/// </summary>
+public static class GameRuleType {
+	public const int PvPMultiplayerActual = 4;
+}
