@@ -410,12 +410,12 @@ public class AI_Driver : MonoBehaviour
 			}
 			if (!state.isInNitro)
 			{
-				state.onActivateNitro(nitro: true);
+				state.onActivateNitro(true);
 			}
 		}
 		else
 		{
-			state.onActivateNitro(nitro: false);
+			state.onActivateNitro(false);
 		}
 	}
 
@@ -478,22 +478,22 @@ public class AI_Driver : MonoBehaviour
 				{
 					if (myLane == 6f)
 					{
-						turn_scr.turnLeft(_reverseCamera: true);
+						turn_scr.turnLeft(true);
 					}
 					else
 					{
-						turn_scr.turnRight(_reverseCamera: true);
+						turn_scr.turnRight(true);
 					}
 				}
 				else if (roll < 0.8f)
 				{
 					if (myLane == -6f)
 					{
-						turn_scr.turnRight(_reverseCamera: true);
+						turn_scr.turnRight(true);
 					}
 					else
 					{
-						turn_scr.turnLeft(_reverseCamera: true);
+						turn_scr.turnLeft(true);
 					}
 				}
 			}
@@ -546,7 +546,7 @@ public class AI_Driver : MonoBehaviour
 			if (nitroCooldown <= 0f)
 			{
 				nitroCooldown = Random.Range(2, 10);
-				state.onActivateNitro(nitro: true);
+				state.onActivateNitro(true);
 				if (state.equippedTurbo != null && state.equippedTurbo.isAvailable() && weaponCooldown < 0f && isBehind)
 				{
 					Debug.Log("behind and use turbo");

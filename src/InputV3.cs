@@ -60,6 +60,8 @@ public class InputV3 : MonoBehaviour {
 
 	void Update()
 	{
+			foreach (KeyCode key in KeyMapper.MappedKeys)
+				if (Input.GetKeyDown(key)) onKeyboardPress(key);
 			if (Input.touchCount > 0)
 			{
 				Touch theTouch = Input.touches[0];

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the traffic cars (Car).
+/// </summary>
+public class Vehicle : MonoBehaviour {
+}
