@@ -7,13 +7,38 @@ namespace Example
     {
         public static void Register()
         {
+            // What each script takes from its own object with GetComponent.
+            Scene.Needs("PlayTweenPlayer", typeof(UIPlayTween));
+            Scene.Needs("PopupPrompt", typeof(UIWidget), typeof(TweenAlpha), typeof(TweenPosition));
+            Scene.Needs("PromptRepair", typeof(PopupPrompt));
+            Scene.Needs("UITip", typeof(UIWidget), typeof(TweenAlpha));
+            Scene.Needs("ReplyPan", typeof(UIPanel), typeof(TweenAlpha));
+            Scene.Needs("SettingsMenu", typeof(UIPanel), typeof(TweenAlpha));
+            Scene.Needs("ConfirmDialogue", typeof(UIPanel), typeof(UIWidget));
+            Scene.Needs("Countdown", typeof(PlayTweenPlayer), typeof(UIPanel));
+            Scene.Needs("PanelEnter", typeof(UIPanel), typeof(UIPlayTween));
+            Scene.Needs("LeaderBoardPan", typeof(UIPanel), typeof(UIPlayTween));
+            Scene.Needs("TpExpansionPan", typeof(UIPanel), typeof(UIPlayTween));
+            Scene.Needs("TuneMenu", typeof(UIPanel), typeof(UIPlayTween));
+            Scene.Needs("UpgradePropt", typeof(UIPanel), typeof(UIPlayTween));
+            Scene.Needs("UnlockCarPrompt", typeof(UIPanel));
+            Scene.Needs("SinglePlayerPane", typeof(PlayTweenPlayer), typeof(UIPlayTween), typeof(UIWidget));
+            Scene.Needs("LoginMenu", typeof(PlayTweenPlayer));
+            Scene.Needs("InviteMenu", typeof(PlayTweenPlayer));
+            Scene.Needs("LoadingTip", typeof(UILabel));
+            Scene.Needs("ShopCPLabel", typeof(UILabel));
+            Scene.Needs("MissionContainer", typeof(UIButton));
+            Scene.Needs("LeaderNode", typeof(UIDragScrollView), typeof(UIWidget));
+            foreach (string panel in new[] { "AssultTechFiller", "GarageManager", "LoadingScreen", "MultiplayerFinish", "RevivePanel", "ScorePanPlayer", "SinglePlayerFinish" })
+                Scene.Needs(panel, typeof(UIPlayTween));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
+            TitleScreenScene.RegisterPrefabs();
         }
 
         /// <summary>The player's CP and diamonds, for `show`.</summary>
         public static string Purse()
         {
-            return "";
+            return "CP " + CarInfo.cpAvailable + ", diamonds " + CarInfo.diamondAvailable + "\n";
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Example
                 for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                     if (ownParts.TryGetValue(t.Name, out Type[] parts))
                         foreach (Type part in parts)
-                            if (c.GetComponent(part) == null) Enqueue(queue, c.gameObject.AddComponent(part));
+                            if (c.GetComponent(part) == null) Enqueue(queue, Part(c.gameObject, part));
                 for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
@@ -66,6 +66,21 @@ namespace Example
                             f.SetValue(c, Blank(f.FieldType, f.Name, c.transform, queue));
                     }
             }
+        }
+
+        /// <summary>Adds a part; a play tween comes with the fade it plays (hidden at the start of a forward play).</summary>
+        static Component Part(GameObject go, Type part)
+        {
+            Component c = go.AddComponent(part);
+            if (c is UIPlayTween && go.GetComponent<TweenAlpha>() == null)
+            {
+                var fade = go.AddComponent<TweenAlpha>();
+                fade.from = 0f;
+                fade.to = 1f;
+                fade.duration = 0.3f;
+                fade.enabled = false;
+            }
+            return c;
         }
 
         static void Enqueue(Queue<Component> queue, Component c)

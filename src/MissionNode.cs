@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One mission row of CourseMissionGrid: name, description, reward and a mark once completed. A
-/// mission whose availableAfterThisID is not completed yet stays locked. The row's button starts
-/// the mission through CourseSelectHelper.
+/// One mission row of CourseMissionGrid: name, description, reward and a mark once completed. The
+/// row's button starts the mission through CourseSelectHelper.
 /// </summary>
 public class MissionNode : MonoBehaviour {
 	public UILabel label_name;
@@ -30,20 +29,9 @@ public class MissionNode : MonoBehaviour {
 		label_reward.text = reward;
 		spriteDiamond.SetActive(mission.rewardDia > 0);
 		spriteComplete.SetActive(mission.isCompleted);
-		if (isLocked()) {
-			bg.color = new Color(0.3f, 0.3f, 0.3f, 1);
-		}
-	}
-
-	bool isLocked() {
-		return mission.availableAfterThisID >= 0 && !CourseMission.list[mission.availableAfterThisID].isCompleted;
 	}
 
 	public void onClick() {
-		if (isLocked()) {
-			TutorialManager.instance.onErrorMessage("COMPLETE " + CourseMission.list[mission.availableAfterThisID].missionName.ToUpper() + " FIRST.");
-			return;
-		}
 		FindObjectOfType<CourseSelectHelper>().onStartMissionBtn(mission.missionId);
 	}
 }

@@ -1,15 +1,58 @@
 // The "TitleScreen" scene: all menus, with the components and inspector fields the scene holds.
+using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Example
 {
     public static class TitleScreenScene
     {
+        /// <summary>The scene's top objects; what they reference is made by Scene.Fill.</summary>
+        static readonly Type[] roots =
+        {
+            typeof(TitleScreenManager), typeof(SaveDataManager), typeof(TutorialManager), typeof(PopupManager),
+            typeof(GenuinCheck), typeof(CpDisplay), typeof(UISfx), typeof(BGMPlayer), typeof(SettingsMenu),
+            typeof(ShopMenu), typeof(TwitterHelper), typeof(LeaderBoardPan), typeof(MissionGrid), typeof(TuneMenu),
+            typeof(TpExpansionPan), typeof(UpgradePropt), typeof(AssultTechMenu), typeof(NoCPPrompt), typeof(ReplyPan),
+            typeof(PlayerMetGrid), typeof(RoomDisplay), typeof(InviteMenu), typeof(PromptLogin), typeof(PromptPromo),
+            typeof(FreeCpGrid), typeof(TitleScreenHelper),
+        };
+
         public static void Build()
         {
             var camera = Scene.Add<Camera>("Main Camera");
             camera.tag = "MainCamera";
-            Scene.Node("UI Root");
+            Scene.Add<KongregateHelper>("Kongregate");
+            Component[] top = roots.Select(t => Scene.Node(t.Name).AddComponent(t)).ToArray();
+
+            // Mission rows sit in a clipped panel.
+            var missionPanel = Scene.Add<UIPanel>("MissionPanel");
+            var missions = Scene.Add<CourseMissionGrid>("missionSelect", missionPanel.transform);
+            missions.Container = EngineHost.Prefab("rows/MissionNode");
+            missions.scrollview = Scene.Add<UIScrollView>("scrollview", Scene.Node("scroll", missionPanel.transform).transform);
+
+            Scene.Fill(top);
+            Scene.Fill(missions);
+
+            Scene.Find<BGMPlayer>().BGClips = new[] { new AudioClip("bgm0", 120f), new AudioClip("bgm1", 120f) };
+
+            // Panels that their code opens with SetActive(true) start closed.
+            var manager = Scene.Find<TitleScreenManager>();
+            manager.loginMenu.label_UserName.transform.SetParent(manager.mTitlePan.transform, false);
+            foreach (Component c in new Component[] { manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager })
+                c.gameObject.SetActive(false);
+        }
+
+        public static void RegisterPrefabs()
+        {
+            EngineHost.RegisterPrefab("rows/MissionNode", () => Row<MissionNode>("MissionNode"));
+        }
+
+        static GameObject Row<T>(string name) where T : Component
+        {
+            T row = Scene.Add<T>(name);
+            Scene.Fill(row);
+            return row.gameObject;
         }
     }
 }
