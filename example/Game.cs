@@ -29,6 +29,22 @@ namespace Example
             Scene.Needs("ShopCPLabel", typeof(UILabel));
             Scene.Needs("MissionContainer", typeof(UIButton));
             Scene.Needs("LeaderNode", typeof(UIDragScrollView), typeof(UIWidget));
+            foreach (string popup in new[] { "errorMessagePopup", "invitePopup", "releasePopup", "userNotFoundPopup" })
+                Scene.Needs("TutorialManager." + popup, typeof(UIWidget), typeof(UIPlayTween));
+            foreach (string tip in new[] { "modeTip", "multiPlayerTip" })
+                Scene.Needs("TutorialManager." + tip, typeof(UIWidget), typeof(TweenAlpha));
+            Scene.Needs("TutorialManager.missionTip", typeof(UILabel), typeof(TweenAlpha));
+            Scene.Needs("Countdown.greenLight", typeof(UISprite));
+            Scene.Needs("Countdown.redLight", typeof(UISprite));
+            Scene.Needs("SinglePlayerPane.techBtn3", typeof(AssultTechButton));
+            Scene.Needs("ThirdTechListener.thirdTech", typeof(AssultTechButton));
+            Scene.Needs("StatsPanel.upgradePromptPan", typeof(UpgradePropt));
+            foreach (string owner in new[] { "AI_Player", "OpponentCar", "PlayerCar", "PoliceCarV2" })
+            {
+                Scene.Needs(owner + ".shockAffect", typeof(ParticleSystem));
+                Scene.Needs(owner + ".repairAffect", typeof(ParticleSystem));
+            }
+            Scene.Holds("AssultTechButton.list_icon", 10);
             foreach (string panel in new[] { "AssultTechFiller", "GarageManager", "LoadingScreen", "MultiplayerFinish", "RevivePanel", "ScorePanPlayer", "SinglePlayerFinish" })
                 Scene.Needs(panel, typeof(UIPlayTween));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);

@@ -12,10 +12,15 @@ namespace Example
 {
     public static class Scene
     {
-        /// <summary>The components that a script takes from its own object with GetComponent, as its scene object holds them.</summary>
+        /// <summary>The components that a script ("Type") or an object field of it ("Type.field") is asked for with
+        /// GetComponent, as the scene object holds them.</summary>
         static readonly Dictionary<string, Type[]> ownParts = new Dictionary<string, Type[]>();
 
+        /// <summary>How many blank entries an array field ("Type.field") holds in the scene.</summary>
+        static readonly Dictionary<string, int> arraySizes = new Dictionary<string, int>();
+
         public static void Needs(string typeName, params Type[] parts) { ownParts[typeName] = parts; }
+        public static void Holds(string field, int count) { arraySizes[field] = count; }
 
         /// <summary>A new object under the parent (or at the root) holding a component of type T.</summary>
         public static T Add<T>(string name, Transform parent = null) where T : Component
@@ -60,10 +65,22 @@ namespace Example
                         if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                         object value = f.GetValue(c);
                         if (f.FieldType == typeof(string)) { if (value == null) f.SetValue(c, ""); }
-                        else if (f.FieldType.IsArray) { if (value == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0)); }
+                        else if (f.FieldType.IsArray)
+                        {
+                            if (value != null && ((Array)value).Length > 0) continue;
+                            arraySizes.TryGetValue(t.Name + "." + f.Name, out int size);
+                            Array array = Array.CreateInstance(f.FieldType.GetElementType(), size);
+                            for (int i = 0; i < size; i++) array.SetValue(Blank(array.GetType().GetElementType(), f.Name + i, c.transform, queue), i);
+                            f.SetValue(c, array);
+                        }
                         else if (typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.IsGenericType) { if (value == null) f.SetValue(c, Activator.CreateInstance(f.FieldType)); }
                         else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)value == null)
-                            f.SetValue(c, Blank(f.FieldType, f.Name, c.transform, queue));
+                        {
+                            UnityEngine.Object made = Blank(f.FieldType, f.Name, c.transform, queue);
+                            f.SetValue(c, made);
+                            if (made is GameObject go && ownParts.TryGetValue(t.Name + "." + f.Name, out Type[] held))
+                                foreach (Type part in held) Enqueue(queue, Part(go, part));
+                        }
                     }
             }
         }

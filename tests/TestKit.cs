@@ -28,8 +28,26 @@ namespace Tests
             Game.Register();
         }
 
+        Process server;
+
+        /// <summary>Starts the web server stand-in on a free port and points the program at it.</summary>
+        protected void StartServer(params string[] env)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " 0")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            for (int i = 0; i + 1 < env.Length; i += 2) start.Environment[env[i]] = env[i + 1];
+            server = Process.Start(start);
+            string ready = server.StandardOutput.ReadLine();
+            settings["GAME_SERVER_URL"] = ready.Substring(ready.IndexOf("http://"));
+        }
+
         public virtual void Dispose()
         {
+            if (server != null && !server.HasExited) server.Kill(true);
+            server?.Dispose();
             EngineHost.Reset();
             if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
         }

@@ -34,6 +34,9 @@ namespace Example
             Scene.Fill(top);
             Scene.Fill(missions);
 
+            var tutorial = Scene.Find<TutorialManager>();
+            tutorial.errorMsg.transform.SetParent(tutorial.errorMessagePopup.transform, false);
+            tutorial.errorMessagePopup.SetActive(false);
             Scene.Find<BGMPlayer>().BGClips = new[] { new AudioClip("bgm0", 120f), new AudioClip("bgm1", 120f) };
 
             // Panels that their code opens with SetActive(true) start closed.
