@@ -45,6 +45,11 @@ namespace Example
                 Scene.Needs(owner + ".repairAffect", typeof(ParticleSystem));
             }
             Scene.Holds("AssultTechButton.list_icon", 10);
+            Scene.Holds("LeaderboardTags.tag", 4);
+            Scene.Holds("LeaderboardTags.tagHighlighted", 4);
+            Scene.Holds("LeaderNode.crowns", 3);
+            Scene.Holds("LeaderGrid.toggleBtnTexts", 2);
+            Scene.Needs("LeaderGrid.scrollview", typeof(UIPanel));
             foreach (string panel in new[] { "AssultTechFiller", "GarageManager", "LoadingScreen", "MultiplayerFinish", "RevivePanel", "ScorePanPlayer", "SinglePlayerFinish" })
                 Scene.Needs(panel, typeof(UIPlayTween));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);

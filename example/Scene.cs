@@ -1,6 +1,7 @@
 // Helpers that keep the scene builders short: make objects with their components, and fill a component's
-// still-empty fields as the saved scene holds them: an engine object field gets the scene's game component of
-// that type, else a new blank object under the component's own object; arrays, lists and strings start empty.
+// still-empty fields as the saved scene holds them: a game component field gets the scene's component of that
+// type, else a new one on its own top object; an engine or UI field gets a new blank object under the component's
+// own object; arrays, lists and strings start empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,8 +79,9 @@ namespace Example
                         {
                             UnityEngine.Object made = Blank(f.FieldType, f.Name, c.transform, queue);
                             f.SetValue(c, made);
-                            if (made is GameObject go && ownParts.TryGetValue(t.Name + "." + f.Name, out Type[] held))
-                                foreach (Type part in held) Enqueue(queue, Part(go, part));
+                            GameObject go = made as GameObject ?? (made as Component)?.gameObject;
+                            if (go != null && ownParts.TryGetValue(t.Name + "." + f.Name, out Type[] held))
+                                foreach (Type part in held) if (go.GetComponent(part) == null) Enqueue(queue, Part(go, part));
                         }
                     }
             }
@@ -117,7 +119,8 @@ namespace Example
                     if (found != null) return found;
                 }
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(MonoBehaviour)) return null;
-                Component made = Node(name, owner).AddComponent(type);
+                bool game = type.Assembly != typeof(MonoBehaviour).Assembly;
+                Component made = (game ? Node(type.Name) : Node(name, owner)).AddComponent(type);
                 Enqueue(queue, made);
                 return made;
             }

@@ -31,12 +31,28 @@ namespace Example
             missions.Container = EngineHost.Prefab("rows/MissionNode");
             missions.scrollview = Scene.Add<UIScrollView>("scrollview", Scene.Node("scroll", missionPanel.transform).transform);
 
+            var grids = new Component[] { Scene.Add<LeaderGrid>("LeaderGrid", Scene.Add<UIPanel>("LeaderPanel").transform), Scene.Add<InboxGrid>("InboxGrid"), Scene.Add<FriendGrid>("FriendGrid"),
+                Scene.Add<AppReqGrid>("AppReqGrid"), Scene.Add<ItemGrid>("ItemGrid") };
+            ((LeaderGrid)grids[0]).Container = EngineHost.Prefab("rows/LeaderNode");
+            ((InboxGrid)grids[1]).Container = EngineHost.Prefab("rows/InboxNode");
+            ((FriendGrid)grids[2]).friendNode = EngineHost.Prefab("rows/FriendContainer");
+            ((AppReqGrid)grids[3]).friendNode = EngineHost.Prefab("rows/AppReqNode");
+            ((ItemGrid)grids[4]).Container = EngineHost.Prefab("rows/ItemNode");
+            ((PlayerMetGrid)top[Array.IndexOf(roots, typeof(PlayerMetGrid))]).Container = EngineHost.Prefab("rows/PlayerNode");
+            ((MissionGrid)top[Array.IndexOf(roots, typeof(MissionGrid))]).Container = EngineHost.Prefab("rows/MissionContainer");
+
+            Scene.Fill(grids);
             Scene.Fill(top);
             Scene.Fill(missions);
 
             var tutorial = Scene.Find<TutorialManager>();
-            tutorial.errorMsg.transform.SetParent(tutorial.errorMessagePopup.transform, false);
-            tutorial.errorMessagePopup.SetActive(false);
+            foreach (var popup in new[] { (tutorial.errorMsg, tutorial.errorMessagePopup), (tutorial.labelReleaseMSG, tutorial.releasePopup),
+                (tutorial.invitationMsg, tutorial.invitePopup), (tutorial.userNotfoundLabel, tutorial.userNotFoundPopup) })
+            {
+                popup.Item1.transform.SetParent(popup.Item2.transform, false);
+                popup.Item2.SetActive(false);
+            }
+            Scene.Find<GenuinCheck>().gameblocker.gameObject.SetActive(false);
             Scene.Find<BGMPlayer>().BGClips = new[] { new AudioClip("bgm0", 120f), new AudioClip("bgm1", 120f) };
 
             // Panels that their code opens with SetActive(true) start closed.
@@ -49,6 +65,20 @@ namespace Example
         public static void RegisterPrefabs()
         {
             EngineHost.RegisterPrefab("rows/MissionNode", () => Row<MissionNode>("MissionNode"));
+            EngineHost.RegisterPrefab("rows/LeaderNode", () =>
+            {
+                GameObject row = Row<LeaderNode>("LeaderNode");
+                // The two-digit rank label sits in a badge of its own.
+                Transform rank2 = row.GetComponent<LeaderNode>().label_rank2.transform;
+                rank2.SetParent(Scene.Node("rankBadge", row.transform).transform, false);
+                return row;
+            });
+            EngineHost.RegisterPrefab("rows/InboxNode", () => Row<InboxNode>("InboxNode"));
+            EngineHost.RegisterPrefab("rows/FriendContainer", () => Row<FriendContainer>("FriendContainer"));
+            EngineHost.RegisterPrefab("rows/AppReqNode", () => Row<AppReqNode>("AppReqNode"));
+            EngineHost.RegisterPrefab("rows/ItemNode", () => Row<ItemNode>("ItemNode"));
+            EngineHost.RegisterPrefab("rows/PlayerNode", () => Row<PlayerNode>("PlayerNode"));
+            EngineHost.RegisterPrefab("rows/MissionContainer", () => Row<MissionContainer>("MissionContainer"));
         }
 
         static GameObject Row<T>(string name) where T : Component

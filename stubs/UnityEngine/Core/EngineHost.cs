@@ -278,7 +278,8 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Calls a named method on the first live component of that type name in the scene (the host's button press).</summary>
+        /// <summary>Calls a named method on the first component of that type name, active ones first (a button's handler may
+        /// sit on a closed panel that it opens).</summary>
         public static bool Invoke(string typeName, string method, string arg)
         {
             MonoBehaviour target = Behaviours().FirstOrDefault(b => !b.destroyed && b.GetType().Name == typeName && b.gameObject.activeInHierarchy)
