@@ -44,6 +44,7 @@ namespace Example
                 Scene.Needs(owner + ".shockAffect", typeof(ParticleSystem));
                 Scene.Needs(owner + ".repairAffect", typeof(ParticleSystem));
             }
+            Scene.Boxed("LeaderNode.label_rank2", "ReplyPan.inputTo", "AppReqNode.check1", "StatsPanel.labelCostDia");
             Scene.Holds("AssultTechButton.list_icon", 10);
             Scene.Holds("LeaderboardTags.tag", 4);
             Scene.Holds("LeaderboardTags.tagHighlighted", 4);

@@ -23,6 +23,11 @@ namespace Example
         public static void Needs(string typeName, params Type[] parts) { ownParts[typeName] = parts; }
         public static void Holds(string field, int count) { arraySizes[field] = count; }
 
+        /// <summary>Fields ("Type.field") whose object sits in a holder of its own, which the code shows and hides.</summary>
+        static readonly HashSet<string> boxed = new HashSet<string>();
+
+        public static void Boxed(params string[] fields) { boxed.UnionWith(fields); }
+
         /// <summary>A new object under the parent (or at the root) holding a component of type T.</summary>
         public static T Add<T>(string name, Transform parent = null) where T : Component
         {
@@ -77,7 +82,8 @@ namespace Example
                         else if (typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.IsGenericType) { if (value == null) f.SetValue(c, Activator.CreateInstance(f.FieldType)); }
                         else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)value == null)
                         {
-                            UnityEngine.Object made = Blank(f.FieldType, f.Name, c.transform, queue);
+                            Transform place = boxed.Contains(t.Name + "." + f.Name) ? Node(f.Name + "Box", c.transform).transform : c.transform;
+                            UnityEngine.Object made = Blank(f.FieldType, f.Name, place, queue);
                             f.SetValue(c, made);
                             GameObject go = made as GameObject ?? (made as Component)?.gameObject;
                             if (go != null && ownParts.TryGetValue(t.Name + "." + f.Name, out Type[] held))

@@ -44,10 +44,32 @@ namespace Tests
             settings["GAME_SERVER_URL"] = ready.Substring(ready.IndexOf("http://"));
         }
 
-        public virtual void Dispose()
+        /// <summary>Registers an account from a guest's title screen (the server must be running).</summary>
+        protected string Register(string name, params string[] more)
+        {
+            var commands = new List<string> { "click LoginMenu.onEnter", "type PromptLogin.inputName " + name,
+                "type PromptLogin.inputPass secret123", "click PromptLogin.onRegisterBtn", "wait 2" };
+            commands.AddRange(more);
+            return Play(commands.ToArray());
+        }
+
+        /// <summary>Forgets the device's save, as a second device would start.</summary>
+        protected void ClearSave()
+        {
+            Directory.Delete(dataDir, true);
+            Directory.CreateDirectory(dataDir);
+        }
+
+        protected void StopServer()
         {
             if (server != null && !server.HasExited) server.Kill(true);
             server?.Dispose();
+            server = null;
+        }
+
+        public virtual void Dispose()
+        {
+            StopServer();
             EngineHost.Reset();
             if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
         }

@@ -65,14 +65,7 @@ namespace Example
         public static void RegisterPrefabs()
         {
             EngineHost.RegisterPrefab("rows/MissionNode", () => Row<MissionNode>("MissionNode"));
-            EngineHost.RegisterPrefab("rows/LeaderNode", () =>
-            {
-                GameObject row = Row<LeaderNode>("LeaderNode");
-                // The two-digit rank label sits in a badge of its own.
-                Transform rank2 = row.GetComponent<LeaderNode>().label_rank2.transform;
-                rank2.SetParent(Scene.Node("rankBadge", row.transform).transform, false);
-                return row;
-            });
+            EngineHost.RegisterPrefab("rows/LeaderNode", () => Row<LeaderNode>("LeaderNode"));
             EngineHost.RegisterPrefab("rows/InboxNode", () => Row<InboxNode>("InboxNode"));
             EngineHost.RegisterPrefab("rows/FriendContainer", () => Row<FriendContainer>("FriendContainer"));
             EngineHost.RegisterPrefab("rows/AppReqNode", () => Row<AppReqNode>("AppReqNode"));

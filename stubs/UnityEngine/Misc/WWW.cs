@@ -12,16 +12,14 @@ namespace UnityEngine
     public class WWW : IEngineWait, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        static int pending;
         /// <summary>Every URL the code asked for, as written in the code (the host reads it).</summary>
         public static readonly List<string> requestedURLs = new List<string>();
-        /// <summary>Requests still on their way (the host can wait for this to reach 0).</summary>
-        public static int pendingRequests { get { return Volatile.Read(ref pending); } }
 
         readonly string address;
         byte[] body = new byte[0];
         string failure;
         volatile bool done;
+        Task fetch;
 
         public WWW(string url)
         {
@@ -34,8 +32,7 @@ namespace UnityEngine
                 done = true;
                 return;
             }
-            Interlocked.Increment(ref pending);
-            _ = Fetch(server.TrimEnd('/') + PathAndQuery(url));
+            fetch = Fetch(server.TrimEnd('/') + PathAndQuery(url));
         }
 
         public string url { get { return address; } }
@@ -53,7 +50,8 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
-        bool IEngineWait.keepWaiting { get { return !done; } }
+        // A coroutine that waits on the request gets it between two frames, however fast the host runs them.
+        bool IEngineWait.keepWaiting { get { fetch?.Wait(); return !done; } }
         public void Dispose() { }
 
         // The part after scheme, host and port ("/a/b.php?x=1"); a URL without a host is taken as a path.
@@ -90,7 +88,6 @@ namespace UnityEngine
             finally
             {
                 done = true;
-                Interlocked.Decrement(ref pending);
             }
         }
 

@@ -1,0 +1,72 @@
+// The title screen's jobs that talk to the web server stand-in: T5 daily reward, T14 leaderboard, T15 inbox,
+// T20 version check.
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ServerTests : TestKit
+    {
+        [Fact]
+        public void DailyRewardClimbsOnTheNextDayAndIgnoresAWrongServerClock()
+        {
+            StartServer();
+            Assert.Contains("DAY 1 LOGIN REWARD", Play("wait 1", "show"));
+            Assert.DoesNotContain("LOGIN REWARD", Play("wait 1", "show"));
+
+            PlayerPrefs.SetInt("KEY_DATEFOR_DAILYREWARD", PlayerPrefs.GetInt("KEY_DATEFOR_DAILYREWARD") - 86400 - 60);
+            string nextDay = Play("wait 1", "show");
+            Assert.Contains("DAY 2 LOGIN REWARD", nextDay);
+            Assert.Contains("CP 65000", nextDay);
+
+            StopServer();
+            StartServer("GAME_SERVER_EPOCH_OFFSET", "3600");
+            PlayerPrefs.SetInt("KEY_DATEFOR_DAILYREWARD", PlayerPrefs.GetInt("KEY_DATEFOR_DAILYREWARD") - 86400 - 60);
+            Assert.DoesNotContain("LOGIN REWARD", Play("wait 1", "show"));
+        }
+
+        [Fact]
+        public void LeaderboardRefusesGuestsAndListsTheRegisteredPlayer()
+        {
+            StartServer();
+            Assert.Contains("NEED A REGISTERED ACCOUNT SEE LEADERBOARD.", Play("click LeaderBoardPan.OnEnter", "show"));
+            string output = Register("racer_one", "click LeaderBoardPan.OnEnter", "wait 1", "show", "click LeaderGrid.onMyRankingBtn", "wait 1",
+                "click LeaderGrid.onCarwreckTag", "wait 1", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[1]);
+            Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[2]);
+        }
+
+        [Fact]
+        public void InboxFetchesAMessageKeepsItAndSendsFeedback()
+        {
+            StartServer();
+            Register("racer_one");
+            string hash = MD5.Md5Sum(WWW.EscapeURL("racer_one") + Queries.getSecretKey());
+            using (var http = new System.Net.Http.HttpClient())
+                Assert.Equal("sent", http.GetStringAsync(settings["GAME_SERVER_URL"] + "/sendMsg.php?username=racer_one&msg=race+me&hash=" + hash + "&sender=rival").Result);
+
+            string fetched = Play("wait 1", "show", "click InboxGrid.loadGrid", "show");
+            Assert.Contains("YOU HAVE RECEIVED 1 NEW MESSAGE", fetched);
+            Assert.Contains("InboxNode(Clone)/label_content: race me", fetched);
+
+            string kept = Play("click InboxGrid.loadGrid", "show", "click ReplyPan.onFeeback", "click ReplyPan.onSendMessageBtn", "show",
+                "type ReplyPan.inputContent great game", "click ReplyPan.onSendMessageBtn", "wait 1", "show");
+            Assert.Contains("InboxNode(Clone)/label_sender: rival", kept);
+            Assert.Contains("PLEASE INPUT THE TEXT YOU WANT TO SEND.", kept);
+            Assert.Contains("SUCCESSFULLY SENT, THANK YOU FOR YOUR FEEBACK!", kept);
+        }
+
+        [Fact]
+        public void OutdatedVersionBlocksOnMobileAndAnUnreachableServerDoesNot()
+        {
+            settings["GAME_PLATFORM"] = "Android";
+            StartServer("GAME_SERVER_BASE_VERSION", "13");
+            Assert.Contains("Current version is outdated", Play("wait 1", "click TrialOver.showTrialOver", "show"));
+
+            settings["GAME_SERVER_URL"] = "http://127.0.0.1:9";
+            Assert.DoesNotContain("outdated", Play("wait 1", "click TrialOver.showTrialOver", "show"));
+        }
+    }
+}
