@@ -55,6 +55,8 @@ namespace Example
                 Scene.Needs(panel, typeof(UIPlayTween));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();
+            EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);
+            InfiniteRunScene.RegisterPrefabs();
         }
 
         /// <summary>The player's CP and diamonds, for `show`.</summary>

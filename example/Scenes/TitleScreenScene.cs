@@ -5,8 +5,14 @@ using UnityEngine;
 
 namespace Example
 {
-    public static class TitleScreenScene
+    public static partial class TitleScreenScene
     {
+        // Parts of the scene kept in files of their own (TitleScreenScene.*.cs): what they need filled, and what they set after.
+        static partial void PrepareSocial();
+        static partial void FinishSocial();
+        static partial void PrepareOnline();
+        static partial void FinishOnline();
+
         /// <summary>The scene's top objects; what they reference is made by Scene.Fill.</summary>
         static readonly Type[] roots =
         {
@@ -20,6 +26,8 @@ namespace Example
 
         public static void Build()
         {
+            PrepareSocial();
+            PrepareOnline();
             var camera = Scene.Add<Camera>("Main Camera");
             camera.tag = "MainCamera";
             Scene.Add<KongregateHelper>("Kongregate");
@@ -55,11 +63,16 @@ namespace Example
             Scene.Find<GenuinCheck>().gameblocker.gameObject.SetActive(false);
             Scene.Find<BGMPlayer>().BGClips = new[] { new AudioClip("bgm0", 120f), new AudioClip("bgm1", 120f) };
 
+            // The achievements board sits in the single-player pane.
+            Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);
+
             // Panels that their code opens with SetActive(true) start closed.
             var manager = Scene.Find<TitleScreenManager>();
             manager.loginMenu.label_UserName.transform.SetParent(manager.mTitlePan.transform, false);
             foreach (Component c in new Component[] { manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager })
                 c.gameObject.SetActive(false);
+            FinishSocial();
+            FinishOnline();
         }
 
         public static void RegisterPrefabs()
