@@ -24,6 +24,7 @@ namespace Example
             Scene.Needs("UnlockCarPrompt", typeof(UIPanel));
             Scene.Needs("SinglePlayerPane", typeof(PlayTweenPlayer), typeof(UIPlayTween), typeof(UIWidget));
             Scene.Needs("LoginMenu", typeof(PlayTweenPlayer));
+            Scene.Needs("LoadingScreen", typeof(PlayTweenPlayer));
             Scene.Needs("InviteMenu", typeof(PlayTweenPlayer));
             Scene.Needs("LoadingTip", typeof(UILabel));
             Scene.Needs("ShopCPLabel", typeof(UILabel));
@@ -46,12 +47,16 @@ namespace Example
             }
             Scene.Boxed("LeaderNode.label_rank2", "ReplyPan.inputTo", "AppReqNode.check1", "StatsPanel.labelCostDia");
             Scene.Holds("AssultTechButton.list_icon", 10);
+            Scene.Holds("CourseSelectHelper.list_courseSprite", 3);
+            Scene.Holds("PromptTechRecommand.techIcons0", 7);
+            Scene.Holds("PromptTechRecommand.techIcons1", 7);
+            Scene.Needs("CourseSelectHelper.list_courseSprite", typeof(UIButton));
             Scene.Holds("LeaderboardTags.tag", 4);
             Scene.Holds("LeaderboardTags.tagHighlighted", 4);
             Scene.Holds("LeaderNode.crowns", 3);
             Scene.Holds("LeaderGrid.toggleBtnTexts", 2);
             Scene.Needs("LeaderGrid.scrollview", typeof(UIPanel));
-            foreach (string panel in new[] { "AssultTechFiller", "GarageManager", "LoadingScreen", "MultiplayerFinish", "RevivePanel", "ScorePanPlayer", "SinglePlayerFinish" })
+            foreach (string panel in new[] { "AssultTechFiller", "GarageManager", "MultiplayerFinish", "RevivePanel", "ScorePanPlayer", "SinglePlayerFinish" })
                 Scene.Needs(panel, typeof(UIPlayTween));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();

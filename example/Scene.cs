@@ -76,7 +76,14 @@ namespace Example
                             if (value != null && ((Array)value).Length > 0) continue;
                             arraySizes.TryGetValue(t.Name + "." + f.Name, out int size);
                             Array array = Array.CreateInstance(f.FieldType.GetElementType(), size);
-                            for (int i = 0; i < size; i++) array.SetValue(Blank(array.GetType().GetElementType(), f.Name + i, c.transform, queue), i);
+                            ownParts.TryGetValue(t.Name + "." + f.Name, out Type[] each);
+                            for (int i = 0; i < size; i++)
+                            {
+                                UnityEngine.Object item = Blank(array.GetType().GetElementType(), f.Name + i, c.transform, queue);
+                                array.SetValue(item, i);
+                                GameObject holder = item as GameObject ?? (item as Component)?.gameObject;
+                                foreach (Type part in each ?? Type.EmptyTypes) if (holder.GetComponent(part) == null) Enqueue(queue, Part(holder, part));
+                            }
                             f.SetValue(c, array);
                         }
                         else if (typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.IsGenericType) { if (value == null) f.SetValue(c, Activator.CreateInstance(f.FieldType)); }

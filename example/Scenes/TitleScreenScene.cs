@@ -31,13 +31,33 @@ namespace Example
             var camera = Scene.Add<Camera>("Main Camera");
             camera.tag = "MainCamera";
             Scene.Add<KongregateHelper>("Kongregate");
+            // The single-player pane comes first, so the fields that name "the" pane get it; online play has two more.
+            var singlePane = Scene.Add<SinglePlayerPane>("SinglePlayerPane");
+            singlePane.isSinglePlayerPan = true;
+            var onlinePane = Scene.Add<SinglePlayerPane>("OnlineCarSelect");
+            var invitePane = Scene.Add<SinglePlayerPane>("InviteCarSelect");
             Component[] top = roots.Select(t => Scene.Node(t.Name).AddComponent(t)).ToArray();
+            var online = Scene.Find<MultiplayerPan>() ?? Scene.Add<MultiplayerPan>("MultiplayerPan");
+            online.playCarSelect = online.uiPlayMultiplayerPlayer = onlinePane;
+            online.playCarSelect_invite = invitePane;
+            Scene.Find<RoomDisplay>().carSelect = onlinePane;
 
-            // Mission rows sit in a clipped panel.
+            // The course carousel, and the difficulty tiers whose missions open in a clipped panel.
+            var coursePanel = Scene.Add<UIPanel>("CoursePanel");
+            coursePanel.gameObject.AddComponent<TweenAlpha>().enabled = false;
+            var course = Scene.Add<CourseSelectHelper>("CourseSelectHelper", coursePanel.transform);
+            var tiers = Scene.Add<DifficultySelect>("DifficultySelect");
+            tiers.grid = Scene.Add<UIGrid>("grid", tiers.transform);
+            for (int id = 0; id <= 10; id++)
+            {
+                var tier = Scene.Add<MissionCategory>("MissionCategory" + id, tiers.grid.transform);
+                tier.id = id;
+                tier.categorySelect = tiers.gameObject;
+            }
             var missionPanel = Scene.Add<UIPanel>("MissionPanel");
             var missions = Scene.Add<CourseMissionGrid>("missionSelect", missionPanel.transform);
             missions.Container = EngineHost.Prefab("rows/MissionNode");
-            missions.scrollview = Scene.Add<UIScrollView>("scrollview", Scene.Node("scroll", missionPanel.transform).transform);
+            missions.scrollview = Scene.Add<UIScrollView>("scrollview", missionPanel.transform);
 
             var grids = new Component[] { Scene.Add<LeaderGrid>("LeaderGrid", Scene.Add<UIPanel>("LeaderPanel").transform), Scene.Add<InboxGrid>("InboxGrid"), Scene.Add<FriendGrid>("FriendGrid"),
                 Scene.Add<AppReqGrid>("AppReqGrid"), Scene.Add<ItemGrid>("ItemGrid") };
@@ -49,9 +69,12 @@ namespace Example
             ((PlayerMetGrid)top[Array.IndexOf(roots, typeof(PlayerMetGrid))]).Container = EngineHost.Prefab("rows/PlayerNode");
             ((MissionGrid)top[Array.IndexOf(roots, typeof(MissionGrid))]).Container = EngineHost.Prefab("rows/MissionContainer");
 
+            ((FriendGrid)grids[2]).singlePlayerpanInvite = invitePane;
+            Scene.Fill(singlePane, onlinePane, invitePane);
             Scene.Fill(grids);
-            Scene.Fill(top);
-            Scene.Fill(missions);
+            Scene.Fill(top.Concat(new Component[] { online }).ToArray());
+            Scene.Fill(missions, course, tiers);
+            Scene.Fill(tiers.grid.GetComponentsInChildren<MissionCategory>());
 
             var tutorial = Scene.Find<TutorialManager>();
             foreach (var popup in new[] { (tutorial.errorMsg, tutorial.errorMessagePopup), (tutorial.labelReleaseMSG, tutorial.releasePopup),
@@ -69,7 +92,7 @@ namespace Example
             // Panels that their code opens with SetActive(true) start closed.
             var manager = Scene.Find<TitleScreenManager>();
             manager.loginMenu.label_UserName.transform.SetParent(manager.mTitlePan.transform, false);
-            foreach (Component c in new Component[] { manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager })
+            foreach (Component c in new Component[] { singlePane, onlinePane, invitePane, manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager, coursePanel, tiers, missionPanel })
                 c.gameObject.SetActive(false);
             FinishSocial();
             FinishOnline();
