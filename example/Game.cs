@@ -46,8 +46,18 @@ namespace Example
                 Scene.Needs(owner + ".repairAffect", typeof(ParticleSystem));
             }
             Scene.Boxed("LeaderNode.label_rank2", "ReplyPan.inputTo", "AppReqNode.check1", "StatsPanel.labelCostDia");
+            Scene.Distinct(typeof(PopupPrompt), typeof(ConfirmDialogue));
             Scene.Holds("AssultTechButton.list_icon", 10);
+            Scene.Holds("TutorialManager.garageTip", 4);
+            Scene.Needs("TutorialManager.garageTip", typeof(UILabel), typeof(TweenAlpha));
+            Scene.Holds("TutorialManager.ingameTip", 7);
+            Scene.Needs("TutorialManager.ingameTip", typeof(UIWidget), typeof(TweenAlpha));
+            Scene.Holds("TutorialManager.equipTip", 3);
+            Scene.Holds("TutorialManager.tuneTip", 3);
+            Scene.Holds("TutorialManager.MISC", 1);
             Scene.Holds("CourseSelectHelper.list_courseSprite", 3);
+            Scene.Holds("AssultTechButtonV2.listNodes", 6);
+            Scene.Needs("AssultTechButtonV2.listNodes", typeof(TweenAlpha));
             Scene.Holds("PromptTechRecommand.techIcons0", 7);
             Scene.Holds("PromptTechRecommand.techIcons1", 7);
             Scene.Needs("CourseSelectHelper.list_courseSprite", typeof(UIButton));

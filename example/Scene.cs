@@ -28,6 +28,11 @@ namespace Example
 
         public static void Boxed(params string[] fields) { boxed.UnionWith(fields); }
 
+        /// <summary>Game types of which each field holds its own object under its owner (popups, dialogues), not the scene's one.</summary>
+        static readonly HashSet<Type> distinct = new HashSet<Type>();
+
+        public static void Distinct(params Type[] types) { distinct.UnionWith(types); }
+
         /// <summary>A new object under the parent (or at the root) holding a component of type T.</summary>
         public static T Add<T>(string name, Transform parent = null) where T : Component
         {
@@ -124,15 +129,17 @@ namespace Example
         {
             if (type == typeof(GameObject)) return Node(name, owner);
             if (type == typeof(Transform)) return Node(name, owner).transform;
+            // A panel's play tween fades the panel itself.
+            if (type == typeof(UIPlayTween)) return owner.GetComponent<UIPlayTween>() ?? Part(owner.gameObject, type);
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (type.Assembly != typeof(MonoBehaviour).Assembly)
+                bool game = type.Assembly != typeof(MonoBehaviour).Assembly && !distinct.Contains(type);
+                if (game)
                 {
                     Component found = EngineHost.SceneObjects().Select(g => g.GetComponent(type)).FirstOrDefault(x => x != null);
                     if (found != null) return found;
                 }
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(MonoBehaviour)) return null;
-                bool game = type.Assembly != typeof(MonoBehaviour).Assembly;
                 Component made = (game ? Node(type.Name) : Node(name, owner)).AddComponent(type);
                 Enqueue(queue, made);
                 return made;

@@ -37,6 +37,38 @@ namespace Example
             var onlinePane = Scene.Add<SinglePlayerPane>("OnlineCarSelect");
             var invitePane = Scene.Add<SinglePlayerPane>("InviteCarSelect");
             Component[] top = roots.Select(t => Scene.Node(t.Name).AddComponent(t)).ToArray();
+            var shop = Scene.Find<ShopMenu>();
+            shop.listBtn = new ShopBtn[7];
+            for (int tech = 0; tech < 7; tech++)
+            {
+                shop.listBtn[tech] = Scene.Add<ShopBtn>("ShopBtn" + tech, shop.transform);
+                shop.listBtn[tech].tech = tech;
+            }
+            // The tech loadout: a button a tech in the menu, three slots on the single-player pane.
+            var techMenu = Scene.Find<AssultTechMenu>();
+            techMenu.listBtn = new AssultTechButtonV2[6];
+            for (int tech = 0; tech < 6; tech++)
+            {
+                techMenu.listBtn[tech] = Scene.Add<AssultTechButtonV2>("TechBtn" + tech, techMenu.transform);
+                techMenu.listBtn[tech].tech = tech;
+                techMenu.listBtn[tech].fillerNode1 = Scene.Add<AssultTechFiller>("filler1", techMenu.listBtn[tech].transform);
+                techMenu.listBtn[tech].fillerNode1.fillerNumber = 1;
+            }
+            techMenu.listGarageAssultBtn = new AssultTechButton[3];
+            for (int slot = 0; slot < 3; slot++)
+            {
+                techMenu.listGarageAssultBtn[slot] = Scene.Add<AssultTechButton>("TechSlot" + slot, singlePane.transform);
+                techMenu.listGarageAssultBtn[slot].buttonNumber = slot;
+                techMenu.listGarageAssultBtn[slot].isSinglePlayer = true;
+            }
+            singlePane.techBtn3 = techMenu.listGarageAssultBtn[2].gameObject;
+            var tune = Scene.Find<TuneMenu>();
+            var gauges = new StateGauge[6];
+            for (int gauge = 0; gauge < 6; gauge++)
+            {
+                gauges[gauge] = Scene.Add<StateGauge>("StateGauge" + gauge, tune.transform);
+                gauges[gauge].gauge = gauge;
+            }
             var online = Scene.Find<MultiplayerPan>() ?? Scene.Add<MultiplayerPan>("MultiplayerPan");
             online.playCarSelect = online.uiPlayMultiplayerPlayer = onlinePane;
             online.playCarSelect_invite = invitePane;
@@ -72,7 +104,8 @@ namespace Example
             ((FriendGrid)grids[2]).singlePlayerpanInvite = invitePane;
             Scene.Fill(singlePane, onlinePane, invitePane);
             Scene.Fill(grids);
-            Scene.Fill(top.Concat(new Component[] { online }).ToArray());
+            Scene.Fill(top.Concat(new Component[] { online }).Concat(shop.listBtn).Concat(gauges).Concat(techMenu.listBtn).Concat(techMenu.listBtn.Select(b => b.fillerNode1))
+                .Concat(techMenu.listGarageAssultBtn).ToArray());
             Scene.Fill(missions, course, tiers);
             Scene.Fill(tiers.grid.GetComponentsInChildren<MissionCategory>());
 
@@ -86,13 +119,17 @@ namespace Example
             Scene.Find<GenuinCheck>().gameblocker.gameObject.SetActive(false);
             Scene.Find<BGMPlayer>().BGClips = new[] { new AudioClip("bgm0", 120f), new AudioClip("bgm1", 120f) };
 
-            // The achievements board sits in the single-player pane.
+            // The car price tag carries its diamond cost as a child.
+            Scene.Add<UILabel>("diamondCost", Scene.Find<StatsPanel>().carCost.transform);
+
+            // The garage holds the car's stats; the achievements board sits in the single-player pane.
+            Scene.Find<StatsPanel>().transform.SetParent(Scene.Find<GarageManager>().transform, false);
             Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);
 
             // Panels that their code opens with SetActive(true) start closed.
             var manager = Scene.Find<TitleScreenManager>();
             manager.loginMenu.label_UserName.transform.SetParent(manager.mTitlePan.transform, false);
-            foreach (Component c in new Component[] { singlePane, onlinePane, invitePane, manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager, coursePanel, tiers, missionPanel })
+            foreach (Component c in new Component[] { techMenu, shop, singlePane, onlinePane, invitePane, manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager, coursePanel, tiers, missionPanel })
                 c.gameObject.SetActive(false);
             FinishSocial();
             FinishOnline();

@@ -1,0 +1,71 @@
+// The title screen's menus: T6 course and mission select, T7 pre-race prompts, T8 tech shop, T11 promo code, T12 garage.
+using Xunit;
+
+namespace Tests
+{
+    public class MenuTests : TestKit
+    {
+        const string Promo = "type PromptPromo.input konarha";
+
+        [Fact]
+        public void MissionSelectListsATiersMissionsRefusesALockedTierAndLoadsTheRace()
+        {
+            string output = Play("click CourseSelectHelper.onEnter", "click DifficultySelect.onEnter", "click MissionCategory3.onCategoryClick", "show",
+                "click MissionCategory1.onCategoryClick", "wait 1", "show",
+                "click CourseSelectHelper.onStartMissionBtn 0", "click SinglePlayerPane.onStartButton", "wait 1", "show");
+            string[] shows = output.Split("\nscene ");
+            Assert.Contains("DIFFICULTY LOCKED!", shows[0]);
+            Assert.Contains("MissionNode(Clone)/label_name: Tutorial 1: Get Started", shows[1]);
+            Assert.Contains("MissionNode(Clone)/label_reward: 15,000CP", shows[1]);
+            Assert.StartsWith("InfiniteRun", shows[2]);
+        }
+
+        [Fact]
+        public void TechLoadoutTakesAPickedTechThenTheRecommendedOnes()
+        {
+            string output = Play("click CourseSelectHelper.onStartMissionBtn 5", "click AssultTechMenu.onEnterTech0", "click TechBtn3.onBtnClick",
+                "click AssultTechMenu.onExit", "click AssultTechMenu.onEnterTech0", "show", "click AssultTechMenu.onExit", "click SinglePlayerPane.onSinglePlayerExit",
+                "click CourseSelectHelper.onStartMissionBtn 70", "click PromptTechRecommand.onStartBtn", "click AssultTechMenu.onEnterTech0", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("TechBtn3/slotLabel: SLOT 1", shows[1]);
+            Assert.Contains("TechBtn3/label_techName: SHIELD", shows[1]);
+            Assert.Contains("TechBtn0/slotLabel: SLOT 1", shows[2]);
+            Assert.Contains("TechBtn2/slotLabel: SLOT 2", shows[2]);
+        }
+
+        [Fact]
+        public void TechShopSpendsCpAndRefusesTheRadarWithoutDiamonds()
+        {
+            string output = Play("click ShopMenu.onEnterShop", "click ShopBtn2.onBtnClick", "click ShopBtn2.onBtnClick", "click ShopMenu.onBuyBtnClick", "show",
+                "click ShopMenu.onPurchaseConfirmed", "click ShopMenu.onAttemptRadarPurchage", "click ShopMenu.onPurchaseRadarYesBtn", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("purchaseConfirmDialogue/labelTitle: CONFIRM PURCHASE:  | 2,000CP", shows[1]);
+            Assert.Contains("ShopMenu/ShopBtn2/text: 12", shows[2]);
+            Assert.Contains("Not enough diamond to purchase this item.", shows[2]);
+            Assert.Contains("CP 48000, diamonds 10", shows[2]);
+            Assert.Contains("CP 48000", Play("show"));
+        }
+
+        [Fact]
+        public void PromoCodePaysOnceAndAWrongOneIsRefused()
+        {
+            string output = Play("type PromptPromo.input nothing", "click PromptPromo.onVerifyBtn", "show", Promo, "click PromptPromo.onVerifyBtn", "wait 3", "show");
+            Assert.Contains("INCORRECT PROMO CODE!", output);
+            Assert.Contains("CP 250000, diamonds 20", output);
+            Assert.Contains("PROMOCODE HAS BEEN USED.", Play("click PromptPromo.onEnter", Promo, "click PromptPromo.onVerifyBtn", "show"));
+        }
+
+        [Fact]
+        public void GarageUnlocksACarWhenCpSufficesAndTunesIt()
+        {
+            string output = Play("click GarageManager.onEnter", "click StatsPanel.onRightButtonClick", "click StatsPanel.onUnlockCP", "show",
+                Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click StatsPanel.onUnlockCP", "click UnlockCarPrompt.onButtonYesClick", "wait 2",
+                "click TuneMenu.onEnter", "click StateGauge0.onPlusBtnPress", "click StateGauge0.onPlusBtnPress", "click TuneMenu.onUpgradeButtonClick",
+                "click UpgradePropt.onButtonYesClick", "wait 2", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("noCpPromptPan/labelTitle: NOT ENOUGH CP, GET MORE?", shows[1]);
+            Assert.Contains("StatsPanel/tpLabel: TP:8", shows[2]);
+            Assert.Contains("CP 110000", shows[2]);
+        }
+    }
+}
