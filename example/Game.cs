@@ -29,6 +29,8 @@ namespace Example
             Scene.Needs("LoadingTip", typeof(UILabel));
             Scene.Needs("ShopCPLabel", typeof(UILabel));
             Scene.Needs("MissionContainer", typeof(UIButton));
+            Scene.Needs("MissionContainer.label_reward", typeof(TweenAlpha));
+            Scene.Needs("MissionContainer.btnReceive", typeof(UIButton));
             Scene.Needs("LeaderNode", typeof(UIDragScrollView), typeof(UIWidget));
             foreach (string popup in new[] { "errorMessagePopup", "invitePopup", "releasePopup", "userNotFoundPopup" })
                 Scene.Needs("TutorialManager." + popup, typeof(UIWidget), typeof(UIPlayTween));

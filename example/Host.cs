@@ -55,7 +55,8 @@ namespace Example
         void Click(string target, string arg)
         {
             string[] parts = (target ?? "").Split('.');
-            if (parts.Length != 2 || !EngineHost.Invoke(parts[0], parts[1], arg))
+            string[] row = parts[0].Split('#');
+            if (parts.Length != 2 || !EngineHost.Invoke(row[0], parts[1], arg, row.Length > 1 ? int.Parse(row[1]) : 0))
                 output.WriteLine("no handler " + target);
             EngineHost.Frame();
         }

@@ -105,13 +105,13 @@ namespace Example
             }
         }
 
-        /// <summary>Adds a part; a play tween comes with the fade it plays (hidden at the start of a forward play).</summary>
+        /// <summary>Adds a part; a fade (alone or with the play tween that plays it) goes from hidden to shown.</summary>
         static Component Part(GameObject go, Type part)
         {
             Component c = go.AddComponent(part);
-            if (c is UIPlayTween && go.GetComponent<TweenAlpha>() == null)
+            TweenAlpha fade = c as TweenAlpha ?? (c is UIPlayTween && go.GetComponent<TweenAlpha>() == null ? go.AddComponent<TweenAlpha>() : null);
+            if (fade != null)
             {
-                var fade = go.AddComponent<TweenAlpha>();
                 fade.from = 0f;
                 fade.to = 1f;
                 fade.duration = 0.3f;

@@ -131,6 +131,14 @@ namespace Example
             manager.loginMenu.label_UserName.transform.SetParent(manager.mTitlePan.transform, false);
             foreach (Component c in new Component[] { techMenu, shop, singlePane, onlinePane, invitePane, manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager, coursePanel, tiers, missionPanel })
                 c.gameObject.SetActive(false);
+            // Popups and dialogues start closed; a popup's title, written in the scene, is shown here as its name.
+            foreach (PopupPrompt popup in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<PopupPrompt>()).ToArray())
+            {
+                if (popup.title.text == "") popup.title.text = popup.name;
+                popup.gameObject.SetActive(false);
+            }
+            foreach (ConfirmDialogue dialogue in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<ConfirmDialogue>()).ToArray())
+                dialogue.gameObject.SetActive(false);
             FinishSocial();
             FinishOnline();
         }

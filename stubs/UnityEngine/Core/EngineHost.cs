@@ -278,13 +278,14 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Calls a named method on the first component of that type name, or on the object of that name, active ones
-        /// first (a button's handler may sit on a closed panel that it opens).</summary>
-        public static bool Invoke(string typeName, string method, string arg)
+        /// <summary>Calls a named method on the first (or index-th) component of that type name, or on the object of that
+        /// name, active ones first (a button's handler may sit on a closed panel that it opens).</summary>
+        public static bool Invoke(string typeName, string method, string arg, int index = 0)
         {
             Func<MonoBehaviour, bool> named = b => !b.destroyed && (b.GetType().Name == typeName
                 || b.gameObject.name == typeName && FindMethod(b.GetType(), method, arg == null ? 0 : 1) != null);
-            MonoBehaviour target = Behaviours().FirstOrDefault(b => named(b) && b.gameObject.activeInHierarchy) ?? Behaviours().FirstOrDefault(named);
+            MonoBehaviour target = Behaviours().Where(b => named(b) && b.gameObject.activeInHierarchy).Skip(index).FirstOrDefault()
+                ?? Behaviours().Where(named).Skip(index).FirstOrDefault();
             if (target == null) return false;
             MethodInfo m = FindMethod(target.GetType(), method, arg == null ? 0 : 1);
             if (m == null) return false;
