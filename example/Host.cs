@@ -55,7 +55,9 @@ namespace Example
         void Click(string target, string arg)
         {
             string[] parts = (target ?? "").Split('.');
-            if (parts.Length != 2 || !EngineHost.Invoke(parts[0], parts[1], arg))
+            string[] type = parts[0].Split('[', ']'); // Type[n]: the n-th component of that type (from 0)
+            int index = type.Length > 1 && int.TryParse(type[1], out int n) ? n : 0;
+            if (parts.Length != 2 || !EngineHost.Invoke(type[0], parts[1], arg, index))
                 output.WriteLine("no handler " + target);
             EngineHost.Frame();
         }

@@ -278,12 +278,12 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Calls a named method on the first component of that type name, active ones first (a button's handler may
-        /// sit on a closed panel that it opens).</summary>
-        public static bool Invoke(string typeName, string method, string arg)
+        /// <summary>Calls a named method on the first (or index-th) component of that type name, active ones first (a button's
+        /// handler may sit on a closed panel that it opens).</summary>
+        public static bool Invoke(string typeName, string method, string arg, int index = 0)
         {
-            MonoBehaviour target = Behaviours().FirstOrDefault(b => !b.destroyed && b.GetType().Name == typeName && b.gameObject.activeInHierarchy)
-                ?? Behaviours().FirstOrDefault(b => !b.destroyed && b.GetType().Name == typeName);
+            MonoBehaviour target = Behaviours().Where(b => !b.destroyed && b.GetType().Name == typeName)
+                .OrderBy(b => b.gameObject.activeInHierarchy ? 0 : 1).ElementAtOrDefault(index);
             if (target == null) return false;
             MethodInfo m = FindMethod(target.GetType(), method, arg == null ? 0 : 1);
             if (m == null) return false;
