@@ -79,7 +79,10 @@ namespace Example
                             for (int i = 0; i < size; i++) array.SetValue(Blank(array.GetType().GetElementType(), f.Name + i, c.transform, queue), i);
                             f.SetValue(c, array);
                         }
-                        else if (typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.IsGenericType) { if (value == null) f.SetValue(c, Activator.CreateInstance(f.FieldType)); }
+                        else if (typeof(IList).IsAssignableFrom(f.FieldType) && f.FieldType.IsGenericType) {
+                            // A list of a generic type (such as dictionaries) is not saved with the scene: it stays null.
+                            if (value == null && !f.FieldType.GetGenericArguments()[0].IsGenericType) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                        }
                         else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)value == null)
                         {
                             Transform place = boxed.Contains(t.Name + "." + f.Name) ? Node(f.Name + "Box", c.transform).transform : c.transform;

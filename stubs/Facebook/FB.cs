@@ -103,6 +103,7 @@ namespace Facebook
                 requests.Add(product);
                 string paid = testPurchase;
                 testPurchase = null;
+                if (paid == null) UnityEngine.Debug.Log("Facebook payment not completed: " + product);
                 Answer(callback, paid != null ? new FBResult(paid)
                     : new FBResult("{\"error_code\":\"payment_not_completed\",\"error_message\":\"the payment was not completed\"}", "the payment was not completed"));
             }

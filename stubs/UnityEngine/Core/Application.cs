@@ -59,10 +59,12 @@ namespace UnityEngine
             lastOpenedURL = url;
             Debug.Log("OpenURL " + url);
         }
-        public static void ExternalEval(string script) { externalCalls.Add(script); }
-        public static void ExternalCall(string functionName, params object[] args)
+        public static void ExternalEval(string script) { External(script); }
+        public static void ExternalCall(string functionName, params object[] args) { External(functionName + "(" + string.Join(",", args) + ")"); }
+        static void External(string call)
         {
-            externalCalls.Add(functionName + "(" + string.Join(",", args) + ")");
+            externalCalls.Add(call);
+            Debug.Log("page script: " + call);
         }
         public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot " + filename); }
     }
