@@ -12,6 +12,11 @@ public class KongregateHelper : MonoBehaviour {
 	string username;
 	string gameAuthToken;
 
+	void Start()
+	{
+		initKongregate();
+	}
+
 	public void initKongregate()
 	{
 		Application.ExternalEval(

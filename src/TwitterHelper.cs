@@ -16,6 +16,7 @@ public class TwitterHelper : MonoBehaviour
 	public UIInput inputText;
 	public BasicPane twitterPane;
 	public PopupPrompt twitterPopup;
+	public FreeCpGrid freecpGrid;
 
 	Twitter.RequestTokenResponse m_RequestTokenResponse ;
 	Twitter.AccessTokenResponse m_AccessTokenResponse ;
@@ -126,6 +127,7 @@ public class TwitterHelper : MonoBehaviour
 			SaveDataManager.saveBool("KEY_PROMPT_TWITTER", true);
 			twitterPane.onExit ();
 			twitterPopup.onExit();
+			freecpGrid.updateList();
 		}
 		else
 		{
