@@ -55,8 +55,9 @@ namespace Example
         void Click(string target, string arg)
         {
             string[] parts = (target ?? "").Split('.');
-            string[] row = parts[0].Split('#');
-            if (parts.Length != 2 || !EngineHost.Invoke(row[0], parts[1], arg, row.Length > 1 ? int.Parse(row[1]) : 0))
+            string[] type = parts[0].Split('[', ']'); // Type[n]: the n-th component of that type (from 0)
+            int index = type.Length > 1 && int.TryParse(type[1], out int n) ? n : 0;
+            if (parts.Length != 2 || !EngineHost.Invoke(type[0], parts[1], arg, index))
                 output.WriteLine("no handler " + target);
             EngineHost.Frame();
         }

@@ -282,10 +282,9 @@ namespace UnityEngine
         /// name, active ones first (a button's handler may sit on a closed panel that it opens).</summary>
         public static bool Invoke(string typeName, string method, string arg, int index = 0)
         {
-            Func<MonoBehaviour, bool> named = b => !b.destroyed && (b.GetType().Name == typeName
-                || b.gameObject.name == typeName && FindMethod(b.GetType(), method, arg == null ? 0 : 1) != null);
-            MonoBehaviour target = Behaviours().Where(b => named(b) && b.gameObject.activeInHierarchy).Skip(index).FirstOrDefault()
-                ?? Behaviours().Where(named).Skip(index).FirstOrDefault();
+            MonoBehaviour target = Behaviours().Where(b => !b.destroyed && (b.GetType().Name == typeName
+                    || b.gameObject.name == typeName && FindMethod(b.GetType(), method, arg == null ? 0 : 1) != null))
+                .OrderBy(b => b.gameObject.activeInHierarchy ? 0 : 1).ElementAtOrDefault(index);
             if (target == null) return false;
             MethodInfo m = FindMethod(target.GetType(), method, arg == null ? 0 : 1);
             if (m == null) return false;
