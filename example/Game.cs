@@ -48,7 +48,7 @@ namespace Example
                 Scene.Needs(owner + ".repairAffect", typeof(ParticleSystem));
             }
             Scene.Boxed("LeaderNode.label_rank2", "ReplyPan.inputTo", "AppReqNode.check1", "StatsPanel.labelCostDia");
-            Scene.Distinct(typeof(PopupPrompt), typeof(ConfirmDialogue));
+            Scene.Distinct(typeof(PopupPrompt), typeof(ConfirmDialogue), typeof(UITip));
             Scene.Holds("AssultTechButton.list_icon", 10);
             Scene.Holds("TutorialManager.garageTip", 4);
             Scene.Needs("TutorialManager.garageTip", typeof(UILabel), typeof(TweenAlpha));

@@ -28,7 +28,8 @@ namespace Example
 
         public static void Boxed(params string[] fields) { boxed.UnionWith(fields); }
 
-        /// <summary>Game types of which each field holds its own object under its owner (popups, dialogues), not the scene's one.</summary>
+        /// <summary>Game types of which each field holds its own object under its owner (popups, dialogues, tips), not the
+        /// scene's one; such a type's field on one of its own kind (the next tip of a chain) stays empty.</summary>
         static readonly HashSet<Type> distinct = new HashSet<Type>();
 
         public static void Distinct(params Type[] types) { distinct.UnionWith(types); }
@@ -95,7 +96,8 @@ namespace Example
                             // A list of a generic type (such as dictionaries) is not saved with the scene: it stays null.
                             if (value == null && !f.FieldType.GetGenericArguments()[0].IsGenericType) f.SetValue(c, Activator.CreateInstance(f.FieldType));
                         }
-                        else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)value == null)
+                        else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)value == null
+                            && !(distinct.Contains(f.FieldType) && f.FieldType.IsInstanceOfType(c)))
                         {
                             Transform place = boxed.Contains(t.Name + "." + f.Name) ? Node(f.Name + "Box", c.transform).transform : c.transform;
                             UnityEngine.Object made = Blank(f.FieldType, f.Name, place, queue);

@@ -1,4 +1,5 @@
-// The title screen's menus: T6 course and mission select, T7 pre-race prompts, T8 tech shop, T11 promo code, T12 garage.
+// The title screen's menus: T6 course and mission select, T7 tech loadout, T8 tech shop, T11 promo code, T12 garage,
+// T13 achievements, T5 the quit dialogue.
 using Xunit;
 
 namespace Tests
@@ -66,6 +67,27 @@ namespace Tests
             Assert.Contains("noCpPromptPan/labelTitle: NOT ENOUGH CP, GET MORE?", shows[1]);
             Assert.Contains("StatsPanel/tpLabel: TP:8", shows[2]);
             Assert.Contains("CP 110000", shows[2]);
+        }
+    
+        [Fact]
+        public void AchievementOfABoughtCarPaysOnce()
+        {
+            string output = Play(Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click GarageManager.onEnter", "click StatsPanel.onRightButtonClick",
+                "click StatsPanel.onUnlockCP", "click UnlockCarPrompt.onButtonYesClick", "wait 2", "click GarageManager.onExit",
+                "click CourseSelectHelper.onStartMissionBtn 5", "wait 2", "click MissionContainer[10].receiveCP", "wait 3", "show",
+                "click MissionContainer[10].receiveCP", "wait 3", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("label_descr: BUY A NEW CAR\nSinglePlayerPane/MissionGrid/grid/MissionContainer(Clone)/label_reward: RECEIVED", shows[1]);
+            Assert.Contains("CP 210000", shows[1]);
+            Assert.Contains("CP 210000", shows[2]);
+        }
+
+        [Fact]
+        public void EscapeAsksBeforeQuitting()
+        {
+            string output = Play("key Escape", "show", "click PanelEnter.onQuitGame", "show");
+            Assert.Contains("PanelEnter/quitDialogue/labelTitle: quitDialogue", output);
+            Assert.Equal(2, output.Split("scene TitleScreen").Length); // the program ended before the second show
         }
     }
 }

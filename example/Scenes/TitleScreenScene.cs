@@ -131,14 +131,19 @@ namespace Example
             manager.loginMenu.label_UserName.transform.SetParent(manager.mTitlePan.transform, false);
             foreach (Component c in new Component[] { techMenu, shop, singlePane, onlinePane, invitePane, manager.loginMenu, manager.playerFinish, manager.multiPlayerFinish, manager.garageManager, coursePanel, tiers, missionPanel })
                 c.gameObject.SetActive(false);
-            // Popups and dialogues start closed; a popup's title, written in the scene, is shown here as its name.
+            // Popups, tips and dialogues start closed; a title written in the scene is shown here as the popup's name.
             foreach (PopupPrompt popup in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<PopupPrompt>()).ToArray())
             {
                 if (popup.title.text == "") popup.title.text = popup.name;
                 popup.gameObject.SetActive(false);
             }
+            foreach (UITip tip in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UITip>()).ToArray())
+                tip.gameObject.SetActive(false);
             foreach (ConfirmDialogue dialogue in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<ConfirmDialogue>()).ToArray())
+            {
+                if (dialogue.labelTitle.text == "") dialogue.labelTitle.text = dialogue.name;
                 dialogue.gameObject.SetActive(false);
+            }
             FinishSocial();
             FinishOnline();
         }
