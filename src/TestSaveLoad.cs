@@ -24,6 +24,6 @@ public class TestSaveLoad : MonoBehaviour {
 	public void load()
 	{
 		if( ES2.Exists("myInt") )
-			Debug.Log( ES2.LoadList<int>("int") );
+			Debug.Log( ES2.LoadList<int>("myInt") );
 	}
 }
