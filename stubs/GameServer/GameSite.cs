@@ -1,4 +1,4 @@
-// Stand-in for the game's web server scripts (login, register, ES2, epochTime, leaderboard, leaderboardQ, getMsg, sendMsg, baseVersion .php): accounts, scores, cloud saves and messages.
+// Stand-in for the game's web server scripts (login, register, index (a test's register), ES2, epochTime, leaderboard, leaderboardQ, getMsg, sendMsg, baseVersion .php): accounts, scores, cloud saves and messages.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -97,6 +97,7 @@ public class GameSite
             {
                 case "login.php": return Login(q);
                 case "register.php": return Register(q);
+                case "index.php": return Register(q).Split(',')[0]; // TestSendRequest's register: "register success"
                 case "ES2.php": return CloudSave(q);
                 case "epochTime.php": return Now().ToString(CultureInfo.InvariantCulture);
                 case "baseVersion.php": return baseVersion.ToString(CultureInfo.InvariantCulture);
