@@ -14,7 +14,7 @@ namespace Example
             Scene.Needs("UITip", typeof(UIWidget), typeof(TweenAlpha));
             Scene.Needs("ReplyPan", typeof(UIPanel), typeof(TweenAlpha));
             Scene.Needs("SettingsMenu", typeof(UIPanel), typeof(TweenAlpha));
-            Scene.Needs("ConfirmDialogue", typeof(UIPanel), typeof(UIWidget));
+            Scene.Needs("ConfirmDialogue", typeof(UIPanel), typeof(UIWidget), typeof(UIPlayTween));
             Scene.Needs("Countdown", typeof(PlayTweenPlayer), typeof(UIPanel));
             Scene.Needs("PanelEnter", typeof(UIPanel), typeof(UIPlayTween));
             Scene.Needs("LeaderBoardPan", typeof(UIPanel), typeof(UIPlayTween));

@@ -134,8 +134,6 @@ namespace Example
         {
             if (type == typeof(GameObject)) return Node(name, owner);
             if (type == typeof(Transform)) return Node(name, owner).transform;
-            // A panel's play tween fades the panel itself.
-            if (type == typeof(UIPlayTween)) return owner.GetComponent<UIPlayTween>() ?? Part(owner.gameObject, type);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 bool game = type.Assembly != typeof(MonoBehaviour).Assembly && !distinct.Contains(type);

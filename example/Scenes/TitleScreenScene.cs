@@ -142,6 +142,7 @@ namespace Example
             foreach (ConfirmDialogue dialogue in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<ConfirmDialogue>()).ToArray())
             {
                 if (dialogue.labelTitle.text == "") dialogue.labelTitle.text = dialogue.name;
+                dialogue.playTween = dialogue.GetComponent<UIPlayTween>(); // a dialogue's play tween fades the dialogue itself
                 dialogue.gameObject.SetActive(false);
             }
             FinishSocial();
