@@ -1,4 +1,5 @@
-// The host's part: the typed commands that stand for a player's input (click, type, key, hold, release, wait, show, quit).
+// The host's part: the typed commands that stand for a player's input (click, type, key, hold, release, wait, show, quit),
+// and `peer` for another online player.
 using System;
 using System.Globalization;
 using System.IO;
@@ -45,8 +46,11 @@ namespace Example
                     if (words[0] != "hold") Input.ReleaseKey(key);
                     EngineHost.Frame();
                     break;
+                case "peer":
+                    Peer(words.ElementAtOrDefault(1), (words.ElementAtOrDefault(2) ?? "").Split(' '));
+                    break;
                 default:
-                    output.WriteLine("unknown command " + words[0] + " (click, type, key, hold, release, wait, show, quit)");
+                    output.WriteLine("unknown command " + words[0] + " (click, type, key, hold, release, wait, show, peer, quit)");
                     break;
             }
             return !Application.quitRequested;
@@ -59,6 +63,17 @@ namespace Example
             int index = type.Length > 1 && int.TryParse(type[1], out int n) ? n : 0;
             if (parts.Length != 2 || !EngineHost.Invoke(type[0], parts[1], arg, index))
                 output.WriteLine("no handler " + target);
+            EngineHost.Frame();
+        }
+
+        /// <summary>Another player, through the room server's host calls: `peer join name [room]` enters the local
+        /// player's room (or a new room of that name, as its first player), `peer ready name` sets that player's "isReady".</summary>
+        void Peer(string act, string[] args)
+        {
+            PhotonPlayer other = PhotonNetwork.otherPlayers.FirstOrDefault(p => p.name == args[0]);
+            if (act == "join") PhotonHost.AddRemotePlayer(args[0], args.Length > 1 ? PhotonHost.CreateRemoteRoom(args[1], null, 5) : PhotonNetwork.room);
+            else if (act == "ready" && other != null) PhotonHost.SetRemoteProperties(other, new ExitGames.Client.Photon.Hashtable { { "isReady", true } });
+            else output.WriteLine("no peer " + act + " " + args[0]);
             EngineHost.Frame();
         }
 
