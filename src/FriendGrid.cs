@@ -168,11 +168,11 @@ public class FriendGrid : MonoBehaviour
         roomNumber = UnityEngine.Random.Range(0, 9999999);
         List<string> notOnlineList = new List<string>();
 
-        foreach (string username in selected)
-        {
 			// Invites go only to users rushChat reports online. Offline names are gathered for the
 			// not-found notice instead of a room being created.
 			if(rushChat != null && rushChat.isReadyToInvite){
+        foreach (string username in selected)
+        {
 				bool isOnline = rushChat.isUserOnline(username);
             	if (isOnline)
             	{
@@ -182,6 +182,7 @@ public class FriendGrid : MonoBehaviour
             	{
                 	notOnlineList.Add(username);
             	}
+        }
             
             	if (notOnlineList.Count > 0)
             	{
@@ -194,7 +195,6 @@ public class FriendGrid : MonoBehaviour
 			}else{
 				TutorialManager.instance.onErrorMessage("INVITE FUNCTION IS NOT ONLINE AT THE MOMENT, PLEASE TRY AGAIN LATER");
 			}
-        }
         
     }
 

@@ -1,4 +1,12 @@
 // Online play from the title screen: T19 multiplayer lobby and room, T18 IRC friends on a phone.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +36,162 @@ namespace Tests
             Assert.StartsWith("InfiniteRun", shows[3]);
             Assert.Contains("CP 50000", shows[3]);
             Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void IrcFriendsShowOnlineGetAnInviteAndTheirInviteAndMailPingReachThePlayer()
+        {
+            settings["GAME_PLATFORM"] = "Android";
+            StartServer();
+            Register("racer_one", "click FriendGrid.onEnter", "type FriendGrid.inputName Ann", "click FriendGrid.addNameToList",
+                "type FriendGrid.inputName Bob", "click FriendGrid.addNameToList");
+            StartIrc();
+            using (var ann = new IrcPeer(settings["GAME_IRC_SERVER"], "Ann"))
+            {
+                Action joined = () => { ann.WaitFor(" JOIN "); Thread.Sleep(300); };
+                string invite = null;
+                string output = PlayLive(joined, "click FriendGrid.onEnter", "wait 4.5", "show", "click FriendContainer[0].toggleSelect", "click FriendContainer[1].toggleSelect",
+                    "click FriendGrid.sendMessage", "wait 1", "show", (Action)(() => Thread.Sleep(300)), "click FriendContainer[1].toggleSelect", "click FriendGrid.sendMessage",
+                    "wait 1", "show", (Action)(() => { ann.WaitFor(",inv,Ann,"); invite = ann.WaitFor(",inv,Ann,"); }));
+                string[] shows = output.Split("\nscene ");
+                Assert.Contains("RushChat/labelUserName: WELCOME racer_one", shows[1]);
+                Assert.Matches("labelUsername: Ann\n.*labelOnline: ONLINE\n.*labelUsername: Bob\n.*labelOnline: OFFLINE", shows[1]);
+                Assert.Contains("Bob IS NOT ONLINE TO RECEIVE THE INVITE.", shows[2]);
+                Assert.DoesNotContain("Room:", shows[2]);
+                Assert.Contains("listRoomLabel: Room: " + invite.Split(',')[3] + " |", shows[4]);
+                Assert.Contains("listDisplayNode0/nameLabel: racer_one - WAITING", shows[4]);
+
+                ann.WaitFor(" QUIT ");
+                output = output + PlayLive(joined, (Action)(() =>
+                {
+                    SendMail("racer_one", "race me");
+                    ann.Send("PRIVMSG #RushHour :,inv,racer_one,4242,0,25000,0");
+                    ann.Send("PRIVMSG #RushHour :,racer_one");
+                    Thread.Sleep(300);
+                }), "peer join Ann 4242", "wait 1", "show", "click MultiplayerPan.onAcceptRequest", "wait 1", "show");
+                shows = output.Split("\nscene ");
+                Assert.Contains("RECEIVED MULTIPLAYER INVITATION | FROM: Ann", shows[8]);
+                Assert.Contains("YOU HAVE RECEIVED 1 NEW MESSAGE", shows[8]);
+                Assert.Contains("listRoomLabel: Room: 4242 |      Player: 2/5", shows[9]);
+                Assert.Contains("listDisplayNode0/nameLabel: Ann - WAITING", shows[9]);
+                Assert.DoesNotContain("Exception", output);
+            }
+        }
+
+        Process irc;
+        string ircDir;
+
+        /// <summary>Starts Debian's ngircd on a free port of 127.0.0.1 with a private configuration and points the program at it.</summary>
+        void StartIrc()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            ircDir = Directory.CreateTempSubdirectory("racing-irc-").FullName;
+            Directory.CreateDirectory(Path.Combine(ircDir, "conf.d"));
+            File.WriteAllText(Path.Combine(ircDir, "ngircd.conf"), "[Global]\nName = irc.test.local\nInfo = test server\nAdminInfo1 = test\nAdminInfo2 = test\n" +
+                "AdminEMail = admin@irc.test.local\nListen = 127.0.0.1\nPorts = " + port + "\nMotdPhrase = test\n[Limits]\nMaxNickLength = 30\nMaxConnectionsIP = 0\n" +
+                "[Options]\nDNS = no\nIdent = no\nPAM = no\nIncludeDir = " + Path.Combine(ircDir, "conf.d") + "\n");
+            irc = Process.Start(new ProcessStartInfo("ngircd", "-n -f " + Path.Combine(ircDir, "ngircd.conf")) { RedirectStandardOutput = true, RedirectStandardError = true });
+            irc.BeginOutputReadLine(); irc.BeginErrorReadLine();
+            settings["GAME_IRC_SERVER"] = "127.0.0.1:" + port;
+            for (int i = 0; i < 100; i++)
+                try { new TcpClient("127.0.0.1", port).Dispose(); return; }
+                catch (SocketException) { Thread.Sleep(100); }
+        }
+
+        void SendMail(string to, string msg)
+        {
+            string hash = MD5.Md5Sum(WWW.EscapeURL(to) + Queries.getSecretKey());
+            using (var http = new System.Net.Http.HttpClient())
+                Assert.Equal("sent", http.GetStringAsync(settings["GAME_SERVER_URL"] + "/sendMsg.php?username=" + to + "&msg=" + WWW.EscapeURL(msg) + "&hash=" + hash + "&sender=Ann").Result);
+        }
+
+        public override void Dispose()
+        {
+            if (irc != null && !irc.HasExited) irc.Kill(true);
+            irc?.Dispose();
+            if (ircDir != null) Directory.Delete(ircDir, true);
+            base.Dispose();
+        }
+
+        /// <summary>Like Play, but an Action step runs in the test once the program has shown all typed before it.</summary>
+        string PlayLive(params object[] steps)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            foreach (var pair in settings) start.Environment[pair.Key] = pair.Value;
+            using (Process p = Process.Start(start))
+            {
+                var errors = p.StandardError.ReadToEndAsync();
+                var output = new StringBuilder();
+                int typed = 0, shown = 0;
+                foreach (object step in steps)
+                {
+                    p.StandardInput.WriteLine(step as string ?? "show");
+                    if ((step as string ?? "show") == "show") typed++;
+                    if (!(step is Action action)) continue;
+                    for (string line; shown < typed && (line = p.StandardOutput.ReadLine()) != null; output.AppendLine(line))
+                        if (line.StartsWith("CP ")) shown++;
+                    action();
+                }
+                p.StandardInput.WriteLine("quit");
+                output.Append(p.StandardOutput.ReadToEnd());
+                if (!p.WaitForExit(120000)) p.Kill(true);
+                return output + errors.Result;
+            }
+        }
+
+        /// <summary>A second IRC user in the game's channel, speaking plain IRC over TCP.</summary>
+        sealed class IrcPeer : IDisposable
+        {
+            readonly TcpClient client;
+            readonly StreamWriter writer;
+            readonly List<string> lines = new List<string>();
+
+            public IrcPeer(string server, string nick)
+            {
+                string[] hostPort = server.Split(':');
+                client = new TcpClient(hostPort[0], int.Parse(hostPort[1]));
+                writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+                var reader = new StreamReader(client.GetStream());
+                new Thread(() =>
+                {
+                    try
+                    {
+                        for (string line; (line = reader.ReadLine()) != null;)
+                        {
+                            if (line.StartsWith("PING")) Send("PONG" + line.Substring(4));
+                            lock (lines) { lines.Add(line); Monitor.PulseAll(lines); }
+                        }
+                    }
+                    catch (IOException) { }
+                }) { IsBackground = true }.Start();
+                Send("NICK " + nick);
+                Send("USER " + nick + " 0 * :" + nick);
+                Send("JOIN #RushHour");
+                WaitFor(" 366 ");
+            }
+
+            public void Send(string line) { lock (writer) writer.WriteLine(line); }
+
+            /// <summary>The first line received that holds the text (waiting up to 10 s), after forgetting the lines before it.</summary>
+            public string WaitFor(string text)
+            {
+                lock (lines)
+                {
+                    DateTime end = DateTime.Now.AddSeconds(10);
+                    int i;
+                    while ((i = lines.FindIndex(l => l.Contains(text))) < 0 && Monitor.Wait(lines, end - DateTime.Now > TimeSpan.Zero ? end - DateTime.Now : TimeSpan.Zero)) { }
+                    if (i < 0) throw new TimeoutException("IRC: no line with " + text);
+                    string found = lines[i];
+                    lines.RemoveRange(0, i + 1);
+                    return found;
+                }
+            }
+
+            public void Dispose() { client.Dispose(); }
         }
     }
 }

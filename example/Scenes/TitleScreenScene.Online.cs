@@ -1,5 +1,5 @@
-// The title's online pieces: the bet menu inside the multiplayer pane; the room display (player rows, the ready
-// button and the room chat) inside the invite car select.
+// The title's online pieces: the bet menu inside the multiplayer pane and the panels it closes on accepting an invite;
+// the room display (player rows, the ready button and the room chat) inside the invite car select.
 using UnityEngine;
 
 namespace Example
@@ -18,6 +18,15 @@ namespace Example
             var online = Scene.Find<MultiplayerPan>();
             online.betScreen.transform.SetParent(online.transform, false);
             online.betScreen.gameObject.SetActive(false);
+            // What the pane closes on accepting an invite.
+            var manager = Scene.Find<TitleScreenManager>();
+            online.uiPlayLoadingScreen = Scene.Find<LoadingScreen>().GetComponent<UIPlayTween>();
+            online.playBetSelect = online.betScreen.GetComponent<PlayTweenPlayer>();
+            online.playUserLogin = manager.loginMenu.GetComponent<PlayTweenPlayer>();
+            online.uiPlaySinglePlayerFinish = manager.playerFinish.gameObject;
+            online.uiPlayMultiplayerFinish = manager.multiPlayerFinish.gameObject;
+            online.coursePanGo = Scene.Find<CourseSelectHelper>().transform.parent.gameObject;
+            online.settingsPageGo = Scene.Find<SettingsMenu>().gameObject;
             var room = Scene.Find<RoomDisplay>();
             room.carSelect = online.playCarSelect_invite;
             room.transform.SetParent(room.carSelect.transform, false);
