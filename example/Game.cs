@@ -46,6 +46,9 @@ namespace Example
             }
             Scene.Boxed("LeaderNode.label_rank2", "ReplyPan.inputTo", "AppReqNode.check1", "StatsPanel.labelCostDia");
             Scene.Holds("AssultTechButton.list_icon", 10);
+            Scene.Holds("TechButton.list_icon", 7);
+            Scene.Holds("AI_ParticleController.list_rimsparkParticle", 4);
+            Scene.Holds("AI_ParticleController.tailLight", 2);
             Scene.Holds("LeaderboardTags.tag", 4);
             Scene.Holds("LeaderboardTags.tagHighlighted", 4);
             Scene.Holds("LeaderNode.crowns", 3);
@@ -53,6 +56,12 @@ namespace Example
             Scene.Needs("LeaderGrid.scrollview", typeof(UIPanel));
             foreach (string panel in new[] { "AssultTechFiller", "GarageManager", "LoadingScreen", "MultiplayerFinish", "RevivePanel", "ScorePanPlayer", "SinglePlayerFinish" })
                 Scene.Needs(panel, typeof(UIPlayTween));
+            Scene.Needs("LoadingScreen", typeof(UIPlayTween), typeof(PlayTweenPlayer));
+            foreach (string part in new[] { "labelLapResult", "labelDailyRank", "rankLetters" })
+                Scene.Needs("SinglePlayerFinish." + part, typeof(TweenAlpha), typeof(TweenScale));
+            Scene.Holds("SinglePlayerFinish.listRankLetters", 6);
+            Scene.Holds("PromptTechRecommand.techIcons0", 7);
+            Scene.Holds("PromptTechRecommand.techIcons1", 7);
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();
             EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);

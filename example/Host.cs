@@ -80,6 +80,17 @@ namespace Example
             foreach (UILabel label in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UILabel>()))
                 if (label.isVisible && !string.IsNullOrEmpty(label.text))
                     text.WriteLine(Path(label.transform) + ": " + label.text.Replace("\n", " | "));
+            // Bars and markers the scene names (a gauge's fill, a marker's place on its meter), and sliders.
+            foreach (UISprite bar in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UISprite>()))
+                if (bar.isVisible && bar.spriteName != "")
+                    text.WriteLine(Path(bar.transform) + ": (" + bar.spriteName + ") " + Math.Round(bar.fillAmount * 100) + "%"
+                        + (bar.transform.localPosition == Vector3.zero ? "" : FormattableString.Invariant($" at {bar.transform.localPosition.x:0},{bar.transform.localPosition.y:0}")));
+            // What is on the road, by the tags the scripts test (a tagged part under a same-tagged object counts once).
+            var road = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.tag != "MainCamera"
+                && (g.transform.parent == null || g.transform.parent.gameObject.tag != g.tag)).GroupBy(g => g.tag).Select(t => t.Key + " " + t.Count());
+            if (road.Any()) text.WriteLine("on the road: " + string.Join(", ", road));
+            foreach (UISlider slider in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UISlider>()))
+                if (slider.gameObject.activeInHierarchy && !(slider is UIScrollBar)) text.WriteLine(Path(slider.transform) + ": " + Math.Round(slider.value * 100) + "%");
             text.Write(Game.Purse());
             return text.ToString();
         }

@@ -28,6 +28,9 @@ namespace Example
 
         public static void Boxed(params string[] fields) { boxed.UnionWith(fields); }
 
+        /// <summary>Fields ("Type.field") that the scene being built leaves empty; its builder sets and clears them.</summary>
+        public static readonly HashSet<string> leftEmpty = new HashSet<string>();
+
         /// <summary>A new object under the parent (or at the root) holding a component of type T.</summary>
         public static T Add<T>(string name, Transform parent = null) where T : Component
         {
@@ -68,7 +71,7 @@ namespace Example
                 for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                        if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || leftEmpty.Contains(t.Name + "." + f.Name)) continue;
                         object value = f.GetValue(c);
                         if (f.FieldType == typeof(string)) { if (value == null) f.SetValue(c, ""); }
                         else if (f.FieldType.IsArray)

@@ -58,6 +58,9 @@ public class CarGenerator : MonoBehaviour {
 			police.backGunMuzzle = new Transform[] { police.backGun[0].transform, police.backGun[1].transform };
 			police.ShellMainGun = shellsOf(police.mainGunMuzzle);
 			police.ShellBackGun = shellsOf(police.backGunMuzzle);
+			foreach (TargetFollower follower in police.GetComponentsInChildren<TargetFollower>(true)) {
+				follower.gunController = policeWeapon;
+			}
 			listPoliceCar.Add(police);
 		}
 	}

@@ -63,6 +63,21 @@ namespace Example
             Scene.Find<GenuinCheck>().gameblocker.gameObject.SetActive(false);
             Scene.Find<BGMPlayer>().BGClips = new[] { new AudioClip("bgm0", 120f), new AudioClip("bgm1", 120f) };
 
+            // The course screen sits in the panel that it fades in and closes.
+            var coursePanel = Scene.Add<UIPanel>("CoursePanel");
+            coursePanel.gameObject.AddComponent<TweenAlpha>().enabled = false;
+            Scene.Find<CourseSelectHelper>().transform.SetParent(coursePanel.transform, false);
+
+            // The single-player finish screen: its record pane, rank letters, and the steps its tweens call when they end.
+            var finish = Scene.Find<SinglePlayerFinish>();
+            Scene.Fill(Scene.Add<RecordPane>("RecordPane", finish.transform));
+            finish.mayham.transform.SetParent(finish.transform, false);
+            for (int i = 0; i < finish.listRankLetters.Length; i++) finish.listRankLetters[i].spriteName = "rank" + i;
+            finish.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(finish.mayham, "animateMayham"));
+            finish.labelLapResult.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(finish, "onRankEnter"));
+            finish.labelLapResult.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onEnterDailyRank"));
+            finish.rankLetters.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onRankEnterFinished"));
+
             // The achievements board sits in the single-player pane.
             Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);
 

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UITweener: the base of the tweens; moves a factor from 0 to 1 (or back) over its duration in game time.
 using System;
+using System.Collections.Generic;
 using AnimationOrTween;
 using UnityEngine;
 
@@ -13,6 +14,9 @@ public abstract class UITweener : MonoBehaviour, ICloneState
     /// <summary>True (NGUI's default) runs the tween on unscaled time, so it plays while the game is paused.</summary>
     public bool ignoreTimeScale = true;
     public int tweenGroup;
+    /// <summary>Called when a Once tween reaches its end (either way).</summary>
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+    internal event Action finished;
 
     bool mStarted;
     float mStartTime;
@@ -60,6 +64,8 @@ public abstract class UITweener : MonoBehaviour, ICloneState
             mFactor = mSign > 0f ? 1f : 0f;
             Sample(mFactor, true);
             enabled = false;
+            EventDelegate.Execute(onFinished);
+            finished?.Invoke();
         }
         else Sample(mFactor, false);
     }

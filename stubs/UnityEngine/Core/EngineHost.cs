@@ -22,6 +22,8 @@ namespace UnityEngine
         static AsyncOperation pendingOperation;
 
         internal static bool BuildingPrefab { get; private set; }
+        /// <summary>Changes whenever objects or components enter or leave the scene (physics keeps its collider list by it).</summary>
+        internal static int version;
         public static string loadedLevelName { get; private set; } = "";
         /// <summary>Exceptions that scripts threw (the engine logs them and goes on).</summary>
         public static readonly List<Exception> errors = new List<Exception>();
@@ -151,6 +153,7 @@ namespace UnityEngine
         {
             if (go.isAsset || go.entered) return;
             foreach (GameObject g in Tree(go)) { g.entered = true; scene.Add(g); }
+            version++;
             if (loadingDepth == 0) Awaken(go);
         }
 
@@ -186,6 +189,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            version++;
             if (c.gameObject.entered && loadingDepth == 0 && c is Behaviour b) Wake(b);
         }
 
@@ -218,6 +222,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            version++;
             if (obj is GameObject go)
             {
                 foreach (GameObject g in Tree(go).Reverse().ToArray())

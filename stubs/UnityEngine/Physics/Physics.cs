@@ -84,14 +84,25 @@ namespace UnityEngine
             return i < j ? ((long)i << 32) | (uint)j : ((long)j << 32) | (uint)i;
         }
 
+        static readonly List<Component> parts = new List<Component>();
+        static int partsVersion = -1;
+
+        // The scene's colliders and bodies, listed again only when objects or components came or went.
+        static List<Component> Parts()
+        {
+            if (partsVersion == EngineHost.version) return parts;
+            parts.Clear();
+            foreach (GameObject go in EngineHost.SceneObjects())
+                foreach (Component c in go.components) if (c is Collider || c is Rigidbody) parts.Add(c);
+            partsVersion = EngineHost.version;
+            return parts;
+        }
+
         static IEnumerable<Collider> Colliders(int layerMask)
         {
-            foreach (GameObject go in EngineHost.SceneObjects())
-            {
-                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
-                foreach (Component c in go.components)
-                    if (c is Collider col && !col.destroyed && col.enabled && (queriesHitTriggers || !col.isTrigger)) yield return col;
-            }
+            foreach (Component c in Parts().ToArray())
+                if (c is Collider col && !col.destroyed && col.enabled && (queriesHitTriggers || !col.isTrigger)
+                    && (layerMask & (1 << col.gameObject.layer)) != 0 && col.gameObject.activeInHierarchy) yield return col;
         }
 
         // The fixed step: integrate every body, then find which collider pairs touch and send the messages.
@@ -99,15 +110,11 @@ namespace UnityEngine
         {
             var bodies = new List<Rigidbody>();
             var colliders = new List<Collider>();
-            foreach (GameObject go in EngineHost.SceneObjects())
+            foreach (Component c in Parts())
             {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                {
-                    if (c.destroyed) continue;
-                    if (c is Rigidbody rb) bodies.Add(rb);
-                    else if (c is Collider col && col.enabled) colliders.Add(col);
-                }
+                if (c.destroyed || !c.gameObject.activeInHierarchy) continue;
+                if (c is Rigidbody rb) bodies.Add(rb);
+                else if (c is Collider col && col.enabled) colliders.Add(col);
             }
             foreach (Rigidbody rb in bodies) if (!rb.destroyed) rb.Integrate(dt);
             UpdateContacts(colliders);
