@@ -62,6 +62,7 @@ namespace Example
             Scene.Holds("SinglePlayerFinish.listRankLetters", 6);
             Scene.Holds("PromptTechRecommand.techIcons0", 7);
             Scene.Holds("PromptTechRecommand.techIcons1", 7);
+            Scene.Holds("CourseSelectHelper.list_courseSprite", 3);
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();
             EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);

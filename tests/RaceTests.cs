@@ -23,10 +23,11 @@ namespace Tests
             return Regex.Split(output, "^(?=scene )", RegexOptions.Multiline).Where(s => s.StartsWith("scene ")).ToArray();
         }
 
-        /// <summary>The number that follows the text in a show.</summary>
+        /// <summary>The number that follows the text in a show (0 when the text is not shown).</summary>
         protected static int Number(string show, string before)
         {
-            return int.Parse(Regex.Match(show, Regex.Escape(before) + @"(-?\d+)").Groups[1].Value);
+            Match m = Regex.Match(show, Regex.Escape(before) + @"(-?\d+)");
+            return m.Success ? int.Parse(m.Groups[1].Value) : 0;
         }
 
         [Fact]
@@ -61,6 +62,44 @@ namespace Tests
             Assert.Contains("NitroBar: 81%", s[2]);
             Assert.True(Number(s[2], "mSpeedLabel: ") > Number(s[1], "mSpeedLabel: ") + 20);
             Assert.Contains("ChargeWeapon/iconFill: (charge) 10%", s[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        /// <summary>The techs that a mission row recommends (its prompt), then a race of mission 15 with them, left by the pause menu.</summary>
+        static string[] WithTechs(int recommending, params string[] race)
+        {
+            var commands = new[] { "click CourseSelectHelper.onStartMissionBtn " + recommending, "click PromptTechRecommand.onStartBtn" }.ToList();
+            commands.AddRange(Race(15, false, race));
+            commands.AddRange(new[] { "key Escape", "click PauseMenuButton.onQuitBtn" });
+            return commands.ToArray();
+        }
+
+        [Fact]
+        public void R3_EachTechSpendsItsStockAfterTheStartCooldown()
+        {
+            string output = Play(WithTechs(75, "wait 8", "key U", "wait 5", "show", "key U", "wait 0.2", "key U", "key I", "wait 1", "show")
+                .Concat(WithTechs(56, "wait 14", "show", "key U", "wait 1", "show", "key I", "wait 2", "show"))
+                .Concat(WithTechs(70, "wait 13", "show", "key U", "wait 1", "show", "key I", "wait 2", "show", "key L", "show")).ToArray());
+            string[] s = Shows(output);
+            // Shield (U) and main gun (I): no tech in the first seconds; a shield that is up is not raised again.
+            Assert.Contains("TechButton0/fillBar: (tech) 67%", s[0]);
+            Assert.Contains("TechButton0/fillBar: (tech) 50%", s[1]);
+            Assert.Contains("TechButton1/fill_extra: (tech+) 67%", s[0]);
+            Assert.Contains("TechButton1/fill_extra: (tech+) 50%", s[1]);
+            // Shockwave (U) wrecks the cars around; back gun (I).
+            Assert.Contains("TechButton0/fill_extra: (tech+) 17%", s[3]);
+            Assert.True(Number(s[3], "GoalCounter/label: ") > Number(s[2], "GoalCounter/label: "));
+            Assert.Contains("TechButton1/fill_extra: (tech+) 33%", s[3]);
+            Assert.Contains("TechButton1/fill_extra: (tech+) 17%", s[4]);
+            // Turbo (U) speeds up; rocket (I) wrecks a car; repair (L) brings the hit points back and uses a kit.
+            Assert.Contains("TechButton0/fillBar: (tech) 33%", s[6]);
+            Assert.True(Number(s[6], "mSpeedLabel: ") > Number(s[5], "mSpeedLabel: ") + 15);
+            Assert.Contains("TechButton1/fillBar: (tech) 50%", s[7]);
+            Assert.True(Number(s[7], "GoalCounter/label: ") > Number(s[6], "GoalCounter/label: "));
+            Assert.DoesNotContain("(hp) 100%", s[7]);
+            Assert.Contains("(hp) 100%", s[8]);
+            Assert.Contains("RepairKitCounter/labelCount: 9", s[8]);
+            Assert.Contains("TechButton3/fillBar: (tech) 67%", s[8]);
             Assert.DoesNotContain("Exception", output);
         }
     }

@@ -85,7 +85,11 @@ namespace Example
             // The gauges and markers a player reads: hit points, each tech's stock, the places on the track meter.
             var hp = Root<CarHP>(top);
             hp.fillBar = Sprite("fillBar", hp.transform, "hp");
-            foreach (TechButton button in buttons) button.fillBar = Sprite("fillBar", button.transform, "tech");
+            foreach (TechButton button in buttons)
+            {
+                button.fillBar = Sprite("fillBar", button.transform, "tech");
+                button.fill_extra = Sprite("fill_extra", button.transform, "tech+");
+            }
             input.chargeWeapon = Scene.Add<ChargeWeapon>("ChargeWeapon");
             input.chargeWeapon.iconFill = Sprite("iconFill", input.chargeWeapon.transform, "charge");
             var meter = Root<TrackMeter>(top);

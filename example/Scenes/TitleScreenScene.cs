@@ -67,6 +67,7 @@ namespace Example
             var coursePanel = Scene.Add<UIPanel>("CoursePanel");
             coursePanel.gameObject.AddComponent<TweenAlpha>().enabled = false;
             Scene.Find<CourseSelectHelper>().transform.SetParent(coursePanel.transform, false);
+            foreach (UISprite page in Scene.Find<CourseSelectHelper>().list_courseSprite) page.gameObject.AddComponent<UIButton>();
 
             // The single-player finish screen: its record pane, rank letters, and the steps its tweens call when they end.
             var finish = Scene.Find<SinglePlayerFinish>();

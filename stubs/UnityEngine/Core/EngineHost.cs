@@ -104,6 +104,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // A level load asked for between frames (by a click the host delivered) ends the frame it was asked in.
+            if (pendingLevel != null && pendingOperation == null) LoadPending();
             Time.BeginFrame();
             foreach (MonoBehaviour b in Live())
                 if (!b.started && b.awoken) { b.started = true; Call(b, "Start", null); }
@@ -123,16 +125,18 @@ namespace UnityEngine
             Input.EndFrame();
             foreach (var item in destroyQueue.ToArray())
                 if (item.Value <= Time.time) { destroyQueue.Remove(item); DestroyNow(item.Key); }
-            if (pendingLevel != null && (pendingOperation == null || pendingOperation.allowSceneActivation))
-            {
-                string level = pendingLevel;
-                AsyncOperation op = pendingOperation;
-                pendingLevel = null;
-                pendingOperation = null;
-                LoadScene(level);
-                if (op != null) { op.progress = 1f; op.isDone = true; }
-            }
+            if (pendingLevel != null && (pendingOperation == null || pendingOperation.allowSceneActivation)) LoadPending();
             else if (pendingOperation != null) pendingOperation.progress = 0.9f;
+        }
+
+        static void LoadPending()
+        {
+            string level = pendingLevel;
+            AsyncOperation op = pendingOperation;
+            pendingLevel = null;
+            pendingOperation = null;
+            LoadScene(level);
+            if (op != null) { op.progress = 1f; op.isDone = true; }
         }
 
         /// <summary>Runs frames for the given game seconds (at least one frame).</summary>
