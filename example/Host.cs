@@ -85,9 +85,13 @@ namespace Example
                 if (bar.isVisible && bar.spriteName != "")
                     text.WriteLine(Path(bar.transform) + ": (" + bar.spriteName + ") " + Math.Round(bar.fillAmount * 100) + "%"
                         + (bar.transform.localPosition == Vector3.zero ? "" : FormattableString.Invariant($" at {bar.transform.localPosition.x:0},{bar.transform.localPosition.y:0}")));
-            // What is on the road, by the tags the scripts test (a tagged part under a same-tagged object counts once).
+            // What is on the road, by the tags the scripts test (a tagged part under a same-tagged object counts once);
+            // for up to three of a kind, their lanes (x) and how far ahead of the player car they are.
+            Vector3 me = PlayerCar.instance != null ? PlayerCar.instance.transform.position : Vector3.zero;
             var road = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.tag != "MainCamera"
-                && (g.transform.parent == null || g.transform.parent.gameObject.tag != g.tag)).GroupBy(g => g.tag).Select(t => t.Key + " " + t.Count());
+                && (g.transform.parent == null || g.transform.parent.gameObject.tag != g.tag)).GroupBy(g => g.tag)
+                .Select(t => t.Key + " " + t.Count() + (PlayerCar.instance == null || t.Count() > 3 ? "" : " ("
+                    + string.Join(" ", t.Select(g => FormattableString.Invariant($"{g.transform.position.x:0},{g.transform.position.z - me.z:+0;-0}"))) + ")"));
             if (road.Any()) text.WriteLine("on the road: " + string.Join(", ", road));
             foreach (UISlider slider in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UISlider>()))
                 if (slider.gameObject.activeInHierarchy && !(slider is UIScrollBar)) text.WriteLine(Path(slider.transform) + ": " + Math.Round(slider.value * 100) + "%");

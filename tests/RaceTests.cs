@@ -102,5 +102,56 @@ namespace Tests
             Assert.Contains("TechButton3/fillBar: (tech) 67%", s[8]);
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void R4_HazardsWreckTheCarTheRevivePanelBringsItBackAndTheRuleEndsTheRun()
+        {
+            // Survival (the course screen's endless run): traffic, police, spikes, mines and roadblocks wear the car down.
+            string output = Play("click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace",
+                "wait 30", "show", "wait 15", "show", "click RevivePanel.onReviveBtn", "wait 1", "show", "wait 64", "show",
+                "click RevivePanel.onCancelBtn", "wait 4", "click RevivePanel.onCancelBtn", "wait 8", "show");
+            string[] s = Shows(output);
+            Assert.True(Number(s[0], "(hp) ") < 100);
+            Assert.Matches("on the road: .*(spike|mine|CarBlock)", s[0]);
+            Assert.Contains("WreckTag/labelMain: WRECKED\n", s[1]);
+            Assert.Contains("RevivePanel/labelTitle: SPEND 10 DIAMONDS TO REVIVE?", s[1]);
+            Assert.Contains("(hp) 0%", s[1]);
+            Assert.Contains("(hp) 100%", s[2]);
+            Assert.Contains("CP 50000, diamonds 0", s[2]);
+            Assert.Contains("FinishTag/labelMain: TIME UP", s[3]);
+            Assert.Contains("RevivePanel/labelTitle: SPEND 20 DIAMONDS TO REVIVE?", s[3]);
+            // Cancelled: the rule ends the run (a survival run always counts), and the finish screen pays by distance.
+            Assert.Contains("scene TitleScreen", s[4]);
+            Assert.Contains("SinglePlayerFinish/listRankLetters4: (rank4)", s[4]);
+            Assert.True(Number(s[4], "CP ") > 54000);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void R5_PoliceHelicopterRoadblocksAndPickupsRaiseTheMayhem()
+        {
+            // Mission 6 starts at heat 2. The car takes lane 6 (a repair kit), then lane 3: a bomb, then ammo.
+            string output = Play(Race(6, false, "wait 10", "key D", "wait 0.5", "key D", "wait 4", "key A", "wait 10", "show", "wait 9", "show",
+                "wait 10", "show", "wait 30", "show"));
+            string[] s = Shows(output);
+            Assert.Contains("HeatDisplay/label: 2", s[0]);
+            Assert.Matches(@"on the road: .*Enemy 1 .*police 1 .*spike", s[0]);
+            // The bomb wrecked the traffic, the police and the helicopter: a combo of 15 (level C) and heat.
+            Assert.Contains("GoalCounter/label: 16", s[1]);
+            Assert.Contains("ComboDisplay/labelCombo: 15 COMBO", s[1]);
+            Assert.Contains("ComboDisplay/labelLevel: C", s[1]);
+            Assert.Contains("HeatDisplay/fill: (heat) 50%", s[1]);
+            Assert.DoesNotMatch("police|Enemy", s[1].Substring(s[1].IndexOf("on the road")));
+            Assert.Contains("CarBlock 3", s[1]);
+            // Ammo: one more rocket (tech 1) and two more rounds of the back gun (tech 2).
+            Assert.Contains("TechButton0/fillBar: (tech) 100%", s[2]);
+            Assert.Contains("TechButton1/fill_extra: (tech+) 67%", s[2]);
+            // The mayhem counted on the finish screen: 17 cars, 2 police cars, the helicopter, the combo bonus.
+            Assert.Contains("SinglePlayerFinish/Mayham/labelCar: 340CP", s[3]);
+            Assert.Contains("SinglePlayerFinish/Mayham/labelPolice: 1,000CP", s[3]);
+            Assert.Contains("SinglePlayerFinish/Mayham/labelHeli: 1,000CP", s[3]);
+            Assert.Contains("CP 57340, diamonds 10", s[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
     }
 }

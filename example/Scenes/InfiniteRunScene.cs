@@ -92,6 +92,8 @@ namespace Example
             }
             input.chargeWeapon = Scene.Add<ChargeWeapon>("ChargeWeapon");
             input.chargeWeapon.iconFill = Sprite("iconFill", input.chargeWeapon.transform, "charge");
+            var heat = Root<HeatDisplay>(top);
+            heat.fill = Sprite("fill", heat.transform, "heat");
             var meter = Root<TrackMeter>(top);
             meter.playerSprite = Sprite("playerSprite", meter.transform, "player").transform;
             meter.itemIcon_known = Sprite("itemIcon_known", meter.transform, "item").transform;
