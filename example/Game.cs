@@ -63,6 +63,8 @@ namespace Example
             Scene.Holds("PromptTechRecommand.techIcons0", 7);
             Scene.Holds("PromptTechRecommand.techIcons1", 7);
             Scene.Holds("CourseSelectHelper.list_courseSprite", 3);
+            Scene.Needs("MissionContainer.label_reward", typeof(TweenAlpha));
+            Scene.Needs("MissionContainer.btnReceive", typeof(UIButton));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();
             EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);

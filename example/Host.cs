@@ -91,7 +91,7 @@ namespace Example
             var road = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.tag != "MainCamera"
                 && (g.transform.parent == null || g.transform.parent.gameObject.tag != g.tag)).GroupBy(g => g.tag)
                 .Select(t => t.Key + " " + t.Count() + (PlayerCar.instance == null || t.Count() > 3 ? "" : " ("
-                    + string.Join(" ", t.Select(g => FormattableString.Invariant($"{g.transform.position.x:0},{g.transform.position.z - me.z:+0;-0}"))) + ")"));
+                    + string.Join(" ", t.Select(g => FormattableString.Invariant($"{(int)Math.Round(g.transform.position.x)},{(int)Math.Round(g.transform.position.z - me.z):+0;-0;+0}"))) + ")"));
             if (road.Any()) text.WriteLine("on the road: " + string.Join(", ", road));
             foreach (UISlider slider in EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UISlider>()))
                 if (slider.gameObject.activeInHierarchy && !(slider is UIScrollBar)) text.WriteLine(Path(slider.transform) + ": " + Math.Round(slider.value * 100) + "%");

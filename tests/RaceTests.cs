@@ -153,5 +153,49 @@ namespace Tests
             Assert.Contains("CP 57340, diamonds 10", s[3]);
             Assert.DoesNotContain("Exception", output);
         }
+
+        [Fact]
+        public void R6_RivalsRaceUseTheirTechsAndRetire()
+        {
+            // Elimination 2: three rivals; the last car at each checkpoint retires. Nitro, shockwave and rockets again and again.
+            settings["GAME_RANDOM_SEED"] = "6";
+            settings["GAME_LOG"] = "1";
+            var race = new[] { "wait 11" }.Concat(Enumerable.Repeat(new[] { "key Space", "wait 0.7", "key U", "wait 0.7", "key I", "wait 0.6" }, 20).SelectMany(k => k));
+            string output = Play(Race(88, true, race.Take(31).Append("show").Concat(race.Skip(31)).Append("show").ToArray()));
+            string[] s = Shows(output);
+            Assert.Matches(@"tag1/labelUsername: \w+", s[0]);
+            Assert.Matches(@"tag3/labelUsername: \w+", s[0]);
+            Assert.Contains("on the road: Player 4", s[0]);
+            Assert.Matches(@"tag\d/fillContent: \(hp\) [1-9]\d%", s[0]);
+            Assert.Contains("repair pack left", output);
+            Assert.Contains("KillPlayer/labelMain: One of the rival retired.", s[1]);
+            Assert.True(Number(s[1], "DistanceTracker/label: ") > 2000);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void R8_TheFinishScreenPaysPostsTheScoreAndTheCountersAreKept()
+        {
+            // A registered player reaches 175 MPH on nitro (Speed Racer 2): the mission is won.
+            StartServer();
+            settings["GAME_LOG"] = "1";
+            string[] race = Race(20, false, "wait 9", "key Space", "wait 3", "show", "wait 12", "show");
+            string output = Register("speedy", race);
+            string[] s = Shows(output).Where(x => x.Contains("FINISHED") || x.Contains("SinglePlayerFinish")).ToArray();
+            Assert.Contains("FinishTag/labelMain: FINISHED!!!", s[0]);
+            Assert.Contains("MissionMeter/label: REACH SPEED 100%", s[0]);
+            // Back on the title screen: the prize (15,000 CP) and the combo bonus paid, the records, the online rank.
+            Assert.Contains("SinglePlayerFinish/labelTotalCPEarned: CP EARNED: 20,000", s[1]);
+            int purse = Number(s[1], "\nCP ");
+            Assert.Matches(@"RecordPane/bestRecord: [1-9]\d+ M", s[1]);
+            Assert.Contains("SinglePlayerFinish/listRankLetters0: (rank0)", s[1]);
+            Assert.Contains("SinglePlayerFinish/labelDailyRank: ONLINE MAYHAM RANK: 1", s[1]);
+            Assert.Contains("race complete 1", output);
+            // The next start finds the saved counters and adds this race to them.
+            string again = Play(race);
+            Assert.Contains("race complete 2", again);
+            Assert.Contains("CP " + (purse + 20000), again);
+            Assert.DoesNotContain("Exception", output + again);
+        }
     }
 }

@@ -168,8 +168,12 @@ namespace Example
                 foreach (string icon in new[] { "spike", "shield", "boost" }) Scene.Node(icon, mini);
             Scene.Fill(multi);
             var tags = Scene.Find<NametagManager>();
-            tags.tags = Enumerable.Range(0, 6).Select(i => Scene.Add<NameTag>("tag" + i, tags.transform)).ToArray();
-            foreach (NameTag tag in tags.tags) tag.widget = tag.gameObject.AddComponent<UIWidget>();
+            tags.tags = Enumerable.Range(0, 5).Select(i => Scene.Add<NameTag>("tag" + i, tags.transform)).ToArray();
+            foreach (NameTag tag in tags.tags)
+            {
+                tag.widget = tag.gameObject.AddComponent<UIWidget>();
+                tag.fillContent = Sprite("fillContent", tag.transform, "hp");
+            }
             Scene.Fill(tags.tags);
             player.gameObject.SetActive(false);
         }
