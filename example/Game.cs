@@ -24,7 +24,6 @@ namespace Example
             Scene.Needs("UnlockCarPrompt", typeof(UIPanel));
             Scene.Needs("SinglePlayerPane", typeof(PlayTweenPlayer), typeof(UIPlayTween), typeof(UIWidget));
             Scene.Needs("LoginMenu", typeof(PlayTweenPlayer));
-            Scene.Needs("LoadingScreen", typeof(PlayTweenPlayer));
             Scene.Needs("InviteMenu", typeof(PlayTweenPlayer));
             Scene.Needs("LoadingTip", typeof(UILabel));
             Scene.Needs("ShopCPLabel", typeof(UILabel));
@@ -63,6 +62,9 @@ namespace Example
             Scene.Holds("PromptTechRecommand.techIcons0", 7);
             Scene.Holds("PromptTechRecommand.techIcons1", 7);
             Scene.Needs("CourseSelectHelper.list_courseSprite", typeof(UIButton));
+            Scene.Holds("TechButton.list_icon", 7);
+            Scene.Holds("AI_ParticleController.list_rimsparkParticle", 4);
+            Scene.Holds("AI_ParticleController.tailLight", 2);
             Scene.Holds("LeaderboardTags.tag", 4);
             Scene.Holds("LeaderboardTags.tagHighlighted", 4);
             Scene.Holds("LeaderNode.crowns", 3);
@@ -70,6 +72,15 @@ namespace Example
             Scene.Needs("LeaderGrid.scrollview", typeof(UIPanel));
             foreach (string panel in new[] { "AssultTechFiller", "GarageManager", "MultiplayerFinish", "RevivePanel", "ScorePanPlayer", "SinglePlayerFinish" })
                 Scene.Needs(panel, typeof(UIPlayTween));
+            Scene.Needs("LoadingScreen", typeof(UIPlayTween), typeof(PlayTweenPlayer));
+            foreach (string part in new[] { "labelLapResult", "labelDailyRank", "rankLetters" })
+                Scene.Needs("SinglePlayerFinish." + part, typeof(TweenAlpha), typeof(TweenScale));
+            Scene.Holds("SinglePlayerFinish.listRankLetters", 6);
+            Scene.Holds("PromptTechRecommand.techIcons0", 7);
+            Scene.Holds("PromptTechRecommand.techIcons1", 7);
+            Scene.Holds("CourseSelectHelper.list_courseSprite", 3);
+            Scene.Needs("MissionContainer.label_reward", typeof(TweenAlpha));
+            Scene.Needs("MissionContainer.btnReceive", typeof(UIButton));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();
             EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);

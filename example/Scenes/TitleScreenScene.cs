@@ -122,6 +122,16 @@ namespace Example
             // The car price tag carries its diamond cost as a child.
             Scene.Add<UILabel>("diamondCost", Scene.Find<StatsPanel>().carCost.transform);
 
+            // The single-player finish screen: its record pane, rank letters, and the steps its tweens call when they end.
+            var finish = Scene.Find<SinglePlayerFinish>();
+            Scene.Fill(Scene.Add<RecordPane>("RecordPane", finish.transform));
+            finish.mayham.transform.SetParent(finish.transform, false);
+            for (int i = 0; i < finish.listRankLetters.Length; i++) finish.listRankLetters[i].spriteName = "rank" + i;
+            finish.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(finish.mayham, "animateMayham"));
+            finish.labelLapResult.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(finish, "onRankEnter"));
+            finish.labelLapResult.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onEnterDailyRank"));
+            finish.rankLetters.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onRankEnterFinished"));
+
             // The garage holds the car's stats; the achievements board sits in the single-player pane.
             Scene.Find<StatsPanel>().transform.SetParent(Scene.Find<GarageManager>().transform, false);
             Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);

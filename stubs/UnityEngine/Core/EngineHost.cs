@@ -22,6 +22,8 @@ namespace UnityEngine
         static AsyncOperation pendingOperation;
 
         internal static bool BuildingPrefab { get; private set; }
+        /// <summary>Changes whenever objects or components enter or leave the scene (physics keeps its collider list by it).</summary>
+        internal static int version;
         public static string loadedLevelName { get; private set; } = "";
         /// <summary>Exceptions that scripts threw (the engine logs them and goes on).</summary>
         public static readonly List<Exception> errors = new List<Exception>();
@@ -102,6 +104,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // A level load asked for between frames (by a click the host delivered) ends the frame it was asked in.
+            if (pendingLevel != null && pendingOperation == null) LoadPending();
             Time.BeginFrame();
             foreach (MonoBehaviour b in Live())
                 if (!b.started && b.awoken) { b.started = true; Call(b, "Start", null); }
@@ -121,16 +125,18 @@ namespace UnityEngine
             Input.EndFrame();
             foreach (var item in destroyQueue.ToArray())
                 if (item.Value <= Time.time) { destroyQueue.Remove(item); DestroyNow(item.Key); }
-            if (pendingLevel != null && (pendingOperation == null || pendingOperation.allowSceneActivation))
-            {
-                string level = pendingLevel;
-                AsyncOperation op = pendingOperation;
-                pendingLevel = null;
-                pendingOperation = null;
-                LoadScene(level);
-                if (op != null) { op.progress = 1f; op.isDone = true; }
-            }
+            if (pendingLevel != null && (pendingOperation == null || pendingOperation.allowSceneActivation)) LoadPending();
             else if (pendingOperation != null) pendingOperation.progress = 0.9f;
+        }
+
+        static void LoadPending()
+        {
+            string level = pendingLevel;
+            AsyncOperation op = pendingOperation;
+            pendingLevel = null;
+            pendingOperation = null;
+            LoadScene(level);
+            if (op != null) { op.progress = 1f; op.isDone = true; }
         }
 
         /// <summary>Runs frames for the given game seconds (at least one frame).</summary>
@@ -151,6 +157,7 @@ namespace UnityEngine
         {
             if (go.isAsset || go.entered) return;
             foreach (GameObject g in Tree(go)) { g.entered = true; scene.Add(g); }
+            version++;
             if (loadingDepth == 0) Awaken(go);
         }
 
@@ -186,6 +193,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            version++;
             if (c.gameObject.entered && loadingDepth == 0 && c is Behaviour b) Wake(b);
         }
 
@@ -218,6 +226,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            version++;
             if (obj is GameObject go)
             {
                 foreach (GameObject g in Tree(go).Reverse().ToArray())
