@@ -85,6 +85,7 @@ namespace Example
             TitleScreenScene.RegisterPrefabs();
             EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);
             InfiniteRunScene.RegisterPrefabs();
+            InfiniteRunScene.RegisterOnline();
         }
 
         /// <summary>The player's CP and diamonds, for `show`.</summary>

@@ -1,10 +1,11 @@
 // The host's part: the typed commands that stand for a player's input (click, type, key, hold, release, wait, show, quit),
-// and `peer` for another online player.
+// and `peer` for another online player (in the lobby and in the race).
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using ExitGames.Client.Photon;
 using UnityEngine;
 
 namespace Example
@@ -67,15 +68,39 @@ namespace Example
         }
 
         /// <summary>Another player, through the room server's host calls: `peer join name [room]` enters the local
-        /// player's room (or a new room of that name, as its first player), `peer ready name` sets that player's "isReady".</summary>
+        /// player's room (or a new room of that name, as its first player), `peer ready name` sets that player's "isReady";
+        /// in the race, `peer race name` loads it there (its scene and car ready, its "_Player" arrives: car 0 with the
+        /// rocket, main gun and back gun), `peer move name x z speed` streams its car's lane, place and speed, and
+        /// `peer rpc name Target.method [text]` sends that RPC to the view of Target (a component type or an object's
+        /// name) with the text as its one argument.</summary>
         void Peer(string act, string[] args)
         {
             PhotonPlayer other = PhotonNetwork.otherPlayers.FirstOrDefault(p => p.name == args[0]);
+            GameObject car = other != null ? GameObject.Find(other.name) : null;
             if (act == "join") PhotonHost.AddRemotePlayer(args[0], args.Length > 1 ? PhotonHost.CreateRemoteRoom(args[1], null, 5) : PhotonNetwork.room);
-            else if (act == "ready" && other != null) PhotonHost.SetRemoteProperties(other, new ExitGames.Client.Photon.Hashtable { { "isReady", true } });
+            else if (act == "ready" && other != null) PhotonHost.SetRemoteProperties(other, new Hashtable { { "isReady", true } });
+            else if (act == "race" && other != null)
+            {
+                PhotonHost.SetRemoteProperties(other, new Hashtable { { PhotonMain.KeyIsSceneLoaded, true }, { PhotonMain.KeyIsCarSpawned, true } });
+                CarStats stat = CarInfo.listCars[0];
+                Vector3 pos = PhotonMain.list_startPos[Array.IndexOf(PhotonNetwork.playerList, other)];
+                PhotonHost.InstantiateAs(other, "_Player", pos, Quaternion.identity, new object[] { new[] { 0, 100, 2, 4, 5, stat.techPower, stat.stunPower },
+                    pos, other.name, new[] { stat.getConvertedAccel(), stat.getConvertedTopSpeed(), stat.techPower * 0.2f + 7 } });
+            }
+            else if (act == "move" && car != null && args.Length == 4)
+                PhotonHost.Serialize(car.GetComponent<PhotonView>().viewID, int.Parse(args[1]), Num(args[2]), Quaternion.identity, Time.timeSinceLevelLoad,
+                    false, false, true, Num(args[3]), 100, false, false, false, false, false);
+            else if (act == "rpc" && other != null && args.Length > 1)
+            {
+                string[] to = args[1].Split('.');
+                GameObject target = Scene.Find(to[0])?.gameObject ?? GameObject.Find(to[0]);
+                PhotonHost.SendRpcAs(other, target.GetComponent<PhotonView>().viewID, to[1], args.Length > 2 ? new object[] { string.Join(" ", args.Skip(2)) } : new object[0]);
+            }
             else output.WriteLine("no peer " + act + " " + args[0]);
             EngineHost.Frame();
         }
+
+        static float Num(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
         void Type(string target, string text)
         {

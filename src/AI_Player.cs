@@ -820,7 +820,7 @@ public class AI_Player : MonoBehaviour
 		if (photonView != null) {			
 			// tag and target stay empty strings when there is no player or helicopter target.
 			string[] content = { tag, target};
-			photonView.RPC ("onRocket", PhotonTargets.All, content);
+			photonView.RPC ("onRocket", PhotonTargets.All, new object[]{content});
 		}
 	}
 

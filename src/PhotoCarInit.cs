@@ -148,7 +148,7 @@ public class PhotoCarInit : Photon.MonoBehaviour
 		{
 			//this is your player
 			AI_Player player = this.GetComponent<AI_Player>();
-			player.transform.position = initPos;
+			transform.position = initPos;
 			if (player!= null)
 			{
 				player.predefineName = (string)data[2];

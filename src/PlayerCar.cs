@@ -955,7 +955,7 @@ public class PlayerCar : MonoBehaviour {
 			// The tag and target name are sent so the other clients can copy the shot. name stays
 			// empty for police and traffic targets.
 			string[] s = {tag, name};
-			photonView.RPC ("onRocket", PhotonTargets.Others, s);
+			photonView.RPC ("onRocket", PhotonTargets.Others, new object[]{s});
 		}
 	}
 

@@ -416,7 +416,7 @@ public class StageMaster : MonoBehaviour {
 						Debug.Log("sending record to "+pl.name+" damage:"+entry.Value);
 
 						
-						PhotonMain.instance.photonView.RPC("recorDamageRecord",pl,new object[]{entry.Value});
+						PhotonMain.instance.photonView.RPC("recorDamageRecord",pl,new object[]{(int)entry.Value});
 
 					}
 				}

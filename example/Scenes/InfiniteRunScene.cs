@@ -24,8 +24,12 @@ namespace Example
             "TutorialManager.tipLobby", "TutorialManager.promptRegister",
         };
 
+        static partial void PrepareOnline();
+        static partial void FinishOnline();
+
         public static void Build()
         {
+            PrepareOnline();
             Scene.leftEmpty.UnionWith(unset);
             var camera = Scene.Add<Camera>("_Main Camera");
             camera.tag = "MainCamera";
@@ -111,6 +115,7 @@ namespace Example
                 light.Item1.SetActive(false);
             }
             Scene.leftEmpty.Clear();
+            FinishOnline();
         }
 
         static T Root<T>(Component[] top) where T : Component { return (T)top[Array.IndexOf(roots, typeof(T))]; }

@@ -1,5 +1,6 @@
 // The title's online pieces: the bet menu inside the multiplayer pane and the panels it closes on accepting an invite;
-// the room display (player rows, the ready button and the room chat) inside the invite car select.
+// the room display (player rows, the ready button and the room chat) inside the invite car select; the online
+// race's finish screen.
 using UnityEngine;
 
 namespace Example
@@ -11,6 +12,9 @@ namespace Example
             Scene.Needs("BetManager", typeof(PlayTweenPlayer), typeof(UIPlayTween));
             Scene.Holds("RoomDisplay.listDisplayNode", 5);
             Scene.Distinct(typeof(PlayerDisplayNode));
+            foreach (string part in new[] { "labelLapResult", "labelDailyRank", "rankLetters" })
+                Scene.Needs("MultiplayerFinish." + part, typeof(TweenAlpha), typeof(TweenScale));
+            Scene.Holds("MultiplayerFinish.listRankLetters", 5);
         }
 
         static partial void FinishOnline()
@@ -36,6 +40,13 @@ namespace Example
             chat.gameObject.AddComponent<PhotonView>();
             chat.textBox = online.chatLog;
             Scene.Fill(chat);
+            // The online finish screen counts the points up once it has shown, then shows the place, the daily rank and the time.
+            var finish = manager.multiPlayerFinish;
+            for (int i = 0; i < finish.listRankLetters.Length; i++) finish.listRankLetters[i].spriteName = "rank" + i;
+            finish.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(finish, "animateScore"));
+            finish.rankLetters.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onRankEnterFinished"));
+            finish.rankLetters.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(finish, "onEnterDailyRank"));
+            finish.labelDailyRank.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(finish, "onEnterLapseResult"));
         }
     }
 }

@@ -46,13 +46,17 @@ public class PhotonView : MonoBehaviour, ICloneState
     internal static PhotonView Find(int id) { return live.TryGetValue(id, out PhotonView view) && view ? view : null; }
     internal static PhotonView[] Live() { return live.Values.ToArray(); }
 
-    /// <summary>All runs here at once and goes to the others; Others and MasterClient (when another player is master) only go out.</summary>
+    /// <summary>All runs here at once and goes to the others; Others and MasterClient (when another player is master) only go out.
+    /// What goes out is matched here against the receivers (the other clients hold the same objects), as they would.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (!PhotonNetwork.inRoom) { Debug.LogWarning("RPC \"" + methodName + "\" not sent: the client is not in a room"); return; }
         bool here = target == PhotonTargets.All || target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
         if (target != PhotonTargets.MasterClient || !here)
+        {
             PhotonHost.Record(new PhotonHost.SentRpc(PhotonNetwork.player, viewID, methodName, target, null, parameters ?? new object[0]));
+            if (!here) Receivers(methodName, parameters, PhotonNetwork.player);
+        }
         if (here) Execute(methodName, parameters, PhotonNetwork.player);
     }
 
@@ -60,16 +64,32 @@ public class PhotonView : MonoBehaviour, ICloneState
     {
         if (!PhotonNetwork.inRoom) { Debug.LogWarning("RPC \"" + methodName + "\" not sent: the client is not in a room"); return; }
         if (targetPlayer == PhotonNetwork.player) Execute(methodName, parameters, PhotonNetwork.player);
-        else PhotonHost.Record(new PhotonHost.SentRpc(PhotonNetwork.player, viewID, methodName, null, targetPlayer, parameters ?? new object[0]));
+        else
+        {
+            PhotonHost.Record(new PhotonHost.SentRpc(PhotonNetwork.player, viewID, methodName, null, targetPlayer, parameters ?? new object[0]));
+            Receivers(methodName, parameters, PhotonNetwork.player);
+        }
     }
 
     /// <summary>Calls the [PunRPC] method of that name on each MonoBehaviour of this GameObject whose parameters take the arguments
     /// (a trailing PhotonMessageInfo gets the sender); when none takes them, an error is logged and nothing is called.</summary>
     internal void Execute(string methodName, object[] args, PhotonPlayer sender)
     {
+        foreach (var (behaviour, method, callArgs) in Receivers(methodName, args, sender))
+        {
+            try { method.Invoke(behaviour, callArgs); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+    }
+
+    /// <summary>Each MonoBehaviour's first [PunRPC] method of that name that takes the arguments, with its call arguments; when none
+    /// takes them, an error naming the RPC is logged.</summary>
+    List<(MonoBehaviour, MethodInfo, object[])> Receivers(string methodName, object[] args, PhotonPlayer sender)
+    {
         args = args ?? new object[0];
         var info = new PhotonMessageInfo(sender);
-        bool named = false, called = false;
+        var found = new List<(MonoBehaviour, MethodInfo, object[])>();
+        bool named = false;
         foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
         {
             foreach (MethodInfo method in RpcMethods(behaviour.GetType(), methodName))
@@ -77,16 +97,15 @@ public class PhotonView : MonoBehaviour, ICloneState
                 named = true;
                 object[] callArgs = Match(method, args, info);
                 if (callArgs == null) continue;
-                called = true;
-                try { method.Invoke(behaviour, callArgs); }
-                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                found.Add((behaviour, method, callArgs));
                 break;
             }
         }
-        if (called) return;
+        if (found.Count > 0) return found;
         string types = string.Join(", ", args.Select(a => a == null ? "null" : a.GetType().Name));
         Debug.LogError("RPC \"" + methodName + "\" on PhotonView " + viewID + " (" + name + "): "
             + (named ? "no [PunRPC] method of that name takes (" + types + ")" : "no method of that name is marked [PunRPC]; args (" + types + ")"));
+        return found;
     }
 
     static MethodInfo[] RpcMethods(Type type, string name)
