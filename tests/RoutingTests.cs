@@ -1,0 +1,40 @@
+// T4 routing back to the title screen by NaviInfo.nextScreen, and T5's prompts that come round every few title starts.
+using Xunit;
+
+namespace Tests
+{
+    public class RoutingTests : TestKit
+    {
+        const string Quit = "click PauseMenuButton.onQuitBtn";
+
+        [Fact]
+        public void QuittingARaceReturnsToTheScreenItStartedFrom()
+        {
+            string output = Play("click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 3",
+                "key Escape", Quit, "wait 1", "show",
+                "click DifficultySelect.onEnter", "click MissionCategory1.onCategoryClick", "click CourseSelectHelper.onStartMissionBtn 0",
+                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 3", "key Escape", Quit, "wait 1", "show");
+            string[] shows = output.Split("\nscene ");
+            // Survival goes back to the course screen; a mission of a tier goes back to that tier's missions.
+            Assert.Contains("CourseSelectHelper/labelCourseTitle: MISSIONS", shows[0]);
+            Assert.DoesNotContain("MissionNode(Clone)", shows[0]);
+            Assert.StartsWith("TitleScreen", shows[1]);
+            Assert.Contains("MissionNode(Clone)/label_name: Tutorial 1: Get Started", shows[1]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void RatingPromptComesOnTheFourthTitleStartOnAndroid()
+        {
+            settings["GAME_PLATFORM"] = "Android";
+            string[] round = { "click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 2",
+                "key Escape", Quit, "wait 1", "show" };
+            string output = Play(round[0], round[1], round[2], round[3], round[4], round[5], round[6], round[0], round[1], round[2], round[3], round[4],
+                round[5], round[6], round[0], round[1], round[2], round[3], round[4], round[5], round[6]);
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Equal(4, shows.Length);
+            Assert.DoesNotContain("popupRating", shows[2]);
+            Assert.Contains("PopupManager/popupRating/title: popupRating", shows[3]);
+        }
+    }
+}
