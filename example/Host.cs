@@ -68,17 +68,19 @@ namespace Example
         }
 
         /// <summary>Another player, through the room server's host calls: `peer join name [room]` enters the local
-        /// player's room (or a new room of that name, as its first player), `peer ready name` sets that player's "isReady";
+        /// player's room (or a new room of that name, as its first player), `peer ready name` sets that player's "isReady",
+        /// `peer leave name` leaves the room;
         /// in the race, `peer race name` loads it there (its scene and car ready, its "_Player" arrives: car 0 with the
         /// rocket, main gun and back gun), `peer move name x z speed` streams its car's lane, place and speed, and
-        /// `peer rpc name Target.method [text]` sends that RPC to the view of Target (a component type or an object's
-        /// name) with the text as its one argument.</summary>
+        /// `peer rpc name Target.method [word...]` sends that RPC to the view of Target (a component type or an object's
+        /// name), each word a string argument (a word with commas, a string array).</summary>
         void Peer(string act, string[] args)
         {
             PhotonPlayer other = PhotonNetwork.otherPlayers.FirstOrDefault(p => p.name == args[0]);
             GameObject car = other != null ? GameObject.Find(other.name) : null;
             if (act == "join") PhotonHost.AddRemotePlayer(args[0], args.Length > 1 ? PhotonHost.CreateRemoteRoom(args[1], null, 5) : PhotonNetwork.room);
             else if (act == "ready" && other != null) PhotonHost.SetRemoteProperties(other, new Hashtable { { "isReady", true } });
+            else if (act == "leave" && other != null) PhotonHost.RemoveRemotePlayer(other);
             else if (act == "race" && other != null)
             {
                 PhotonHost.SetRemoteProperties(other, new Hashtable { { PhotonMain.KeyIsSceneLoaded, true }, { PhotonMain.KeyIsCarSpawned, true } });
@@ -94,7 +96,7 @@ namespace Example
             {
                 string[] to = args[1].Split('.');
                 GameObject target = Scene.Find(to[0])?.gameObject ?? GameObject.Find(to[0]);
-                PhotonHost.SendRpcAs(other, target.GetComponent<PhotonView>().viewID, to[1], args.Length > 2 ? new object[] { string.Join(" ", args.Skip(2)) } : new object[0]);
+                PhotonHost.SendRpcAs(other, target.GetComponent<PhotonView>().viewID, to[1], args.Skip(2).Select(a => a.Contains(',') ? a.Split(',') : (object)a).ToArray());
             }
             else output.WriteLine("no peer " + act + " " + args[0]);
             EngineHost.Frame();

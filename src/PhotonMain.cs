@@ -20,7 +20,6 @@ public class PhotonMain : Photon.MonoBehaviour {
 			ranking.Clear();
 		}
 		ranking=new List<string>();
-		if(PhotonNetwork.inRoom){
 			if(CourseMission.currentMission==85){
 				for(int i=0;i<RaceInfo.totalPlayer;i++){
 					ranking.Add(string.Empty);
@@ -32,7 +31,6 @@ public class PhotonMain : Photon.MonoBehaviour {
 				}
 
 			}
-		}
 
 		instance = this;
 	}

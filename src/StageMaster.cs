@@ -900,8 +900,14 @@ public class StageMaster : MonoBehaviour {
 			else if(currentGameRule == CourseMission.GameRule.pvp){
 				missionMeter.SetActive(false);
 
+				// The invite race (85) plays by ModePvpInvite, which nothing else attaches.
+				if(CourseMission.currentMission == 85){
+					gameObject.AddComponent<ModePvpInvite>();
+					missionRule =gameObject.GetComponent<ModePvpInvite>();
+				}else{
 				gameObject.AddComponent<ModePvp>();
 				missionRule =gameObject.GetComponent<ModePvp>();		
+				}
 				
 			}else if(currentGameRule == CourseMission.GameRule.versusAI){
 				missionMeter.SetActive(false);

@@ -13,7 +13,10 @@ namespace Example
             {
                 PlayerCar car = Player();
                 car.isMultiplayer = true;
-                return Networked(car, car.gameObject.AddComponent<F3DFXController>());
+                // A prefab holds only its own parts: its guns, which its copy fires and its back-gun turrets follow.
+                var guns = car.gameObject.AddComponent<F3DFXController>();
+                foreach (TargetFollower turret in car.backGunFollowers) turret.gunController = guns;
+                return Networked(car, guns);
             });
             EngineHost.RegisterPrefab("AIPlayer_photon", () =>
             {
@@ -47,6 +50,8 @@ namespace Example
             var main = stage.photonMain.AddComponent<PhotonMain>();
             main.nucBomb = Scene.Find<NucBomb>();
             main.isGenerateNPC = true;
+            // The online track meter's icons of the other racers.
+            foreach (Transform mini in Scene.Find<TrackMeter_Multiplayer>().opponentMiniCars) mini.gameObject.AddComponent<UISprite>().spriteName = "rival";
         }
     }
 }

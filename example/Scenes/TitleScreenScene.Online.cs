@@ -40,9 +40,15 @@ namespace Example
             chat.gameObject.AddComponent<PhotonView>();
             chat.textBox = online.chatLog;
             Scene.Fill(chat);
-            // The online finish screen counts the points up once it has shown, then shows the place, the daily rank and the time.
+            // The online finish screen (with the win-loss record) counts the points up once it has shown, then shows the place,
+            // the daily rank and the time.
             var finish = manager.multiPlayerFinish;
-            for (int i = 0; i < finish.listRankLetters.Length; i++) finish.listRankLetters[i].spriteName = "rank" + i;
+            Scene.Fill(Scene.Add<RankedRecordPane>("RankedRecordPane", finish.transform));
+            for (int i = 0; i < finish.listRankLetters.Length; i++)
+            {
+                finish.listRankLetters[i].spriteName = "rank" + i;
+                finish.listRankLetters[i].transform.SetParent(finish.rankLetters.transform, false);
+            }
             finish.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(finish, "animateScore"));
             finish.rankLetters.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onRankEnterFinished"));
             finish.rankLetters.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(finish, "onEnterDailyRank"));

@@ -1,0 +1,94 @@
+// R9: online races from the title screen; the other player acts through the host's peer commands.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    public class OnlineRaceTests : TestKit
+    {
+        static string[] Rockets(string peer, string at, int count)
+        {
+            return Enumerable.Repeat(new[] { "peer rpc " + peer + " " + peer + ".onRocket Player," + at, "wait 0.5" }, count).SelectMany(c => c).ToArray();
+        }
+
+        [Fact]
+        public void R9_FreePvpSpawnsThePlayersAndTheMastersRivalsMirrorsTheOtherPlayerAndPaysByRankOnTheFinishScreen()
+        {
+            StartServer();
+            Register("racer_one");
+            var commands = new List<string> { "click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
+                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1", "peer join Bob", "wait 31", "peer race Bob", "wait 1", "show",
+                "peer rpc Bob Bob.onShock", "wait 6", "peer move Bob 3 600 5", "wait 1", "show" };
+            commands.AddRange(Rockets("Bob", "racer_one", 10));
+            commands.AddRange(new[] { "wait 2", "show", "peer rpc Bob PhotonMain.broadcastWreck racer_one", "peer rpc Bob PhotonMain.inputeRankBottom Bob", "wait 14", "show" });
+            string output = Play(commands.ToArray());
+            string[] s = Regex.Split(output, "^(?=scene )", RegexOptions.Multiline).Where(x => x.StartsWith("scene ")).ToArray();
+            // The room holds the player and Bob; the master (this player) adds three rivals, each on the track meter.
+            Assert.StartsWith("scene InfiniteRun", s[0]);
+            Assert.Contains("tag0/labelUsername: Bob", s[0]);
+            Assert.Equal(4, Regex.Matches(s[0], @"labelUsername: \w+").Count);
+            Assert.Equal(4, Regex.Matches(s[0], @"miniCar\d: \(rival\) 100% at -?\d+,-212").Count);
+            Assert.Contains("Player 5", s[0]);
+            // Bob's shockwave hits the player and the rivals; his car goes where he streams it (lane 3, past 500 of 3000).
+            Assert.Contains("CarHP/fillBar: (hp) 80%", s[1]);
+            Assert.Equal(3, Regex.Matches(s[1], @"tag\d/fillContent: \(hp\) 80%").Count);
+            Assert.True(Number(s[1], "miniCar0: (rival) 100% at 0,") > -212 + 414 * 500 / 3000);
+            // His rockets wreck the player: last place so far; then Bob is wrecked by the player.
+            Assert.Contains("WreckTag/labelMain: WRECKED!!!", s[2]);
+            Assert.Contains("CarHP/fillBar: (hp) 0%", s[2]);
+            Assert.StartsWith("scene TitleScreen", s[3]);
+            Assert.Contains("labelPlayerKill: 10,000CP", s[3]);
+            Assert.Contains("labelPrizeMoney: 0CP", s[3]);
+            Assert.Contains("labelPP: 1PP", s[3]);
+            Assert.Contains("labelWinLoss: 0  -  1", s[3]);
+            Assert.Contains("listRankLetters4: (rank4)", s[3]);
+            Assert.Contains("labelDailyRank: DAILY RANK: 1", s[3]);
+            Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Error", output);
+        }
+
+        static int Number(string show, string before)
+        {
+            Match m = Regex.Match(show, Regex.Escape(before) + @"(-?\d+)");
+            return m.Success ? int.Parse(m.Groups[1].Value) : int.MinValue;
+        }
+
+        [Fact]
+        public void R9_TheInviteRaceAndTheTestRacePlayByTheirRules()
+        {
+            Play("click MultiplayerPan.onMultiplayerBtn", "click TutorialManager.showGarageTip", "click TutorialManager.showEquipTip",
+                "click TutorialManager.showMissionTip", "click TutorialManager.checkStartTip");
+            UnityEngine.PlayerPrefs.SetInt("KEY_CP", 50000);
+            // The invite room's race (ModePvpInvite): Cy chats, is wrecked and leaves; the last one in the room wins the pot.
+            string output = Play("click MultiplayerPan.onMultiplayerBtn", "wait 1", "click BetManager.onBtnStandarLobby", "wait 1",
+                "click InviteMenu.createRoomForInvite", "wait 1", "peer join Cy", "peer rpc Cy PhotonChat.SendChatMessage hello", "peer ready Cy", "wait 0.1",
+                "show", "click ReadyButton.toggleReady", "wait 1", "peer race Cy", "wait 1", "show", "peer rpc Cy PhotonMain.broadcastWreck Dan",
+                "peer rpc Cy PhotonMain.inputeRankBottom Cy", "peer leave Cy", "wait 1", "show", "wait 9", "show");
+            // The test race (ModeTestPVP): a room of its own, no traffic; Tess's rockets wreck the player.
+            var test = new List<string> { "click CourseSelectHelper.onStartMissionBtn 86", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1",
+                "show", "peer join Tess", "peer race Tess", "peer move Tess -3 -10 0" };
+            test.AddRange(Rockets("Tess", "", 8));
+            test.AddRange(new[] { "wait 12", "show" });
+            output += Play(test.ToArray());
+            string[] s = Regex.Split(output, "^(?=scene )", RegexOptions.Multiline).Where(x => x.StartsWith("scene ")).ToArray();
+            Assert.Contains("MultiplayerPan/chatLog: [Cy] hello", s[0]);
+            Assert.StartsWith("scene InfiniteRun", s[1]);
+            Assert.Contains("Player 2 (", s[1]);
+            Assert.Contains("PlayerWreck/labelMain: Cy WRECKED", s[2]);
+            Assert.Contains("FinishTag/labelMain: FINISHED!", s[2]);
+            Assert.StartsWith("scene TitleScreen", s[3]);
+            Assert.Contains("labelPrizeMoney: 35,000CP", s[3]);
+            Assert.Contains("labelPP: 6PP", s[3]);
+            Assert.Contains("labelWinLoss: 1  -  0", s[3]);
+            Assert.Contains("listRankLetters0: (rank0)", s[3]);
+            Assert.Contains("on the road: mapItem 1 (-6,+1024), Player 1 (0,+0)\n", s[4]);
+            Assert.StartsWith("scene TitleScreen", s[5]);
+            Assert.Contains("listRankLetters4: (rank4)", s[5]);
+            Assert.Contains("labelWinLoss: 1  -  1", s[5]);
+            Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Error", output);
+        }
+    }
+}
