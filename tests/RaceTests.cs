@@ -96,8 +96,8 @@ namespace Tests
             Assert.True(Number(s[6], "mSpeedLabel: ") > Number(s[5], "mSpeedLabel: ") + 15);
             Assert.Contains("TechButton1/fillBar: (tech) 50%", s[7]);
             Assert.True(Number(s[7], "GoalCounter/label: ") > Number(s[6], "GoalCounter/label: "));
-            Assert.DoesNotContain("(hp) 100%", s[7]);
-            Assert.Contains("(hp) 100%", s[8]);
+            Assert.DoesNotContain("CarHP/fillBar: (hp) 100%", s[7]);
+            Assert.Contains("CarHP/fillBar: (hp) 100%", s[8]);
             Assert.Contains("RepairKitCounter/labelCount: 9", s[8]);
             Assert.Contains("TechButton3/fillBar: (tech) 67%", s[8]);
             Assert.DoesNotContain("Exception", output);
@@ -111,12 +111,12 @@ namespace Tests
                 "wait 30", "show", "wait 15", "show", "click RevivePanel.onReviveBtn", "wait 1", "show", "wait 64", "show",
                 "click RevivePanel.onCancelBtn", "wait 4", "click RevivePanel.onCancelBtn", "wait 8", "show");
             string[] s = Shows(output);
-            Assert.True(Number(s[0], "(hp) ") < 100);
+            Assert.True(Number(s[0], "CarHP/fillBar: (hp) ") < 100);
             Assert.Matches("on the road: .*(spike|mine|CarBlock)", s[0]);
             Assert.Contains("WreckTag/labelMain: WRECKED\n", s[1]);
             Assert.Contains("RevivePanel/labelTitle: SPEND 10 DIAMONDS TO REVIVE?", s[1]);
-            Assert.Contains("(hp) 0%", s[1]);
-            Assert.Contains("(hp) 100%", s[2]);
+            Assert.Contains("CarHP/fillBar: (hp) 0%", s[1]);
+            Assert.Contains("CarHP/fillBar: (hp) 100%", s[2]);
             Assert.Contains("CP 50000, diamonds 0", s[2]);
             Assert.Contains("FinishTag/labelMain: TIME UP", s[3]);
             Assert.Contains("RevivePanel/labelTitle: SPEND 20 DIAMONDS TO REVIVE?", s[3]);
