@@ -146,9 +146,18 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Frame();
         }
 
+        static MonoBehaviour[] behaviours = new MonoBehaviour[0];
+        static int behavioursVersion = -1;
+
+        // The scene's scripts in order, listed again only when objects or components came or went since the last pass.
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return scene.ToArray().SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
+            if (behavioursVersion != version)
+            {
+                behaviours = scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray();
+                behavioursVersion = version;
+            }
+            return behaviours;
         }
         static IEnumerable<MonoBehaviour> Live() { return Behaviours().Where(b => !b.destroyed && b.isActiveAndEnabled); }
         static IEnumerable<MonoBehaviour> Running() { return Behaviours().Where(b => !b.destroyed && b.gameObject.activeInHierarchy); }
