@@ -60,6 +60,8 @@ namespace Example
             foreach (string part in new[] { "labelLapResult", "labelDailyRank", "rankLetters" })
                 Scene.Needs("SinglePlayerFinish." + part, typeof(TweenAlpha), typeof(TweenScale));
             Scene.Holds("SinglePlayerFinish.listRankLetters", 6);
+            Scene.Needs("MultiplayerFinish.rankLetters", typeof(TweenAlpha), typeof(TweenScale));
+            Scene.Holds("MultiplayerFinish.listRankLetters", 5);
             Scene.Holds("PromptTechRecommand.techIcons0", 7);
             Scene.Holds("PromptTechRecommand.techIcons1", 7);
             Scene.Holds("CourseSelectHelper.list_courseSprite", 3);

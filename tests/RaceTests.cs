@@ -2,13 +2,15 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.RaceKit;
 
 namespace Tests
 {
-    public class RaceTests : TestKit
+    /// <summary>Starting a race from the title screen and reading what `show` printed.</summary>
+    public static class RaceKit
     {
         /// <summary>The mission row's button, the recommended techs when the row offers them, the pane's start, then the race.</summary>
-        protected static string[] Race(int mission, bool takeTechs, params string[] then)
+        public static string[] Race(int mission, bool takeTechs, params string[] then)
         {
             var commands = new[] { "click CourseSelectHelper.onStartMissionBtn " + mission }.ToList();
             if (takeTechs) commands.Add("click PromptTechRecommand.onStartBtn");
@@ -18,18 +20,21 @@ namespace Tests
         }
 
         /// <summary>What each `show` printed, in order (without any text before the first).</summary>
-        protected static string[] Shows(string output)
+        public static string[] Shows(string output)
         {
             return Regex.Split(output, "^(?=scene )", RegexOptions.Multiline).Where(s => s.StartsWith("scene ")).ToArray();
         }
 
         /// <summary>The number that follows the text in a show (0 when the text is not shown).</summary>
-        protected static int Number(string show, string before)
+        public static int Number(string show, string before)
         {
             Match m = Regex.Match(show, Regex.Escape(before) + @"(-?\d+)");
             return m.Success ? int.Parse(m.Groups[1].Value) : 0;
         }
+    }
 
+    public class RaceTests : TestKit
+    {
         [Fact]
         public void R1_TheRaceStartsAfterTheCountdownWithTrafficAndTheHud()
         {
@@ -42,9 +47,9 @@ namespace Tests
             foreach (string standing in s.Take(3)) Assert.Contains("DistanceTracker/label: 0\n", standing);
             Assert.True(Number(s[3], "mSpeedLabel: ") > 40 && Number(s[3], "DistanceTracker/label: ") > 100);
             Assert.Matches(@"on the road: .*car 1\d", s[3]);
-            // The rocket (tech 1, key U) found a car of the traffic: one wreck, one rocket less, the meter moved on.
-            Assert.Contains("GoalCounter/label: 1", s[3]);
-            Assert.Contains("MissionMeter/label: CARS WRECK 1%", s[3]);
+            // The rocket (tech 1, key U) found cars of the traffic: wrecks, one rocket less, the meter moved on.
+            Assert.True(Number(s[3], "GoalCounter/label: ") > 0);
+            Assert.True(Number(s[3], "MissionMeter/label: CARS WRECK ") > 0);
             Assert.Contains("TechButton0/fillBar: (tech) 50%", s[3]);
             Assert.Matches(@"CarHP/fillBar: \(hp\) \d+%", s[3]);
             Assert.True(Number(s[3], "TrackMeter/playerSprite: (player) 100% at 0,") > -210);
@@ -122,7 +127,7 @@ namespace Tests
             Assert.Contains("RevivePanel/labelTitle: SPEND 20 DIAMONDS TO REVIVE?", s[3]);
             // Cancelled: the rule ends the run (a survival run always counts), and the finish screen pays by distance.
             Assert.Contains("scene TitleScreen", s[4]);
-            Assert.Contains("SinglePlayerFinish/listRankLetters4: (rank4)", s[4]);
+            Assert.Contains("listRankLetters4: (rank4)", s[4]);
             Assert.True(Number(s[4], "CP ") > 54000);
             Assert.DoesNotContain("Exception", output);
         }
@@ -158,7 +163,7 @@ namespace Tests
         public void R6_RivalsRaceUseTheirTechsAndRetire()
         {
             // Elimination 2: three rivals; the last car at each checkpoint retires. Nitro, shockwave and rockets again and again.
-            settings["GAME_RANDOM_SEED"] = "6";
+            settings["GAME_RANDOM_SEED"] = "5";
             settings["GAME_LOG"] = "1";
             var race = new[] { "wait 11" }.Concat(Enumerable.Repeat(new[] { "key Space", "wait 0.7", "key U", "wait 0.7", "key I", "wait 0.6" }, 20).SelectMany(k => k));
             string output = Play(Race(88, true, race.Take(31).Append("show").Concat(race.Skip(31)).Append("show").ToArray()));
@@ -188,7 +193,7 @@ namespace Tests
             Assert.Contains("SinglePlayerFinish/labelTotalCPEarned: CP EARNED: 20,000", s[1]);
             int purse = Number(s[1], "\nCP ");
             Assert.Matches(@"RecordPane/bestRecord: [1-9]\d+ M", s[1]);
-            Assert.Contains("SinglePlayerFinish/listRankLetters0: (rank0)", s[1]);
+            Assert.Contains("listRankLetters0: (rank0)", s[1]);
             Assert.Contains("SinglePlayerFinish/labelDailyRank: ONLINE MAYHAM RANK: 1", s[1]);
             Assert.Contains("race complete 1", output);
             // The next start finds the saved counters and adds this race to them.

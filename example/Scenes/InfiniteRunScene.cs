@@ -151,6 +151,36 @@ namespace Example
             return widget;
         }
 
+        /// <summary>A tutorial slide: its text fading in, how long until the next one, whether it stops the race, and the
+        /// key it waits for (KeypressListener's flags, set by name).</summary>
+        static TweenAlpha Slide(Transform parent, string text, bool freeze, params string[] flags)
+        {
+            UILabel label = Hidden<UILabel>("slide", parent, out TweenAlpha fade);
+            label.text = text;
+            var node = label.gameObject.AddComponent<IngameTipNode>();
+            node.cooldownTime = 3f;
+            node.doFreezeScreen = freeze;
+            var listener = label.gameObject.AddComponent<KeypressListener>();
+            listener.bomb = Scene.Find<NucBomb>();
+            foreach (string flag in flags) Set(listener, flag, true);
+            label.gameObject.SetActive(false);
+            return fade;
+        }
+
+        /// <summary>The tips of the four tutorial missions (lists 0, 1, 3 and 4; list 2 belongs to checkpoints nothing calls).</summary>
+        static void Tips(TutorialManager tutorial)
+        {
+            Transform t = tutorial.transform;
+            tutorial.ingameTipList0 = new[] { Slide(t, "STEER WITH A AND D", false, "listenAD"), Slide(t, "PRESS SPACE FOR NITRO", true, "listenSpace"),
+                Slide(t, "PRESS K TO CHARGE", true, "listenK"), Slide(t, "REACH THE GOAL TO FINISH. PRESS SPACE", true) };
+            tutorial.ingameTipList1 = new[] { Slide(t, "FIRE YOUR ASSAULT TECHS WITH U AND I", true, "listenUI"), Slide(t, "PRESS L TO REPAIR", true, "listenL") };
+            tutorial.ingameTipList2 = new TweenAlpha[0];
+            tutorial.ingameTipList3 = new[] { Slide(t, "WRECKS RAISE YOUR HEAT AND THE POLICE COME. PRESS SPACE", true, "callPolice"),
+                Slide(t, "AT HIGHER HEAT THE HELICOPTER JOINS. PRESS SPACE", true, "callHeli") };
+            tutorial.ingameTipList4 = new[] { Slide(t, "PICK UP ITEMS ON THE ROAD; THE MAP SHOWS THE NEXT ONE. PRESS SPACE", true),
+                Slide(t, "A NUKE WRECKS EVERYTHING AROUND IT. PRESS SPACE", true, "setOffBomb") };
+        }
+
         /// <summary>What the scene holds once its references are made: hidden panels, array sizes, popups.</summary>
         static void Finish(Component[] top, PlayerCar player, RevivePanel revive)
         {
@@ -158,6 +188,7 @@ namespace Example
             tutorial.errorMsg.transform.SetParent(tutorial.errorMessagePopup.transform, false);
             tutorial.errorMessagePopup.SetActive(false);
             tutorial.itemManager = Scene.Find<MapItemManager>();
+            Tips(tutorial);
             Scene.Find<PauseMenuButton>().gameObject.SetActive(false);
             revive.gameObject.SetActive(false);
             var meter = Scene.Find<TrackMeter>();

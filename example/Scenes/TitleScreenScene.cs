@@ -73,11 +73,16 @@ namespace Example
             var finish = Scene.Find<SinglePlayerFinish>();
             Scene.Fill(Scene.Add<RecordPane>("RecordPane", finish.transform));
             finish.mayham.transform.SetParent(finish.transform, false);
-            for (int i = 0; i < finish.listRankLetters.Length; i++) finish.listRankLetters[i].spriteName = "rank" + i;
+            for (int i = 0; i < finish.listRankLetters.Length; i++) Letter(finish.listRankLetters[i], finish.rankLetters, "rank" + i);
             finish.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(finish.mayham, "animateMayham"));
             finish.labelLapResult.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(finish, "onRankEnter"));
             finish.labelLapResult.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onEnterDailyRank"));
             finish.rankLetters.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(finish, "onRankEnterFinished"));
+            // The ranked finish screen (after a race against rivals) counts its prize once it has faded in.
+            var ranked = Scene.Find<MultiplayerFinish>();
+            for (int i = 0; i < ranked.listRankLetters.Length; i++) Letter(ranked.listRankLetters[i], ranked.rankLetters, "place" + (i + 1));
+            ranked.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(ranked, "animateScore"));
+            ranked.rankLetters.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(ranked, "onRankEnterFinished"));
 
             // The achievements board sits in the single-player pane.
             Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);
@@ -101,6 +106,13 @@ namespace Example
             EngineHost.RegisterPrefab("rows/ItemNode", () => Row<ItemNode>("ItemNode"));
             EngineHost.RegisterPrefab("rows/PlayerNode", () => Row<PlayerNode>("PlayerNode"));
             EngineHost.RegisterPrefab("rows/MissionContainer", () => Row<MissionContainer>("MissionContainer"));
+        }
+
+        /// <summary>A finish screen's rank letter, shown inside the widget that fades the letters in.</summary>
+        static void Letter(UISprite letter, UIWidget letters, string name)
+        {
+            letter.spriteName = name;
+            letter.transform.SetParent(letters.transform, false);
         }
 
         static GameObject Row<T>(string name) where T : Component

@@ -9,7 +9,7 @@ public class WeaponLauncher : MonoBehaviour, ICloneState
     /// <summary>Rocket speed over the shooter's, flight time before it blows up anyway, blast radius.</summary>
     public float speed = 60f;
     public float lifetime = 4f;
-    public float blastRadius = 8f;
+    public float blastRadius = 20f;
 
     /// <summary>Fires a rocket at the target, or with none at the nearest object ahead tagged with one of targetTags (else straight on).</summary>
     public void shootRocket(string[] targetTags, GameObject target, GameObject owner, float ownerSpeed, float stun, float dmg)
