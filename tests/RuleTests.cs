@@ -23,17 +23,50 @@ namespace Tests
         {
             settings["GAME_RANDOM_SEED"] = seed.ToString();
             var commands = techsOf == 0 ? new string[0] : new[] { "click CourseSelectHelper.onStartMissionBtn " + techsOf, "click PromptTechRecommand.onStartBtn" };
-            string[] race = Expand(keys);
+            string[] race = Expand(keys).SelectMany(c => c.StartsWith("wait ") ? new[] { c, "show" } : new[] { c }).ToArray();
             float played = race.Where(c => c.StartsWith("wait ")).Sum(c => float.Parse(c.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
-            race = race.Concat(Enumerable.Repeat(new[] { "wait 4", "show" }, (int)Math.Ceiling((seconds - played) / 4)).SelectMany(c => c)).ToArray();
-            string output = Play(commands.Concat(Race(mission, false, race)).ToArray());
+            race = race.Concat(Enumerable.Repeat(new[] { "wait 4", "show" }, Math.Max(0, (int)Math.Ceiling((seconds - played) / 4))).SelectMany(c => c)).ToArray();
+            // Survival is the course screen's endless run; the other rules are mission rows.
+            string[] start = mission == 44 ? new[] { "click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace" }.Concat(race).ToArray()
+                : Race(mission, false, race);
+            string output = Play(commands.Concat(start).ToArray());
             Assert.DoesNotContain("Exception", output);
             return Shows(output);
         }
 
         [Theory]
-        [InlineData("Tutorial", 2, 1, 0, "wait 10;key Space;wait 3;key Space", 70, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 6,860 | DIAMOND EARNED: 10")]
-        [InlineData("Tutorial", 2, 2, 0, "wait 10;key Space;wait 3;key Space", 70, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,040")]
+        [InlineData("Tutorial", 2, 1, 0, "wait 10;key Space;wait 3;key Space", 73, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 6,860 | DIAMOND EARNED: 10")]
+        [InlineData("Tutorial", 2, 2, 0, "wait 10;key Space;wait 3;key Space", 61, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,040")]
+        [InlineData("DestroyCar", 5, 1, 80, "wait 12;(key U;wait 1.5;key I;wait 1.5)x4", 36, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 15,420")]
+        [InlineData("DestroyCar", 9, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("AchieveCombo", 10, 1, 80, "wait 12;(key U;wait 1;key I;wait 1)x4", 27, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 20,100")]
+        [InlineData("AchieveCombo", 13, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("TimeAttack", 14, 1, 0, "wait 6.5;(key B;wait 4.5)x6", 42, "WreckTag/labelMain: FINISH!!!", "rank0", "CP EARNED: 13,280")]
+        [InlineData("TimeAttack", 17, 1, 0, "", 48, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,020")]
+        [InlineData("ReachSpeed", 20, 1, 0, "wait 9;key Space", 25, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 20,000")]
+        [InlineData("ReachSpeed", 23, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("RocketMastery", 24, 3, 0, "wait 12;(key U;wait 3)x4", 36, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 20,260")]
+        [InlineData("RocketMastery", 27, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("ShockwaveMastery", 28, 1, 80, "wait 19;(key U;wait 1.5)x8", 35, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 21,600")]
+        [InlineData("ShockwaveMastery", 30, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("ShieldMastery", 31, 2, 75, "wait 14;(key U;wait 3)x4", 34, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 18,040")]
+        [InlineData("ShieldMastery", 33, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("BackgunMastery", 36, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("FrontgunMastery", 37, 1, 75, "wait 12;(key I;wait 1)x8", 28, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 22,540")]
+        [InlineData("FrontgunMastery", 39, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("ChargeAttack", 42, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("SmoothSailing", 43, 1, 0, "wait 6.5;(key B;wait 4.5)x16", 87, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 49,660")]
+        [InlineData("SmoothSailing", 43, 1, 0, "", 32, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,000")]
+        [InlineData("Survival", 44, 1, 0, "wait 45;click RevivePanel.onCancelBtn", 58, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,500")]
+        [InlineData("versusAI", 65, 1, 65, "wait 6.5;(key B;wait 4.5)x6", 42, "WreckTag/labelMain: FINISH!!!", "rank0", "CP EARNED: 12,860")]
+        [InlineData("versusAI", 70, 1, 70, "", 60, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,100")]
+        [InlineData("versusAIDeathMatch", 46, 1, 0, "", 64, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,540")]
+        [InlineData("versusAIElimination", 87, 1, 87, "wait 6.5;(key B;wait 4.5)x10", 55, "WreckTag/labelMain: FINISH!!!", "rank0", "CP EARNED: 21,640")]
+        [InlineData("versusAIElimination", 87, 1, 87, "", 60, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,660")]
+        [InlineData("pve", 61, 1, 0, "wait 6.5;(key B;wait 4.5)x16", 87, "FinishTag/labelMain: 1ST PLACE!", "place1", "CP EARNED: 36,160")]
+        [InlineData("pve", 61, 1, 0, "", 64, "WreckTag/labelMain: WRECKED!!!", "place5", "CP EARNED: 5,360")]
+        [InlineData("mostWanted", 80, 1, 0, "wait 6.5;(key B;wait 4.5)x8", 46, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 22,960")]
+        [InlineData("mostWanted", 80, 1, 0, "", 40, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
         public void EveryRuleReachesItsWinAndItsLoss(string rule, int mission, int seed, int techsOf, string keys, int seconds, string tag, string letter, string paid)
         {
             string[] s = Run(mission, seed, techsOf, keys, seconds);
