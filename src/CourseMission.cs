@@ -404,7 +404,7 @@ public class CourseMission
 				new AI_StatObject(11, new int[]{2,4, 6}, new int[]{3,5, 2}, 1f, 1f, 0.75f),
 
 			}
-		}, new CourseMission(60, "Challenge: Last Man Standing Final", "Last place will be eliminated at each check point, survive until the last check point!", 0, 3, CourseMission.GameRule.versusAI, 20, 0, -1, 3){
+		}, new CourseMission(60, "Challenge: Last Man Standing Final", "Last place will be eliminated at each check point, survive until the last check point!", 0, 3, CourseMission.GameRule.versusAIElimination, 20, 0, -1, 3){
 			listAIPlayer = new AI_StatObject[]{new AI_StatObject(10, new int[]{0,1, 6}, new int[]{5,5, 2}, 1f, 1f, 1f),
 				new AI_StatObject(11, new int[]{2,4, 6}, new int[]{5,5, 2}, 1f, 1f, 1f),
 				new AI_StatObject(12, new int[]{5,1, 6}, new int[]{5,5, 2}, 1f, 1f, 1f),

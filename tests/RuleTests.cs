@@ -62,7 +62,7 @@ namespace Tests
         [InlineData("versusAI", 70, 1, 70, "", 60, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,100")]
         [InlineData("versusAIDeathMatch", 46, 1, 0, "", 64, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,540")]
         [InlineData("versusAIElimination", 87, 1, 87, "wait 6.5;(key B;wait 4.5)x10", 55, "WreckTag/labelMain: FINISH!!!", "rank0", "CP EARNED: 21,640")]
-        [InlineData("versusAIElimination", 87, 1, 87, "", 60, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,660")]
+        [InlineData("versusAIElimination", 60, 1, 0, "", 48, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 6,960")]
         [InlineData("pve", 61, 1, 0, "wait 6.5;(key B;wait 4.5)x16", 87, "FinishTag/labelMain: 1ST PLACE!", "place1", "CP EARNED: 36,160")]
         [InlineData("pve", 61, 1, 0, "", 64, "WreckTag/labelMain: WRECKED!!!", "place5", "CP EARNED: 5,360")]
         [InlineData("mostWanted", 80, 1, 0, "wait 6.5;(key B;wait 4.5)x8", 46, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 22,960")]
