@@ -22,7 +22,7 @@ namespace UnityEngine
         static AsyncOperation pendingOperation;
 
         internal static bool BuildingPrefab { get; private set; }
-        /// <summary>Changes whenever objects or components enter or leave the scene (physics keeps its collider list by it).</summary>
+        /// <summary>Changes whenever objects or components enter or leave the scene (the script and collider lists are kept by it).</summary>
         internal static int version;
         public static string loadedLevelName { get; private set; } = "";
         /// <summary>Exceptions that scripts threw (the engine logs them and goes on).</summary>
