@@ -22,7 +22,7 @@ namespace UnityEngine
         static AsyncOperation pendingOperation;
 
         internal static bool BuildingPrefab { get; private set; }
-        /// <summary>Changes whenever objects or components enter or leave the scene (physics keeps its collider list by it).</summary>
+        /// <summary>Changes whenever objects or components enter or leave the scene (the script and collider lists are kept by it).</summary>
         internal static int version;
         public static string loadedLevelName { get; private set; } = "";
         /// <summary>Exceptions that scripts threw (the engine logs them and goes on).</summary>
@@ -146,9 +146,18 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Frame();
         }
 
+        static MonoBehaviour[] behaviours = new MonoBehaviour[0];
+        static int behavioursVersion = -1;
+
+        // The scene's scripts in order, listed again only when objects or components came or went since the last pass.
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return scene.ToArray().SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
+            if (behavioursVersion != version)
+            {
+                behaviours = scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray();
+                behavioursVersion = version;
+            }
+            return behaviours;
         }
         static IEnumerable<MonoBehaviour> Live() { return Behaviours().Where(b => !b.destroyed && b.isActiveAndEnabled); }
         static IEnumerable<MonoBehaviour> Running() { return Behaviours().Where(b => !b.destroyed && b.gameObject.activeInHierarchy); }
