@@ -70,6 +70,17 @@ namespace Tests
         }
     
         [Fact]
+        public void TpExpansionTakesDiamondsAndRefusesWhenShort()
+        {
+            string output = Play("click GarageManager.onEnter", "click TpExpansionPan.onEnter", "click TpExpansionPan.onTpUpBtn", "click TpExpansionPan.onTpUpBtn",
+                "click TpExpansionPan.onTpConfirmedBtn", "show", "click TpExpansionPan.onTpDownBtn", "click TpExpansionPan.onTpConfirmedBtn", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("TpExpansionPan/label_diamondCost: DIAMOND COST:   20", shows[1]);
+            Assert.Contains("TpExpansionPan/noDiamondDialogue/labelTitle: noDiamondDialogue", shows[1]);
+            Assert.Contains("CP 50000, diamonds 0", shows[2]);
+        }
+
+        [Fact]
         public void AchievementOfABoughtCarPaysOnce()
         {
             string output = Play(Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click GarageManager.onEnter", "click StatsPanel.onRightButtonClick",
