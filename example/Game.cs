@@ -59,6 +59,9 @@ namespace Example
             Scene.Holds("CourseSelectHelper.list_courseSprite", 3);
             Scene.Holds("AssultTechButtonV2.listNodes", 6);
             Scene.Needs("AssultTechButtonV2.listNodes", typeof(TweenAlpha));
+            Scene.Holds("PromptTechSell.techIcons0", 7);
+            Scene.Holds("PromptTechSell.techIcons1", 7);
+            Scene.Holds("PromptEquip.techIcons", 7);
             Scene.Holds("PromptTechRecommand.techIcons0", 7);
             Scene.Holds("PromptTechRecommand.techIcons1", 7);
             Scene.Needs("CourseSelectHelper.list_courseSprite", typeof(UIButton));
