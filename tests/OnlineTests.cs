@@ -119,10 +119,7 @@ namespace Tests
         /// <summary>Like Play, but an Action step runs in the test once the program has shown all typed before it.</summary>
         string PlayLive(params object[] steps)
         {
-            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
-            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-            foreach (var pair in settings) start.Environment[pair.Key] = pair.Value;
-            using (Process p = Process.Start(start))
+            using (Process p = StartProgram())
             {
                 var errors = p.StandardError.ReadToEndAsync();
                 var output = new StringBuilder();

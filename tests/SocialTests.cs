@@ -113,10 +113,7 @@ namespace Tests
         /// <summary>Like Play, but a command holding {pin} is typed once the program has printed the Twitter PIN.</summary>
         string PlayTyping(params string[] commands)
         {
-            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
-            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-            foreach (var pair in settings) start.Environment[pair.Key] = pair.Value;
-            using (Process p = Process.Start(start))
+            using (Process p = StartProgram())
             {
                 var errors = p.StandardError.ReadToEndAsync();
                 var output = new StringBuilder();

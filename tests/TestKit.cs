@@ -74,8 +74,8 @@ namespace Tests
             if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
         }
 
-        /// <summary>Starts the program, types the commands (then quit) and returns all it printed.</summary>
-        protected string Play(params string[] commands)
+        /// <summary>The program started with the test's settings, its standard streams redirected.</summary>
+        protected Process StartProgram()
         {
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
             {
@@ -85,7 +85,13 @@ namespace Tests
                 UseShellExecute = false,
             };
             foreach (var pair in settings) start.Environment[pair.Key] = pair.Value;
-            using (Process p = Process.Start(start))
+            return Process.Start(start);
+        }
+
+        /// <summary>Starts the program, types the commands (then quit) and returns all it printed.</summary>
+        protected string Play(params string[] commands)
+        {
+            using (Process p = StartProgram())
             {
                 var errors = p.StandardError.ReadToEndAsync();
                 foreach (string c in commands) p.StandardInput.WriteLine(c);
