@@ -48,6 +48,31 @@ namespace Tests
         }
 
         [Fact]
+        public void RefillPromptChargesForATechUsedUpInARace()
+        {
+            string output = Play("click CourseSelectHelper.onStartMissionBtn 5", "click AssultTechMenu.onEnterTech0", "click TechBtn4.onBtnClick",
+                "click AssultTechMenu.onExit", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 8", "key U", "wait 3", "key U", "wait 3",
+                "key U", "wait 3", "key Escape", "click PauseMenuButton.onQuitBtn", "wait 1", "click CourseSelectHelper.onStartMissionBtn 6",
+                "click CourseSelectHelper.checkTechAvailableThenStartRace", "show", "click PromptTechSell.onStartBtn", "wait 1", "show");
+            string[] shows = output.Split("\nscene ");
+            Assert.Contains("PromptTechSell/labelDescr: SPEND 400 CP TO REFILL AND START THE GAME?", shows[0]);
+            Assert.StartsWith("InfiniteRun", shows[1]);
+            Assert.Contains("CP 49600", shows[1]);
+        }
+
+        [Fact]
+        public void AWreckedCarShowsItsRepairTimerAndDiamondsRepairIt()
+        {
+            string output = Play("click CourseSelectHelper.onStartMissionBtn 9", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 50",
+                "click CourseSelectHelper.onStartMissionBtn 9", "wait 2", "click PromptRepair.Init", "show", "click PromptRepair.onRepairBtn", "wait 1", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("repairUIs/label_timeRemain: 00:09:5", shows[1]);
+            Assert.Contains("PromptRepair/goNormal/labelDescr1: Repair your vehicle instantly for 1", shows[1]);
+            Assert.DoesNotContain("label_timeRemain", shows[2]);
+            Assert.Contains("CP 55000, diamonds 9", shows[2]);
+        }
+
+        [Fact]
         public void PromoCodePaysOnceAndAWrongOneIsRefused()
         {
             string output = Play("type PromptPromo.input nothing", "click PromptPromo.onVerifyBtn", "show", Promo, "click PromptPromo.onVerifyBtn", "wait 3", "show");

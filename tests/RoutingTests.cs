@@ -1,4 +1,5 @@
 // T4 routing back to the title screen by NaviInfo.nextScreen, and T5's prompts that come round every few title starts.
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -21,6 +22,28 @@ namespace Tests
             Assert.StartsWith("TitleScreen", shows[1]);
             Assert.Contains("MissionNode(Clone)/label_name: Tutorial 1: Get Started", shows[1]);
             Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void RetryReminderComesAfterTwoFailedMissions()
+        {
+            string[] fail = { "click CourseSelectHelper.onStartMissionBtn 43", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 40", "show" };
+            string output = Play(fail.Concat(fail).ToArray());
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.DoesNotContain("ingameReminder", shows[1]);
+            Assert.Contains("PopupManager/ingameReminder/title: ingameReminder", shows[2]);
+        }
+
+        [Fact]
+        public void ShareThenInvitePromptComeRoundOnTheFacebookCanvas()
+        {
+            settings["GAME_PLATFORM"] = "WebGLPlayer";
+            string[] round = { "click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 2",
+                "key Escape", Quit, "wait 1", "show" };
+            string[] shows = Play(Enumerable.Repeat(round, 6).SelectMany(r => r).ToArray()).Split("scene TitleScreen");
+            Assert.Contains("PopupManager/popupFacebook/title: popupFacebook", shows[3]);
+            Assert.DoesNotContain("FacebookInvitePopup", shows[5]);
+            Assert.Contains("FacebookInvitePopup/title: INVITE FRIENDS", shows[6]);
         }
 
         [Fact]

@@ -52,6 +52,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AnInviteRepairsAWreckedCarOnceADay()
+        {
+            OnCanvas();
+            string output = Play("click FacebookHelper.LoginToFacebook", "click CourseSelectHelper.onStartMissionBtn 9", "click CourseSelectHelper.checkTechAvailableThenStartRace",
+                "wait 50", "click CourseSelectHelper.onStartMissionBtn 9", "click PromptRepair.Init", "show", "click PromptRepair.onInviteBtn", "click AppReqGrid.onSendBtn",
+                "wait 3", "show", "click PromptRepair.Init", "click PromptRepair.onInviteBtn", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("PromptRepair/goFacebook/labelDescr0: OR repair your vehicle for 1", shows[1]);
+            Assert.Contains("CAR REPAIRED!", shows[2]);
+            Assert.DoesNotContain("label_timeRemain", shows[2]);
+            Assert.Contains("ALREADY INVITED FRIEND ONCE TODAY, TRY AGAIN TOMORROW!", shows[3]);
+            Assert.Contains("CP 55000, diamonds 10", shows[3]);
+        }
+
+        [Fact]
         public void TweetSignsInWithThePrintedPinAndPaysOnce()
         {
             settings["GAME_PLATFORM"] = "Android";

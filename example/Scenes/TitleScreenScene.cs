@@ -21,7 +21,7 @@ namespace Example
             typeof(ShopMenu), typeof(TwitterHelper), typeof(LeaderBoardPan), typeof(MissionGrid), typeof(TuneMenu),
             typeof(TpExpansionPan), typeof(UpgradePropt), typeof(AssultTechMenu), typeof(NoCPPrompt), typeof(ReplyPan),
             typeof(PlayerMetGrid), typeof(RoomDisplay), typeof(InviteMenu), typeof(PromptLogin), typeof(PromptPromo),
-            typeof(FreeCpGrid), typeof(TitleScreenHelper),
+            typeof(FreeCpGrid), typeof(TitleScreenHelper), typeof(RepairMeter),
         };
 
         public static void Build()
@@ -136,6 +136,14 @@ namespace Example
             // The garage holds the car's stats; the achievements board sits in the single-player pane.
             Scene.Find<StatsPanel>().transform.SetParent(Scene.Find<GarageManager>().transform, false);
             Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);
+            // The repair meter's timers sit in its two panes (the single-player pane's, the garage's); the repair prompt is its own popup.
+            var meter = Scene.Find<RepairMeter>();
+            meter.label_timeRemain.transform.SetParent(meter.repairUIs.transform, false);
+            meter.label_timeRemainGarage.transform.SetParent(meter.repairUIs_garage.transform, false);
+            var repair = Scene.Find<PromptRepair>();
+            repair.prompt = repair.GetComponent<PopupPrompt>();
+            repair.labelDescr0.transform.SetParent(repair.goFacebook.transform, false); // "OR repair ...", beside the invite button
+            repair.labelDescr1.transform.SetParent(repair.goNormal.transform, false);
 
             // Panels that their code opens with SetActive(true) start closed.
             var manager = Scene.Find<TitleScreenManager>();
