@@ -39,7 +39,7 @@ namespace Tests
         [Theory]
         [InlineData("Tutorial", 2, 1, 0, "wait 10;key Space;wait 3;key Space", 73, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 6,860 | DIAMOND EARNED: 10")]
         [InlineData("Tutorial", 2, 2, 0, "wait 10;key Space;wait 3;key Space", 61, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,040")]
-        [InlineData("DestroyCar", 5, 1, 80, "wait 12;(key U;wait 1.5;key I;wait 1.5)x4", 36, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 15,420")]
+        [InlineData("DestroyCar", 6, 1, 0, "wait 6.5;(key B;wait 4.5)x25", 128, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 33,100")]
         [InlineData("DestroyCar", 9, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
         [InlineData("AchieveCombo", 10, 1, 80, "wait 12;(key U;wait 1;key I;wait 1)x4", 27, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 20,100")]
         [InlineData("AchieveCombo", 13, 1, 0, "", 44, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
