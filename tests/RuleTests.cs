@@ -28,8 +28,11 @@ namespace Tests
             string[] race = Expand(keys).SelectMany(c => c.StartsWith("wait ") ? new[] { c, "show" } : new[] { c }).ToArray();
             float played = race.Where(c => c.StartsWith("wait ")).Sum(c => float.Parse(c.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
             race = race.Concat(Enumerable.Repeat(new[] { "wait 4", "show" }, Math.Max(0, (int)Math.Ceiling((seconds - played) / 4))).SelectMany(c => c)).ToArray();
-            // Survival is the course screen's endless run; the other rules are mission rows.
+            // Survival is the course screen's endless run; pve is what free PVP plays when no one joins a registered player's
+            // room in 20 seconds; the other rules are mission rows.
+            if (mission == 61) { StartServer(); Register("pve_racer"); }
             string[] start = mission == 44 ? new[] { "click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace" }.Concat(race).ToArray()
+                : mission == 61 ? new[] { "click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 25" }.Concat(race).ToArray()
                 : Race(mission, false, race);
             string output = Play(commands.Concat(start).ToArray());
             Assert.DoesNotContain("Exception", output);
@@ -68,7 +71,7 @@ namespace Tests
         [InlineData("versusAIDeathMatch", 47, 1, 0, "", 52, "WreckTag/labelMain: FAILED!!!", "rank5", "CP EARNED: 5,140")]
         [InlineData("versusAIElimination", 87, 1, 87, "wait 6.5;(key B;wait 4.5)x10", 55, "WreckTag/labelMain: FINISH!!!", "rank0", "CP EARNED: 21,640")]
         [InlineData("versusAIElimination", 60, 1, 0, "", 48, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 6,960")]
-        [InlineData("pve", 61, 1, 0, "wait 6.5;(key B;wait 4.5)x16", 87, "FinishTag/labelMain: 1ST PLACE!", "rank0", "CP EARNED: 36,160")]
+        [InlineData("pve", 61, 1, 0, "wait 6.5;(key B;wait 4.5)x16", 87, "FinishTag/labelMain: 1ST PLACE!", "rank0", "CP EARNED: 35,940")]
         [InlineData("pve", 61, 1, 0, "", 64, "WreckTag/labelMain: WRECKED!!!", "rank4", "CP EARNED: 5,360")]
         [InlineData("mostWanted", 80, 1, 0, "wait 6.5;(key B;wait 4.5)x8", 46, "FinishTag/labelMain: FINISHED!!!", "rank0", "CP EARNED: 22,960")]
         [InlineData("mostWanted", 80, 1, 0, "", 40, "WreckTag/labelMain: WRECKED!!!", "rank5", "CP EARNED: 5,000")]
