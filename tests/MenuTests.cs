@@ -1,5 +1,5 @@
-// The title screen's menus: T6 course and mission select, T7 tech loadout, T8 tech shop, T11 promo code, T12 garage,
-// T13 achievements, T5 the quit dialogue.
+// The title screen's menus: T6 course and mission select, T7 car select, tech loadout and the refill prompt, T8 tech shop,
+// T11 promo code, T12 garage and the repair timer, T13 achievements, T5 the quit dialogue.
 using Xunit;
 
 namespace Tests
@@ -61,15 +61,20 @@ namespace Tests
         }
 
         [Fact]
-        public void AWreckedCarShowsItsRepairTimerAndDiamondsRepairIt()
+        public void CarSelectShowsEachCarsRepairTimerAndDiamondsRepairTheWreckedOne()
         {
-            string output = Play("click CourseSelectHelper.onStartMissionBtn 9", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 50",
-                "click CourseSelectHelper.onStartMissionBtn 9", "wait 2", "click PromptRepair.Init", "show", "click PromptRepair.onRepairBtn", "wait 1", "show");
+            string output = Play(Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click GarageManager.onEnter", "click StatsPanel.onRightButtonClick",
+                "click StatsPanel.onUnlockCP", "click UnlockCarPrompt.onButtonYesClick", "wait 2", "click GarageManager.onExit",
+                "click CourseSelectHelper.onStartMissionBtn 9", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 50",
+                "click CourseSelectHelper.onStartMissionBtn 9", "wait 2", "show", "click SinglePlayerPane.onRightArrow", "wait 1", "show",
+                "click SinglePlayerPane.onRightArrow", "wait 1", "click PromptRepair.Init", "show", "click PromptRepair.onRepairBtn", "wait 1", "show");
             string[] shows = output.Split("scene TitleScreen");
-            Assert.Contains("repairUIs/label_timeRemain: 00:09:5", shows[1]);
-            Assert.Contains("PromptRepair/goNormal/labelDescr1: Repair your vehicle instantly for 1", shows[1]);
+            Assert.Contains("repairUIs/label_timeRemain: 00:09:5", shows[1]); // car 0 (ten minutes) was wrecked; car 1 runs
             Assert.DoesNotContain("label_timeRemain", shows[2]);
-            Assert.Contains("CP 55000, diamonds 9", shows[2]);
+            Assert.Contains("repairUIs/label_timeRemain: 00:09:5", shows[3]);
+            Assert.Contains("PromptRepair/goNormal/labelDescr1: Repair your vehicle instantly for 1", shows[3]);
+            Assert.DoesNotContain("label_timeRemain", shows[4]);
+            Assert.Contains("CP 195000, diamonds 19", shows[4]);
         }
 
         [Fact]
