@@ -81,11 +81,6 @@ namespace Example
             Scene.Holds("SinglePlayerFinish.listRankLetters", 6);
             Scene.Needs("MultiplayerFinish.rankLetters", typeof(TweenAlpha), typeof(TweenScale));
             Scene.Holds("MultiplayerFinish.listRankLetters", 5);
-            Scene.Holds("PromptTechRecommand.techIcons0", 7);
-            Scene.Holds("PromptTechRecommand.techIcons1", 7);
-            Scene.Holds("CourseSelectHelper.list_courseSprite", 3);
-            Scene.Needs("MissionContainer.label_reward", typeof(TweenAlpha));
-            Scene.Needs("MissionContainer.btnReceive", typeof(UIButton));
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();
             EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);

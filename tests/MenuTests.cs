@@ -1,5 +1,6 @@
 // The title screen's menus: T6 course and mission select, T7 car select, tech loadout and the refill prompt, T8 tech shop,
 // T11 promo code, T12 garage and the repair timer, T13 achievements, T5 the quit dialogue.
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -7,6 +8,9 @@ namespace Tests
     public class MenuTests : TestKit
     {
         const string Promo = "type PromptPromo.input konarha";
+        /// <summary>The promo code's CP, then car 1 bought in the garage.</summary>
+        static readonly string[] BuyCar1 = { Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click GarageManager.onEnter", "click StatsPanel.onRightButtonClick",
+            "click StatsPanel.onUnlockCP", "click UnlockCarPrompt.onButtonYesClick", "wait 2", "click GarageManager.onExit" };
 
         [Fact]
         public void MissionSelectListsATiersMissionsRefusesALockedTierAndLoadsTheRace()
@@ -63,11 +67,9 @@ namespace Tests
         [Fact]
         public void CarSelectShowsEachCarsRepairTimerAndDiamondsRepairTheWreckedOne()
         {
-            string output = Play(Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click GarageManager.onEnter", "click StatsPanel.onRightButtonClick",
-                "click StatsPanel.onUnlockCP", "click UnlockCarPrompt.onButtonYesClick", "wait 2", "click GarageManager.onExit",
-                "click CourseSelectHelper.onStartMissionBtn 9", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 50",
+            string output = Play(BuyCar1.Concat(new[] { "click CourseSelectHelper.onStartMissionBtn 9", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 50",
                 "click CourseSelectHelper.onStartMissionBtn 9", "wait 2", "show", "click SinglePlayerPane.onRightArrow", "wait 1", "show",
-                "click SinglePlayerPane.onRightArrow", "wait 1", "click PromptRepair.Init", "show", "click PromptRepair.onRepairBtn", "wait 1", "show");
+                "click SinglePlayerPane.onRightArrow", "wait 1", "click PromptRepair.Init", "show", "click PromptRepair.onRepairBtn", "wait 1", "show" }).ToArray());
             string[] shows = output.Split("scene TitleScreen");
             Assert.Contains("repairUIs/label_timeRemain: 00:09:5", shows[1]); // car 0 (ten minutes) was wrecked; car 1 runs
             Assert.DoesNotContain("label_timeRemain", shows[2]);
@@ -113,10 +115,8 @@ namespace Tests
         [Fact]
         public void AchievementOfABoughtCarPaysOnce()
         {
-            string output = Play(Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click GarageManager.onEnter", "click StatsPanel.onRightButtonClick",
-                "click StatsPanel.onUnlockCP", "click UnlockCarPrompt.onButtonYesClick", "wait 2", "click GarageManager.onExit",
-                "click CourseSelectHelper.onStartMissionBtn 5", "wait 2", "click MissionContainer[10].receiveCP", "wait 3", "show",
-                "click MissionContainer[10].receiveCP", "wait 3", "show");
+            string output = Play(BuyCar1.Concat(new[] { "click CourseSelectHelper.onStartMissionBtn 5", "wait 2", "click MissionContainer[10].receiveCP", "wait 3", "show",
+                "click MissionContainer[10].receiveCP", "wait 3", "show" }).ToArray());
             string[] shows = output.Split("scene TitleScreen");
             Assert.Contains("label_descr: BUY A NEW CAR\nSinglePlayerPane/MissionGrid/grid/MissionContainer(Clone)/label_reward: RECEIVED", shows[1]);
             Assert.Contains("CP 210000", shows[1]);

@@ -9,13 +9,18 @@ namespace Tests
     /// <summary>Starting a race from the title screen and reading what `show` printed.</summary>
     public static class RaceKit
     {
+        /// <summary>The techs that a mission row recommends, taken from its prompt. The pane's tech slots load the saved techs
+        /// when they first show, so the pane is opened once before the recommendation.</summary>
+        public static string[] Recommended(int mission)
+        {
+            return new[] { "click CourseSelectHelper.onStartMissionBtn 5", "click SinglePlayerPane.onSinglePlayerExit",
+                "click CourseSelectHelper.onStartMissionBtn " + mission, "click PromptTechRecommand.onStartBtn" };
+        }
+
         /// <summary>The mission row's button, the recommended techs when the row offers them, the pane's start, then the race.</summary>
         public static string[] Race(int mission, bool takeTechs, params string[] then)
         {
-            var commands = new[] { "click CourseSelectHelper.onStartMissionBtn " + mission }.ToList();
-            // The pane's tech slots load the saved techs when they first show, so the pane is opened once before the recommendation.
-            if (takeTechs) commands.InsertRange(0, new[] { "click CourseSelectHelper.onStartMissionBtn 5", "click SinglePlayerPane.onSinglePlayerExit" });
-            if (takeTechs) commands.Add("click PromptTechRecommand.onStartBtn");
+            var commands = (takeTechs ? Recommended(mission) : new[] { "click CourseSelectHelper.onStartMissionBtn " + mission }).ToList();
             commands.Add("click CourseSelectHelper.checkTechAvailableThenStartRace");
             commands.AddRange(then);
             return commands.ToArray();
@@ -75,9 +80,7 @@ namespace Tests
         /// <summary>The techs that a mission row recommends (its prompt), then a race of mission 15 with them, left by the pause menu.</summary>
         static string[] WithTechs(int recommending, params string[] race)
         {
-            // The pane's tech slots load the saved techs when they first show, so the pane is opened once before the recommendation.
-            var commands = new[] { "click CourseSelectHelper.onStartMissionBtn 5", "click SinglePlayerPane.onSinglePlayerExit",
-                "click CourseSelectHelper.onStartMissionBtn " + recommending, "click PromptTechRecommand.onStartBtn" }.ToList();
+            var commands = Recommended(recommending).ToList();
             commands.AddRange(Race(15, false, race));
             commands.AddRange(new[] { "key Escape", "click PauseMenuButton.onQuitBtn" });
             return commands.ToArray();

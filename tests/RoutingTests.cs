@@ -8,6 +8,9 @@ namespace Tests
     public class RoutingTests : TestKit
     {
         const string Quit = "click PauseMenuButton.onQuitBtn";
+        /// <summary>A survival run quit at once: one more title start.</summary>
+        static readonly string[] Round = { "click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 2",
+            "key Escape", Quit, "wait 1", "show" };
 
         [Fact]
         public void QuittingARaceReturnsToTheScreenItStartedFrom()
@@ -39,9 +42,7 @@ namespace Tests
         public void ShareThenInvitePromptComeRoundOnTheFacebookCanvas()
         {
             settings["GAME_PLATFORM"] = "WebGLPlayer";
-            string[] round = { "click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 2",
-                "key Escape", Quit, "wait 1", "show" };
-            string[] shows = Play(Enumerable.Repeat(round, 6).SelectMany(r => r).ToArray()).Split("scene TitleScreen");
+            string[] shows = Play(Enumerable.Repeat(Round, 6).SelectMany(r => r).ToArray()).Split("scene TitleScreen");
             Assert.Contains("PopupManager/popupFacebook/title: popupFacebook", shows[3]);
             Assert.DoesNotContain("FacebookInvitePopup", shows[5]);
             Assert.Contains("FacebookInvitePopup/title: INVITE FRIENDS", shows[6]);
@@ -51,10 +52,7 @@ namespace Tests
         public void RatingPromptComesOnTheFourthTitleStartOnAndroid()
         {
             settings["GAME_PLATFORM"] = "Android";
-            string[] round = { "click CourseSelectHelper.onCourseSelected", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 2",
-                "key Escape", Quit, "wait 1", "show" };
-            string output = Play(round[0], round[1], round[2], round[3], round[4], round[5], round[6], round[0], round[1], round[2], round[3], round[4],
-                round[5], round[6], round[0], round[1], round[2], round[3], round[4], round[5], round[6]);
+            string output = Play(Enumerable.Repeat(Round, 3).SelectMany(r => r).ToArray());
             string[] shows = output.Split("scene TitleScreen");
             Assert.Equal(4, shows.Length);
             Assert.DoesNotContain("popupRating", shows[2]);

@@ -22,9 +22,7 @@ namespace Tests
         string[] Run(int mission, int seed, int techsOf, string keys, int seconds)
         {
             settings["GAME_RANDOM_SEED"] = seed.ToString();
-            // The pane's tech slots load the saved techs when they first show, so the pane is opened once before the recommendation.
-            var commands = techsOf == 0 ? new string[0] : new[] { "click CourseSelectHelper.onStartMissionBtn 5", "click SinglePlayerPane.onSinglePlayerExit",
-                "click CourseSelectHelper.onStartMissionBtn " + techsOf, "click PromptTechRecommand.onStartBtn" };
+            var commands = techsOf == 0 ? new string[0] : Recommended(techsOf);
             string[] race = Expand(keys).SelectMany(c => c.StartsWith("wait ") ? new[] { c, "show" } : new[] { c }).ToArray();
             float played = race.Where(c => c.StartsWith("wait ")).Sum(c => float.Parse(c.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
             race = race.Concat(Enumerable.Repeat(new[] { "wait 4", "show" }, Math.Max(0, (int)Math.Ceiling((seconds - played) / 4))).SelectMany(c => c)).ToArray();
