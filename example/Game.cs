@@ -21,11 +21,11 @@ namespace Example
             Scene.Needs("TpExpansionPan", typeof(UIPanel), typeof(UIPlayTween));
             Scene.Needs("TuneMenu", typeof(UIPanel), typeof(UIPlayTween));
             Scene.Needs("UpgradePropt", typeof(UIPanel), typeof(UIPlayTween));
-            Scene.Needs("UnlockCarPrompt", typeof(UIPanel));
+            Scene.Needs("UnlockCarPrompt", typeof(UIPanel), typeof(UIPlayTween));
             Scene.Needs("SinglePlayerPane", typeof(PlayTweenPlayer), typeof(UIPlayTween), typeof(UIWidget));
             Scene.Needs("LoginMenu", typeof(PlayTweenPlayer));
             Scene.Needs("InviteMenu", typeof(PlayTweenPlayer));
-            Scene.Needs("LoadingTip", typeof(UILabel));
+            Scene.Needs("LoadingTip", typeof(UILabel), typeof(TweenAlpha));
             Scene.Needs("ShopCPLabel", typeof(UILabel));
             Scene.Needs("MissionContainer", typeof(UIButton));
             Scene.Needs("MissionContainer.label_reward", typeof(TweenAlpha));
@@ -62,6 +62,7 @@ namespace Example
             Scene.Holds("PromptTechSell.techIcons0", 7);
             Scene.Holds("PromptTechSell.techIcons1", 7);
             Scene.Holds("PromptEquip.techIcons", 7);
+            Scene.Holds("PromptDifficulty.carIcons", 9);
             Scene.Holds("PromptTechRecommand.techIcons0", 7);
             Scene.Holds("PromptTechRecommand.techIcons1", 7);
             Scene.Needs("CourseSelectHelper.list_courseSprite", typeof(UIButton));
@@ -81,6 +82,13 @@ namespace Example
             Scene.Holds("SinglePlayerFinish.listRankLetters", 6);
             Scene.Needs("MultiplayerFinish.rankLetters", typeof(TweenAlpha), typeof(TweenScale));
             Scene.Holds("MultiplayerFinish.listRankLetters", 5);
+            // The debug scenes' components (the host's `add`): what each takes from its own object, and its clips.
+            Scene.Needs("AddForceTest", typeof(Rigidbody));
+            Scene.Needs("TestGuiLabel", typeof(UILabel));
+            Scene.Needs("ParticlePlayback", typeof(ParticleSystem));
+            Scene.Needs("SFXTester", typeof(AudioSource));
+            Scene.Needs("ReporterGUI", typeof(Reporter));
+            Scene.Holds("SFXTester.listClip", 2);
             EngineHost.RegisterScene("TitleScreen", TitleScreenScene.Build);
             TitleScreenScene.RegisterPrefabs();
             EngineHost.RegisterScene("InfiniteRun", InfiniteRunScene.Build);

@@ -1,6 +1,8 @@
 // The host's part: the typed commands that stand for a player's input (click, type, key, hold, release, wait, show, quit),
-// and `peer` for another online player (in the lobby and in the race).
+// `add` for the editor's "add component" of the debug scenes' components, and `peer` for another online player (in the lobby
+// and in the race).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -14,7 +16,22 @@ namespace Example
     {
         readonly TextWriter output;
 
-        public Host(TextWriter output) { this.output = output; }
+        /// <summary>The store's answers: only the billing stand-ins give them (unpaid), never a player's click.</summary>
+        static readonly string[] storeAnswers = { "ItemGrid.onItemPurchaseConfirmed", "ItemGrid.onPurchaseConfirmed", "ItemGrid.onPurchaseConfirmed_facebook" };
+
+        /// <summary>The components of the debug scenes, which `add` puts on a new object.</summary>
+        static readonly string[] debugComponents = { "TestPhoton", "TestRushChat", "TestSendRequest", "TestSaveLoad", "TestGuiLabel", "TestTurn",
+            "TestTurret", "AddForceTest", "CarCameraTest", "TestingLoadscene", "SFXTester", "ParticlePlayback", "ReporterGUI" };
+
+        /// <summary>Each racing peer's last car state (lane, place, speed), which its client keeps sending.</summary>
+        readonly Dictionary<PhotonPlayer, (int x, float z, float speed)> streams = new Dictionary<PhotonPlayer, (int, float, float)>();
+        float sinceSent;
+
+        public Host(TextWriter output)
+        {
+            this.output = output;
+            EngineHost.fixedStep += SendStates;
+        }
 
         /// <summary>Runs one command line; false when the program should stop.</summary>
         public bool Execute(string line)
@@ -47,11 +64,14 @@ namespace Example
                     if (words[0] != "hold") Input.ReleaseKey(key);
                     EngineHost.Frame();
                     break;
+                case "add":
+                    Add(rest);
+                    break;
                 case "peer":
                     Peer(words.ElementAtOrDefault(1), (words.ElementAtOrDefault(2) ?? "").Split(' '));
                     break;
                 default:
-                    output.WriteLine("unknown command " + words[0] + " (click, type, key, hold, release, wait, show, peer, quit)");
+                    output.WriteLine("unknown command " + words[0] + " (click, type, key, hold, release, wait, show, add, peer, quit)");
                     break;
             }
             return !Application.quitRequested;
@@ -62,8 +82,25 @@ namespace Example
             string[] parts = (target ?? "").Split('.');
             string[] type = parts[0].Split('[', ']'); // Type[n]: the n-th component of that type (from 0)
             int index = type.Length > 1 && int.TryParse(type[1], out int n) ? n : 0;
-            if (parts.Length != 2 || !EngineHost.Invoke(type[0], parts[1], arg, index))
+            GameObject named = GameObject.Find(type[0]);
+            if (parts.Length == 2 && storeAnswers.Any(a => a == type[0] + "." + parts[1]
+                || named != null && named.GetComponents<MonoBehaviour>().Any(c => a == c.GetType().Name + "." + parts[1])))
+                output.WriteLine(target + " is the store's answer: only the store gives it, and it answers unpaid");
+            else if (parts.Length != 2 || !EngineHost.Invoke(type[0], parts[1], arg, index))
                 output.WriteLine("no handler " + target);
+            EngineHost.Frame();
+        }
+
+        /// <summary>The editor's "add component" for a debug scene's component: a new object in the loaded scene holding it, its
+        /// fields filled as the scene builders fill them, then one frame.</summary>
+        void Add(string typeName)
+        {
+            Type type = debugComponents.Contains(typeName) ? typeof(PlayerCar).Assembly.GetType(typeName) : null;
+            if (type == null) { output.WriteLine("no debug component " + typeName); return; }
+            GameObject go = Scene.Node(typeName);
+            go.SetActive(false); // wakes once its parts are on, as a loaded scene does
+            Scene.Fill(go.AddComponent(type));
+            go.SetActive(true);
             EngineHost.Frame();
         }
 
@@ -71,16 +108,21 @@ namespace Example
         /// player's room (or a new room of that name, as its first player), `peer ready name` sets that player's "isReady",
         /// `peer leave name` leaves the room;
         /// in the race, `peer race name` loads it there (its scene and car ready, its "_Player" arrives: car 0 with the
-        /// rocket, main gun and back gun), `peer move name x z speed` streams its car's lane, place and speed, and
+        /// rocket, main gun and back gun), `peer move name x z speed` sets its car's lane, place and speed (its client sends its last state
+        /// at the view's send rate until the next move or its leaving), and
         /// `peer rpc name Target.method [word...]` sends that RPC to the view of Target (a component type or an object's
         /// name), each word a string argument (a word with commas, a string array).</summary>
         void Peer(string act, string[] args)
         {
             PhotonPlayer other = PhotonNetwork.otherPlayers.FirstOrDefault(p => p.name == args[0]);
             GameObject car = other != null ? GameObject.Find(other.name) : null;
-            if (act == "join") PhotonHost.AddRemotePlayer(args[0], args.Length > 1 ? PhotonHost.CreateRemoteRoom(args[1], null, 5) : PhotonNetwork.room);
+            if (act == "join") PhotonHost.AddRemotePlayer(args[0], args.Length > 1 ? PhotonHost.CreateRemoteRoom(args[1], PhotonNetwork.lobby, 5) : PhotonNetwork.room);
             else if (act == "ready" && other != null) PhotonHost.SetRemoteProperties(other, new Hashtable { { "isReady", true } });
-            else if (act == "leave" && other != null) PhotonHost.RemoveRemotePlayer(other);
+            else if (act == "leave" && other != null)
+            {
+                streams.Remove(other);
+                PhotonHost.RemoveRemotePlayer(other);
+            }
             else if (act == "race" && other != null)
             {
                 PhotonHost.SetRemoteProperties(other, new Hashtable { { PhotonMain.KeyIsSceneLoaded, true }, { PhotonMain.KeyIsCarSpawned, true } });
@@ -88,18 +130,38 @@ namespace Example
                 Vector3 pos = PhotonMain.list_startPos[Array.IndexOf(PhotonNetwork.playerList, other)];
                 PhotonHost.InstantiateAs(other, "_Player", pos, Quaternion.identity, new object[] { new[] { 0, 100, 2, 4, 5, stat.techPower, stat.stunPower },
                     pos, other.name, new[] { stat.getConvertedAccel(), stat.getConvertedTopSpeed(), stat.techPower * 0.2f + 7 } });
+                streams[other] = ((int)pos.x, pos.z, 0f);
             }
             else if (act == "move" && car != null && args.Length == 4)
-                PhotonHost.Serialize(car.GetComponent<PhotonView>().viewID, int.Parse(args[1]), Num(args[2]), Quaternion.identity, Time.timeSinceLevelLoad,
-                    false, false, true, Num(args[3]), 100, false, false, false, false, false);
+                SendState(car, streams[other] = (int.Parse(args[1]), Num(args[2]), Num(args[3])));
             else if (act == "rpc" && other != null && args.Length > 1)
             {
                 string[] to = args[1].Split('.');
-                GameObject target = Scene.Find(to[0])?.gameObject ?? GameObject.Find(to[0]);
-                PhotonHost.SendRpcAs(other, target.GetComponent<PhotonView>().viewID, to[1], args.Skip(2).Select(a => a.Contains(',') ? a.Split(',') : (object)a).ToArray());
+                PhotonView view = (Scene.Find(to[0])?.gameObject ?? GameObject.Find(to[0]))?.GetComponent<PhotonView>();
+                if (view == null) output.WriteLine("no peer rpc target " + args[1]);
+                else PhotonHost.SendRpcAs(other, view.viewID, to[1], args.Skip(2).Select(a => a.Contains(',') ? a.Split(',') : (object)a).ToArray());
             }
             else output.WriteLine("no peer " + act + " " + args[0]);
             EngineHost.Frame();
+        }
+
+        /// <summary>The racing peers' clients send their last state ten times a second (PUN's send rate), while their cars are in the scene.</summary>
+        void SendStates(float step)
+        {
+            if ((sinceSent += step) < 0.1f) return;
+            sinceSent = 0f;
+            foreach (var stream in streams.ToArray())
+            {
+                GameObject car = GameObject.Find(stream.Key.name);
+                if (car != null) SendState(car, stream.Value);
+                else streams.Remove(stream.Key);
+            }
+        }
+
+        static void SendState(GameObject car, (int x, float z, float speed) state)
+        {
+            PhotonHost.Serialize(car.GetComponent<PhotonView>().viewID, state.x, state.z, Quaternion.identity, Time.timeSinceLevelLoad,
+                false, false, true, state.speed, 100, false, false, false, false, false);
         }
 
         static float Num(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }

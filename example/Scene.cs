@@ -150,6 +150,7 @@ namespace Example
                 Enqueue(queue, made);
                 return made;
             }
+            if (type == typeof(AudioClip)) return new AudioClip(name, 0f); // missing art: a blank clip
             try { return type.IsAbstract ? null : (UnityEngine.Object)Activator.CreateInstance(type); }
             catch (MissingMethodException) { return null; }
         }

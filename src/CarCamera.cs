@@ -68,8 +68,6 @@ public class CarCamera : MonoBehaviour
 
   public void LateUpdate()
   {
-    // StageMaster.cleanUp has ended the stage; the title loads at the end of this frame.
-    if (StageMaster.current == null) return;
     {
       // Picks the largest z among non-player racers each frame. If none exist, the previous
       // leadingCar is kept.

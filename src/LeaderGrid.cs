@@ -126,7 +126,7 @@ public class LeaderGrid : MonoBehaviour {
 
 
 	//container logic
-	public static int currentTag = -1;
+	public int currentTag = -1;
 	public static int queryType = QUERYTOP100;
 	//0 alltime
 	//1 daily

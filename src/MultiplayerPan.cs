@@ -133,6 +133,7 @@ public class MultiplayerPan : Photon.MonoBehaviour
 	
 	public void onEnterCarSelect()
 	{
+		CourseMission.currentMission = 45;
 		playCarSelect.gameObject.SetActive(true);
 
 		playCarSelect.onSinglePlayerEnter();

@@ -49,6 +49,7 @@ public class PromptRepair : MonoBehaviour {
 			noDiamondPane.onEnter();
 		}else{
 			CarInfo.diamondAvailable -= cost;
+			SaveDataManager.saveCP();
 			car.setCarWorkingState(true);
 			prompt.onExit();
 		}

@@ -34,6 +34,7 @@ public class PromptTechRecommand : MonoBehaviour {
 	public void onStartBtn(){
         RaceInfo.tech[0] = id0;
 		RaceInfo.tech[1] = id1;
+		SaveDataManager.saveSelectedTech();
 		prompt.onExit();
 		helper.singlePane.onSinglePlayerEnter();
 		helper.onExit();

@@ -173,7 +173,8 @@ public class RushChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
 	public void notifyInboxMsg(string toName)
 	{
 		Debug.Log("player is "+(isUserOnline(toName)?string.Empty:"not")+" online to receive message");
-		irc.SendMessage(SendType.Message, channel, 	","+toName);
+		if(irc!=null&&irc.IsConnected)
+			irc.SendMessage(SendType.Message, channel, 	","+toName);
 	}
 	
 	public void onSendBtn()

@@ -1,5 +1,5 @@
-// D1: the debug scenes' components, each built as its debug scene holds it and run by the engine, and the helpers
-// that no job calls yet.
+// D1: the debug scenes' components, each put into the started program's scene with the host's `add` (the editor's
+// "add component") and driven with its typed commands; and the helpers that no job calls yet.
 using System;
 using System.IO;
 using CurveExtended;
@@ -11,73 +11,58 @@ namespace Tests
 {
     public class DebugTests : TestKit
     {
-        static void Press(KeyCode key)
+        readonly StringWriter printed = new StringWriter();
+        readonly Host host;
+
+        public DebugTests()
         {
-            Input.PressKey(key);
+            host = new Host(printed);
+            EngineHost.LoadScene("TitleScreen"); // the start, as Program.Main
             EngineHost.Frame();
-            Input.ReleaseKey(key);
+        }
+
+        void Type(params string[] commands)
+        {
+            foreach (string c in commands) host.Execute(c);
         }
 
         public override void Dispose()
         {
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-            Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+            PhotonHost.Reset();
             base.Dispose();
         }
 
         [Fact]
-        public void MoversTurnSpinPushAndFollow()
+        public void MoversTurnSpinAndPush()
         {
             // TestTurn eases a lane (3) per key, D right, A left; AddForceTest pushes its body forward once; the loading
-            // spinner turns; TestTurret does nothing; TraceOpponent eases to 8.8 above and 10 behind its target, x at 0.
-            var car = Scene.Add<TestTurn>("Car");
-            var box = Scene.Add<Rigidbody>("Box");
-            box.gameObject.AddComponent<AddForceTest>();
-            var loading = Scene.Add<TestingLoadscene>("Loading");
-            Scene.Fill(loading);
-            var turret = Scene.Add<TestTurret>("Turret");
-            var opponent = Scene.Node("Opponent").transform;
-            opponent.position = new Vector3(3f, 1f, 50f);
-            var trace = Scene.Add<TraceOpponent>("TraceCamera");
-            trace.target = opponent;
-
-            EngineHost.Frame();
-            Press(KeyCode.D);
-            EngineHost.Run(1.5f);
-            Assert.Equal(3f, car.transform.position.x, 2);
-            Press(KeyCode.A);
-            Press(KeyCode.A);
-            EngineHost.Run(3f);
-            Assert.Equal(-3f, car.transform.position.x, 2);
-            Assert.True(box.transform.position.z > 10f, "pushed forward: " + box.transform.position);
-            // The loading spinner turns 30 degrees a tick of 0.1 s (six frames of 0.02 s, as float time adds up).
-            float spun = loading.rotator.localEulerAngles.z;
-            EngineHost.Run(0.12f);
-            Assert.Equal((spun + 30f) % 360f, loading.rotator.localEulerAngles.z, 1);
-            Assert.Equal(Vector3.zero, turret.transform.position);
-            Assert.Equal(new Vector3(0f, 9.8f, 40f).ToString(), trace.transform.position.ToString());
+            // spinner turns 30 degrees a tick of 0.1 s; TestTurret does nothing.
+            Type("add TestTurn", "add AddForceTest", "add TestingLoadscene", "add TestTurret", "key D", "wait 1.5");
+            Transform car = Scene.Find<TestTurn>().transform;
+            Assert.Equal(3f, car.position.x, 2);
+            Type("key A", "key A", "wait 3");
+            Assert.Equal(-3f, car.position.x, 2);
+            Assert.True(Scene.Find<AddForceTest>().transform.position.z > 10f);
+            Transform rotator = Scene.Find<TestingLoadscene>().rotator;
+            float spun = rotator.localEulerAngles.z;
+            Type("wait 0.12");
+            Assert.Equal((spun + 30f) % 360f, rotator.localEulerAngles.z, 1);
             Assert.Empty(EngineHost.errors);
         }
 
         [Fact]
-        public void CameraFollowsThePlayerCar()
+        public void CameraFollowsThePlayerCarAndTheSceneButtonLoadsTheTitle()
         {
-            // CarCameraTest keeps 8.8 above the player car and 5 + speed/37 behind it; the car (its driving and name
-            // tags off) is parked at 100 km/h.
-            Scene.Add<InputV3>("_InputSensor");
-            var tags = Scene.Add<NametagManager>("NametagManager");
-            Scene.Fill(tags);
-            tags.enabled = false;
-            var player = Scene.Node("Player");
-            player.AddComponent<AI_CarTurn>();
-            var car = player.AddComponent<PlayerCar>();
-            car.enabled = false;
-            player.transform.position = new Vector3(0f, 0.5f, 100f);
-            PlayerCar.state.currentSpeed = 100f / 3.6f;
-            var camera = Scene.Add<CarCameraTest>("_Main Camera");
-            EngineHost.Run(1f);
-            Assert.Equal(new Vector3(0f, 9.3f, 100f - 7.7f).ToString(), camera.transform.position.ToString());
-            Assert.Empty(EngineHost.errors);
+            // In a race, CarCameraTest keeps 8.8 above the player car and 5 + speed/37 behind it, easing to it; TestRushChat's
+            // button loads level 0.
+            Type("click CourseSelectHelper.onStartMissionBtn 5", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 8", "add CarCameraTest", "wait 1");
+            Transform camera = Scene.Find<CarCameraTest>().transform, car = PlayerCar.instance.transform;
+            Assert.Equal(car.position.y + 8.8f, camera.position.y, 3);
+            float behind = car.position.z - camera.position.z;
+            Assert.True(behind > 5f + PlayerCar.instance.getSpeed() * 3.6f / 37f && behind < 12f, "behind " + behind);
+            Type("add TestRushChat", "click TestRushChat.onLoadSceneBtn", "wait 1");
+            Assert.Equal("TitleScreen", EngineHost.loadedLevelName);
         }
 
         [Fact]
@@ -85,36 +70,27 @@ namespace Tests
         {
             // TestGuiLabel shows the text it is given; ParticlePlayback: L stops, K plays; SFXTester: N next clip, M bomb
             // effect and clip; ReporterGUI draws the reporter (its Close button shuts it); TestSaveLoad logs the saved list.
-            var label = Scene.Add<UILabel>("DebugLabel");
-            label.gameObject.AddComponent<TestGuiLabel>();
-            var sparks = Scene.Add<ParticleSystem>("Sparks");
-            sparks.gameObject.AddComponent<ParticlePlayback>();
-            var sfx = Scene.Add<AudioSource>("SFX").gameObject.AddComponent<SFXTester>();
-            sfx.listClip = new[] { new AudioClip("boom", 1f), new AudioClip("bang", 1f) };
-            Scene.Fill(sfx);
-            var reporter = Scene.Add<Reporter>("Reporter");
-            reporter.gameObject.AddComponent<ReporterGUI>();
             string saved = Path.Combine(dataDir, "ES2");
             Directory.CreateDirectory(saved);
             File.WriteAllLines(Path.Combine(saved, "myInt.txt"), new[] { "4", "2" });
-            Scene.Add<TestSaveLoad>("SaveLoad");
-
-            EngineHost.Frame();
+            Type("add TestGuiLabel", "add ParticlePlayback", "add SFXTester", "add ReporterGUI", "add TestSaveLoad");
             TestGuiLabel.setText("all players ready");
-            Assert.Equal("all players ready", label.text);
+            Type("show");
+            Assert.Contains("TestGuiLabel: all players ready", printed.ToString());
             Assert.Contains("System.Collections.Generic.List`1[System.Int32]", Debug.log);
-            Press(KeyCode.L);
-            Assert.False(sparks.isPlaying);
-            Press(KeyCode.K);
-            Assert.True(sparks.isPlaying);
-            Press(KeyCode.N);
-            Press(KeyCode.M);
+            Type("key L");
+            Assert.False(Scene.Find<ParticlePlayback>().GetComponent<ParticleSystem>().isPlaying);
+            Type("key K");
+            Assert.True(Scene.Find<ParticlePlayback>().GetComponent<ParticleSystem>().isPlaying);
+            var sfx = Scene.Find<SFXTester>();
+            Type("key N", "key M");
             Assert.True(sfx.bombEffect.isPlaying);
-            Assert.Equal("bang", sfx.GetComponent<AudioSource>().clip.name);
+            Assert.Equal("listClip1", sfx.GetComponent<AudioSource>().clip.name);
             Assert.True(sfx.GetComponent<AudioSource>().isPlaying);
+            var reporter = Scene.Find<Reporter>();
             Assert.True(reporter.drawnLines > 0);
             GUI.pressedButton = "Close";
-            EngineHost.Frame();
+            Type("wait 0.02");
             Assert.False(reporter.show);
             Assert.Empty(EngineHost.errors);
         }
@@ -123,43 +99,29 @@ namespace Tests
         public void ServerComponentsAskTheStandIns()
         {
             // TestPhoton: C connects, O sets the player's "key" property; TestSendRequest registers and logs in at the
-            // web server stand-in; RushChat (mobile) cannot connect without GAME_IRC_SERVER; TestRushChat loads level 0.
-            PhotonHost.Reset();
-            Scene.Add<TestPhoton>("Photon");
-            Press(KeyCode.C);
-            EngineHost.Run(0.1f);
-            Press(KeyCode.O);
+            // web server stand-in.
+            Type("add TestPhoton", "key C", "wait 0.1", "key O");
             Assert.Equal(false, PhotonNetwork.player.customProperties["key"]);
             Assert.Contains("photon connected?True", Debug.log);
-            PhotonHost.Reset();
 
             StartServer();
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", settings["GAME_SERVER_URL"]);
-            var request = Scene.Add<TestSendRequest>("Request");
-            request.SendRegistrationRequest();
-            EngineHost.Run(0.1f);
-            request.SendLoginRequest();
-            EngineHost.Run(0.1f);
+            Type("add TestSendRequest", "click TestSendRequest.SendRegistrationRequest", "wait 0.1", "click TestSendRequest.SendLoginRequest", "wait 0.1");
             Assert.Contains("successfully registered", Debug.log);
             Assert.Contains("successfully login", Debug.log);
-
-            Environment.SetEnvironmentVariable("GAME_PLATFORM", "Android");
-            var chat = Scene.Add<RushChat>("RushChat");
-            Scene.Fill(chat);
-            chat.gameObject.AddComponent<TestRushChat>();
-            EngineHost.Frame();
-            EngineHost.Invoke("RushChat", "Connect", null);
-            Assert.Contains("Couldn't connect! Reason: no IRC server configured", Debug.log);
-            Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
-            EngineHost.Invoke("TestRushChat", "onLoadSceneBtn", null);
-            EngineHost.Frame();
-            Assert.Equal("TitleScreen", EngineHost.loadedLevelName);
             Assert.Empty(EngineHost.errors);
         }
 
         [Fact]
         public void HelpersDoWhatTheirNamesSay()
         {
+            // TraceOpponent eases to 8.8 above and 10 behind its target, x at 0.
+            var opponent = Scene.Node("Opponent").transform;
+            opponent.position = new Vector3(3f, 1f, 50f);
+            var trace = Scene.Add<TraceOpponent>("TraceCamera");
+            trace.target = opponent;
+            Type("wait 6");
+            Assert.Equal(new Vector3(0f, 9.8f, 40f).ToString(), trace.transform.position.ToString());
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5.Md5Sum("abc"));
             Keyframe stepped = KeyframeUtil.GetNew(1f, 2f, TangentMode.Stepped);
             Assert.Equal(float.PositiveInfinity, stepped.inTangent);

@@ -1,6 +1,7 @@
 // The title screen's menus: T6 course and mission select, T7 car select, tech loadout and the refill prompt, T8 tech shop,
 // T11 promo code, T12 garage and the repair timer, T13 achievements, T5 the quit dialogue.
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -15,14 +16,19 @@ namespace Tests
         [Fact]
         public void MissionSelectListsATiersMissionsRefusesALockedTierAndLoadsTheRace()
         {
+            // Tier 1's missions are done: tier 2 unlocks (its prompt shows its stars), tier 3 stays locked.
+            foreach (int mission in CourseMission.diff1) PlayerPrefs.SetInt(CourseMission.KEY_MISSION_COMPLESION + mission, 1);
             string output = Play("click CourseSelectHelper.onEnter", "click DifficultySelect.onEnter", "click MissionCategory3.onCategoryClick", "show",
-                "click MissionCategory1.onCategoryClick", "wait 1", "show",
-                "click CourseSelectHelper.onStartMissionBtn 0", "click SinglePlayerPane.onStartButton", "wait 1", "show");
+                "click MissionCategory2.onCategoryClick", "wait 1", "show",
+                "click CourseSelectHelper.onStartMissionBtn 0", "click SinglePlayerPane.onStartButton", "show", "wait 1", "show");
             string[] shows = output.Split("\nscene ");
             Assert.Contains("DIFFICULTY LOCKED!", shows[0]);
-            Assert.Contains("MissionNode(Clone)/label_name: Tutorial 1: Get Started", shows[1]);
+            Assert.Contains("PromptDifficulty/labelStars: {S}{S}", shows[0]);
+            Assert.Contains("MissionNode(Clone)/label_name: Challenge: Last Man Standing 1", shows[1]);
             Assert.Contains("MissionNode(Clone)/label_reward: 15,000CP", shows[1]);
-            Assert.StartsWith("InfiniteRun", shows[2]);
+            Assert.Matches("LoadingScreen/LoadingTip: [A-Z]", shows[2]);
+            Assert.StartsWith("InfiniteRun", shows[3]);
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -77,6 +83,7 @@ namespace Tests
             Assert.Contains("PromptRepair/goNormal/labelDescr1: Repair your vehicle instantly for 1", shows[3]);
             Assert.DoesNotContain("label_timeRemain", shows[4]);
             Assert.Contains("CP 195000, diamonds 19", shows[4]);
+            Assert.Contains("CP 195000, diamonds 19", Play("show")); // the diamond stays paid at the next start
         }
 
         [Fact]
@@ -92,13 +99,15 @@ namespace Tests
         public void GarageUnlocksACarWhenCpSufficesAndTunesIt()
         {
             string output = Play("click GarageManager.onEnter", "click StatsPanel.onRightButtonClick", "click StatsPanel.onUnlockCP", "show",
-                Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click StatsPanel.onUnlockCP", "click UnlockCarPrompt.onButtonYesClick", "wait 2",
+                Promo, "click PromptPromo.onVerifyBtn", "wait 3", "click StatsPanel.onUnlockCP", "wait 0.5", "show", "click UnlockCarPrompt.onButtonYesClick", "wait 2",
                 "click TuneMenu.onEnter", "click StateGauge0.onPlusBtnPress", "click StateGauge0.onPlusBtnPress", "click TuneMenu.onUpgradeButtonClick",
                 "click UpgradePropt.onButtonYesClick", "wait 2", "show");
             string[] shows = output.Split("scene TitleScreen");
             Assert.Contains("noCpPromptPan/labelTitle: NOT ENOUGH CP, GET MORE?", shows[1]);
-            Assert.Contains("StatsPanel/tpLabel: TP:8", shows[2]);
-            Assert.Contains("CP 110000", shows[2]);
+            Assert.Contains("StatsPanel/AbilityDisplay/labelTitle: SLIPSTREAM", shows[1]);
+            Assert.Contains("UnlockCarPrompt/labelCost: 60,000CP", shows[2]);
+            Assert.Contains("StatsPanel/tpLabel: TP:8", shows[3]);
+            Assert.Contains("CP 110000", shows[3]);
         }
     
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.RaceKit;
 
 namespace Tests
 {
@@ -24,17 +25,20 @@ namespace Tests
             commands.AddRange(Rockets("Bob", "racer_one", 10));
             commands.AddRange(new[] { "wait 2", "show", "peer rpc Bob PhotonMain.broadcastWreck racer_one", "peer rpc Bob PhotonMain.inputeRankBottom Bob", "wait 14", "show" });
             string output = Play(commands.ToArray());
-            string[] s = Regex.Split(output, "^(?=scene )", RegexOptions.Multiline).Where(x => x.StartsWith("scene ")).ToArray();
+            string[] s = Shows(output);
             // The room holds the player and Bob; the master (this player) adds three rivals, each on the track meter.
             Assert.StartsWith("scene InfiniteRun", s[0]);
             Assert.Contains("tag0/labelUsername: Bob", s[0]);
             Assert.Equal(4, Regex.Matches(s[0], @"labelUsername: \w+").Count);
             Assert.Equal(4, Regex.Matches(s[0], @"miniCar\d: \(rival\) 100% at -?\d+,-212").Count);
             Assert.Contains("Player 5", s[0]);
-            // Bob's shockwave hits the player and the rivals; his car goes where he streams it (lane 3, past 500 of 3000).
+            // Bob's shockwave hits the player and the rivals; his car goes where he streams it (lane 3, past 500 of 3000) and keeps
+            // that place while his client sends it.
             Assert.Contains("CarHP/fillBar: (hp) 80%", s[1]);
             Assert.Equal(3, Regex.Matches(s[1], @"tag\d/fillContent: \(hp\) 80%").Count);
-            Assert.True(Number(s[1], "miniCar0: (rival) 100% at 0,") > -212 + 414 * 500 / 3000);
+            int placed = Number(s[1], "miniCar0: (rival) 100% at 20,");
+            Assert.InRange(placed, -212 + 414 * 500 / 3000, -1);
+            Assert.InRange(Number(s[2], "miniCar0: (rival) 100% at 20,"), placed - 3, placed + 3);
             // His rockets wreck the player: last place so far; then Bob is wrecked by the player.
             Assert.Contains("WreckTag/labelMain: WRECKED!!!", s[2]);
             Assert.Contains("CarHP/fillBar: (hp) 0%", s[2]);
@@ -49,30 +53,24 @@ namespace Tests
             Assert.DoesNotContain("Error", output);
         }
 
-        static int Number(string show, string before)
-        {
-            Match m = Regex.Match(show, Regex.Escape(before) + @"(-?\d+)");
-            return m.Success ? int.Parse(m.Groups[1].Value) : int.MinValue;
-        }
-
         [Fact]
         public void R9_TheInviteRaceAndTheTestRacePlayByTheirRules()
         {
-            Play("click MultiplayerPan.onMultiplayerBtn", "click TutorialManager.showGarageTip", "click TutorialManager.showEquipTip",
-                "click TutorialManager.showMissionTip", "click TutorialManager.checkStartTip");
+            string guest = Regex.Match(Play("show", "click MultiplayerPan.onMultiplayerBtn", "click TutorialManager.showGarageTip", "click TutorialManager.showEquipTip",
+                "click TutorialManager.showMissionTip", "click TutorialManager.checkStartTip"), @"WELCOME (GUEST_\d+)").Groups[1].Value;
             UnityEngine.PlayerPrefs.SetInt("KEY_CP", 50000);
             // The invite room's race (ModePvpInvite): Cy chats, is wrecked and leaves; the last one in the room wins the pot.
             string output = Play("click MultiplayerPan.onMultiplayerBtn", "wait 1", "click BetManager.onBtnStandarLobby", "wait 1",
                 "click InviteMenu.createRoomForInvite", "wait 1", "peer join Cy", "peer rpc Cy PhotonChat.SendChatMessage hello", "peer ready Cy", "wait 0.1",
                 "show", "click ReadyButton.toggleReady", "wait 1", "peer race Cy", "wait 1", "show", "peer rpc Cy PhotonMain.broadcastWreck Dan",
                 "peer rpc Cy PhotonMain.inputeRankBottom Cy", "peer leave Cy", "wait 1", "show", "wait 9", "show");
-            // The test race (ModeTestPVP): a room of its own, no traffic; Tess's rockets wreck the player.
+            // The test race (ModeTestPVP): a room of its own, no traffic; Tess, beside the player at the start, wrecks it with rockets.
             var test = new List<string> { "click CourseSelectHelper.onStartMissionBtn 86", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1",
                 "show", "peer join Tess", "peer race Tess", "peer move Tess -3 -10 0" };
-            test.AddRange(Rockets("Tess", "", 8));
+            test.AddRange(Rockets("Tess", guest, 8));
             test.AddRange(new[] { "wait 12", "show" });
             output += Play(test.ToArray());
-            string[] s = Regex.Split(output, "^(?=scene )", RegexOptions.Multiline).Where(x => x.StartsWith("scene ")).ToArray();
+            string[] s = Shows(output);
             Assert.Contains("MultiplayerPan/chatLog: [Cy] hello", s[0]);
             Assert.StartsWith("scene InfiniteRun", s[1]);
             Assert.Contains("Player 2 (", s[1]);

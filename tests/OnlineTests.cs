@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -36,6 +35,18 @@ namespace Tests
             Assert.StartsWith("InfiniteRun", shows[3]);
             Assert.Contains("CP 50000", shows[3]);
             Assert.DoesNotContain("Exception", output);
+
+            // Another player's room in the bet lobby is listed there and joined; the lobby's car select races by the PvP rule.
+            output = Play("click MultiplayerPan.onMultiplayerBtn", "wait 1", "click BetManager.onBtnStandarLobby", "wait 1", "peer join Zed zroom", "wait 1", "show",
+                "click MultiplayerPan.joinRandomRoom", "wait 1", "show", "click MultiplayerPan.onEnterCarSelect", "click OnlineCarSelect.onMultiplayerStart", "wait 31",
+                "peer race Zed", "wait 8", "show");
+            shows = output.Split("\nscene ");
+            Assert.Contains("MultiplayerPan/listRoomLabel: betSma | Room: zroom     Player: 1/5", shows[0]);
+            Assert.Contains("listRoomLabel: Room: zroom |      Player: 2/5", shows[1]);
+            Assert.StartsWith("InfiniteRun", shows[2]);
+            Assert.Contains("tag0/labelUsername: Zed", shows[2]);
+            Assert.DoesNotContain("TutorialManager/slide", shows[2]);
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -48,11 +59,11 @@ namespace Tests
             StartIrc();
             using (var ann = new IrcPeer(settings["GAME_IRC_SERVER"], "Ann"))
             {
-                Action joined = () => { ann.WaitFor(" JOIN "); Thread.Sleep(300); };
+                Func<string, string> joined = _ => { ann.WaitFor(" JOIN "); Thread.Sleep(300); return null; };
                 string invite = null;
-                string output = PlayLive(joined, "click FriendGrid.onEnter", "wait 4.5", "show", "click FriendContainer[0].toggleSelect", "click FriendContainer[1].toggleSelect",
-                    "click FriendGrid.sendMessage", "wait 1", "show", (Action)(() => Thread.Sleep(300)), "click FriendContainer[1].toggleSelect", "click FriendGrid.sendMessage",
-                    "wait 1", "show", (Action)(() => { ann.WaitFor(",inv,Ann,"); invite = ann.WaitFor(",inv,Ann,"); }));
+                string output = Play(joined, "click FriendGrid.onEnter", "wait 4.5", "show", "click FriendContainer[0].toggleSelect", "click FriendContainer[1].toggleSelect",
+                    "click FriendGrid.sendMessage", "wait 1", "show", (Func<string, string>)(_ => { Thread.Sleep(300); return null; }), "click FriendContainer[1].toggleSelect",
+                    "click FriendGrid.sendMessage", "wait 1", "show", (Func<string, string>)(_ => { ann.WaitFor(",inv,Ann,"); invite = ann.WaitFor(",inv,Ann,"); return null; }));
                 string[] shows = output.Split("\nscene ");
                 Assert.Contains("RushChat/labelUserName: WELCOME racer_one", shows[1]);
                 Assert.Matches("labelUsername: Ann\n.*labelOnline: ONLINE\n.*labelUsername: Bob\n.*labelOnline: OFFLINE", shows[1]);
@@ -62,12 +73,13 @@ namespace Tests
                 Assert.Contains("listDisplayNode0/nameLabel: racer_one - WAITING", shows[4]);
 
                 ann.WaitFor(" QUIT ");
-                output = output + PlayLive(joined, (Action)(() =>
+                output = output + Play(joined, (Func<string, string>)(_ =>
                 {
                     SendMail("racer_one", "race me");
                     ann.Send("PRIVMSG #RushHour :,inv,racer_one,4242,0,25000,0");
                     ann.Send("PRIVMSG #RushHour :,racer_one");
                     Thread.Sleep(300);
+                    return null;
                 }), "peer join Ann 4242", "wait 1", "show", "click MultiplayerPan.onAcceptRequest", "wait 1", "show");
                 shows = output.Split("\nscene ");
                 Assert.Contains("RECEIVED MULTIPLAYER INVITATION | FROM: Ann", shows[8]);
@@ -114,30 +126,6 @@ namespace Tests
             irc?.Dispose();
             if (ircDir != null) Directory.Delete(ircDir, true);
             base.Dispose();
-        }
-
-        /// <summary>Like Play, but an Action step runs in the test once the program has shown all typed before it.</summary>
-        string PlayLive(params object[] steps)
-        {
-            using (Process p = StartProgram())
-            {
-                var errors = p.StandardError.ReadToEndAsync();
-                var output = new StringBuilder();
-                int typed = 0, shown = 0;
-                foreach (object step in steps)
-                {
-                    p.StandardInput.WriteLine(step as string ?? "show");
-                    if ((step as string ?? "show") == "show") typed++;
-                    if (!(step is Action action)) continue;
-                    for (string line; shown < typed && (line = p.StandardOutput.ReadLine()) != null; output.AppendLine(line))
-                        if (line.StartsWith("CP ")) shown++;
-                    action();
-                }
-                p.StandardInput.WriteLine("quit");
-                output.Append(p.StandardOutput.ReadToEnd());
-                if (!p.WaitForExit(120000)) p.Kill(true);
-                return output + errors.Result;
-            }
         }
 
         /// <summary>A second IRC user in the game's channel, speaking plain IRC over TCP.</summary>

@@ -9,12 +9,10 @@ namespace Tests
     /// <summary>Starting a race from the title screen and reading what `show` printed.</summary>
     public static class RaceKit
     {
-        /// <summary>The techs that a mission row recommends, taken from its prompt. The pane's tech slots load the saved techs
-        /// when they first show, so the pane is opened once before the recommendation.</summary>
+        /// <summary>The techs that a mission row recommends, taken from its prompt.</summary>
         public static string[] Recommended(int mission)
         {
-            return new[] { "click CourseSelectHelper.onStartMissionBtn 5", "click SinglePlayerPane.onSinglePlayerExit",
-                "click CourseSelectHelper.onStartMissionBtn " + mission, "click PromptTechRecommand.onStartBtn" };
+            return new[] { "click CourseSelectHelper.onStartMissionBtn " + mission, "click PromptTechRecommand.onStartBtn" };
         }
 
         /// <summary>The mission row's button, the recommended techs when the row offers them, the pane's start, then the race.</summary>

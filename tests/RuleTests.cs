@@ -76,12 +76,11 @@ namespace Tests
         public void EveryRuleReachesItsWinAndItsLoss(string rule, int mission, int seed, int techsOf, string keys, int seconds, string tag, string letter, string paid)
         {
             string[] s = Run(mission, seed, techsOf, keys, seconds);
-            Assert.Contains(s, show => show.StartsWith("scene InfiniteRun") && show.Contains(tag + "\n"));
+            Assert.True(s.Any(show => show.StartsWith("scene InfiniteRun") && show.Contains(tag + "\n")), rule + ": no " + tag);
             string finish = s.Last();
             Assert.StartsWith("scene TitleScreen", finish);
             Assert.Contains("(" + letter + ")", finish);
             Assert.Contains(paid + "\n", finish);
-            Assert.NotNull(rule);
         }
     }
 }

@@ -31,11 +31,15 @@ namespace Tests
         {
             StartServer();
             Assert.Contains("NEED A REGISTERED ACCOUNT SEE LEADERBOARD.", Play("click LeaderBoardPan.OnEnter", "show"));
+            // The board opens again with its rows after a race (the title scene loaded anew).
             string output = Register("racer_one", "click LeaderBoardPan.OnEnter", "wait 1", "show", "click LeaderGrid.onMyRankingBtn", "wait 1",
-                "click LeaderGrid.onCarwreckTag", "wait 1", "show");
+                "click LeaderGrid.onCarwreckTag", "wait 1", "show", "click LeaderBoardPan.OnExit", "click CourseSelectHelper.onStartMissionBtn 5",
+                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 8", "key Escape", "click PauseMenuButton.onQuitBtn", "wait 2",
+                "click LeaderBoardPan.OnEnter", "wait 1", "show");
             string[] shows = output.Split("scene TitleScreen");
             Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[1]);
             Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[2]);
+            Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[3]);
         }
 
         [Fact]
@@ -56,13 +60,15 @@ namespace Tests
             Assert.Contains("InboxNode(Clone)/label_sender: rival", kept);
             Assert.Contains("PLEASE INPUT THE TEXT YOU WANT TO SEND.", kept);
             Assert.Contains("SUCCESSFULLY SENT, THANK YOU FOR YOUR FEEBACK!", kept);
+            Assert.DoesNotContain("ReplyPan/", kept.Split("scene TitleScreen")[3]); // the pane has closed
+            Assert.DoesNotContain("Exception", kept);
         }
 
         [Fact]
         public void OutdatedVersionBlocksOnMobileAndAnUnreachableServerDoesNot()
         {
             settings["GAME_PLATFORM"] = "Android";
-            StartServer("GAME_SERVER_BASE_VERSION", "13");
+            StartServer();
             Assert.Contains("Current version is outdated", Play("wait 1", "click TrialOver.showTrialOver", "show"));
 
             settings["GAME_SERVER_URL"] = "http://127.0.0.1:9";

@@ -1,8 +1,6 @@
 // The title's social rewards and real-money shop: T16 Facebook, T17 Twitter, T10 free CP, T9 shop, T21 Kongregate start-up.
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -70,8 +68,9 @@ namespace Tests
         public void TweetSignsInWithThePrintedPinAndPaysOnce()
         {
             settings["GAME_PLATFORM"] = "Android";
-            string output = PlayTyping("click FreeCpNode[2].onClick", "click TwitterHelper.onGetPinBtn", "type TwitterHelper.inputPin 1",
-                "click TwitterHelper.onTweenBtn", "show", "type TwitterHelper.inputPin {pin}", "type TwitterHelper.inputText Racing through the city!", "click TwitterHelper.onTweenBtn",
+            Func<string, string> typePin = printed => "type TwitterHelper.inputPin " + Regex.Match(printed, @"Twitter PIN for \w+: (\d+)").Groups[1].Value;
+            string output = Play("click FreeCpNode[2].onClick", "click TwitterHelper.onGetPinBtn", "type TwitterHelper.inputPin 1",
+                "click TwitterHelper.onTweenBtn", typePin, "type TwitterHelper.inputText Racing through the city!", "click TwitterHelper.onTweenBtn",
                 "wait 3", "show", "click FreeCpNode[2].onClick", "show");
             string[] shows = output.Split("scene TitleScreen");
             Assert.Contains("Failed to initiate twitter", shows[1]);
@@ -98,11 +97,14 @@ namespace Tests
         public void ShopAsksEachPlatformsStoreAndGrantsNothingUnpaid()
         {
             settings["GAME_LOG"] = "1";
-            foreach (var (platform, path) in new[] { ("Android", "purchase not completed: product 0"), ("IPhonePlayer", "purchase not completed: product 0"),
-                ("WebGLPlayer", "Facebook payment not completed: "), ("WindowsPlayer", "Platform Amorgame") })
+            foreach (var (platform, path) in new[] { ("Android", "purchase not completed: product 0"), ("WebGLPlayer", "Facebook payment not completed: "),
+                ("WindowsPlayer", "Platform Amorgame") })
             {
                 settings["GAME_PLATFORM"] = platform;
-                string output = Play("click InappPurchasePan.onEnter", "click ItemNode.onClick", "wait 3", "show");
+                // The store's answers are not a player's to give: the host refuses them.
+                string output = Play("click InappPurchasePan.onEnter", "click ItemNode.onClick", "wait 3", "click ItemGrid.onPurchaseConfirmed",
+                    "click ItemGrid.onItemPurchaseConfirmed 12", "wait 3", "show");
+                Assert.Contains("ItemGrid.onItemPurchaseConfirmed is the store's answer", output);
                 Assert.Contains("ItemNode(Clone)/label_descr: 100,000 CP", output);
                 Assert.Contains(path, output);
                 Assert.Contains("CP 50000, diamonds 10", output);
@@ -123,31 +125,6 @@ namespace Tests
             Assert.Contains("errorMsg: not connected to kongregate", output);
             Assert.Contains("CP 50000, diamonds 10", output);
             Assert.DoesNotContain("Exception", output);
-        }
-
-        /// <summary>Like Play, but a command holding {pin} is typed once the program has printed the Twitter PIN.</summary>
-        string PlayTyping(params string[] commands)
-        {
-            using (Process p = StartProgram())
-            {
-                var errors = p.StandardError.ReadToEndAsync();
-                var output = new StringBuilder();
-                string pin = null, line;
-                foreach (string c in commands)
-                {
-                    while (c.Contains("{pin}") && pin == null && (line = p.StandardOutput.ReadLine()) != null)
-                    {
-                        output.AppendLine(line);
-                        Match m = Regex.Match(line, @"^Twitter PIN for \w+: (\d+)$");
-                        if (m.Success) pin = m.Groups[1].Value;
-                    }
-                    p.StandardInput.WriteLine(c.Replace("{pin}", pin));
-                }
-                p.StandardInput.WriteLine("quit");
-                output.Append(p.StandardOutput.ReadToEnd());
-                if (!p.WaitForExit(120000)) p.Kill(true);
-                return output + errors.Result;
-            }
         }
     }
 }

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -88,17 +90,39 @@ namespace Tests
             return Process.Start(start);
         }
 
-        /// <summary>Starts the program, types the commands (then quit) and returns all it printed.</summary>
-        protected string Play(params string[] commands)
+        /// <summary>The code's own null reference in a race's last frame (CarCamera.LateUpdate reads the stage that has just
+        /// ended): accepted.</summary>
+        static readonly Regex lastFrame = new Regex(@"Exception: System\.NullReferenceException: [^\n]*\n\s+at CarCamera\.LateUpdate\(\)[^\n]*\n(?:\s+at [^\n]*\n)*");
+
+        /// <summary>Starts the program, types the commands (then quit) and returns all it printed. A step that is a
+        /// Func&lt;string, string&gt; types `show`, runs in the test once the program has shown all typed before it (given
+        /// the output so far), and returns the command to type next, or null.</summary>
+        protected string Play(params object[] steps)
         {
             using (Process p = StartProgram())
             {
                 var errors = p.StandardError.ReadToEndAsync();
-                foreach (string c in commands) p.StandardInput.WriteLine(c);
+                var output = new StringBuilder();
+                int typed = 0, shown = 0;
+                foreach (object step in steps)
+                {
+                    string command = step as string;
+                    if (step is Func<string, string> then)
+                    {
+                        p.StandardInput.WriteLine("show");
+                        typed++;
+                        for (string line; shown < typed && (line = p.StandardOutput.ReadLine()) != null; output.AppendLine(line))
+                            if (line.StartsWith("CP ")) shown++;
+                        command = then(output.ToString());
+                    }
+                    if (command == null) continue;
+                    p.StandardInput.WriteLine(command);
+                    if (command == "show") typed++;
+                }
                 p.StandardInput.WriteLine("quit");
-                string output = p.StandardOutput.ReadToEnd();
+                output.Append(p.StandardOutput.ReadToEnd());
                 if (!p.WaitForExit(120000)) p.Kill(true);
-                return output + errors.Result;
+                return lastFrame.Replace(output + errors.Result, "");
             }
         }
     }

@@ -14,8 +14,6 @@ public class GameSite
     // The same value as the game's Queries.secretKey (src/Queries.cs), which signs every request; the server keeps its own copy.
     const string SecretKey = "YOUR_SECRET_KEY";
 
-    // GAME_SERVER_BASE_VERSION: what baseVersion.php answers; by default the game's own RaceInfo.GameVersion (src/RaceInfo.cs), so the version check passes.
-    readonly int baseVersion = EnvInt("GAME_SERVER_BASE_VERSION", 12);
     // GAME_SERVER_EPOCH_OFFSET: seconds added to the server's clock (epochTime.php, the leaderboard's day, message dates).
     readonly long epochOffset = EnvInt("GAME_SERVER_EPOCH_OFFSET", 0);
 
@@ -100,7 +98,7 @@ public class GameSite
                 case "index.php": return Register(q).Split(',')[0]; // TestSendRequest's register: "register success"
                 case "ES2.php": return CloudSave(q);
                 case "epochTime.php": return Now().ToString(CultureInfo.InvariantCulture);
-                case "baseVersion.php": return baseVersion.ToString(CultureInfo.InvariantCulture);
+                case "baseVersion.php": return int.MaxValue.ToString(CultureInfo.InvariantCulture); // the version check's server always refuses: newer than any game
                 case "leaderboard.php": return PostScore(q);
                 case "leaderboardQ.php": return QueryBoard(q);
                 case "getMsg.php": return GetMessages(q);

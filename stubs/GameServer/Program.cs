@@ -1,5 +1,5 @@
 // Stand-in for the game's web server host: reads the settings and answers HTTP/1.1 GETs on 127.0.0.1 with GameSite.
-// Usage: GameServer [port] [data.json]   (or --data data.json; port also from GAME_SERVER_PORT, 0 = any free port)
+// Usage: GameServer [port] [data.json]   (or --data data.json; 0 = any free port)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,7 +15,7 @@ static class Program
 
     static int Main(string[] args)
     {
-        string portText = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+        string portText = null;
         string dataFile = null;
         List<string> positional = new List<string>();
         for (int i = 0; i < args.Length; i++)
