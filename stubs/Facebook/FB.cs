@@ -91,21 +91,12 @@ namespace Facebook
 
         public static class Canvas
         {
-            /// <summary>The products asked for, in order.</summary>
-            public static readonly List<string> requests = new List<string>();
-            /// <summary>A test's own purchase: the JSON answer of the next Pay only (e.g. {"payment_id":"1","status":"completed"}). Nothing else sets it.</summary>
-            public static string testPurchase;
-
-            /// <summary>Billing stand-in: the payment is never completed, unless a test set testPurchase.</summary>
+            /// <summary>Billing stand-in: the payment is never completed.</summary>
             public static void Pay(string product, string action, int quantity, int? quantityMin, int? quantityMax,
                                    string requestId, string pricepointId, string testCurrency, FacebookDelegate callback)
             {
-                requests.Add(product);
-                string paid = testPurchase;
-                testPurchase = null;
-                if (paid == null) UnityEngine.Debug.Log("Facebook payment not completed: " + product);
-                Answer(callback, paid != null ? new FBResult(paid)
-                    : new FBResult("{\"error_code\":\"payment_not_completed\",\"error_message\":\"the payment was not completed\"}", "the payment was not completed"));
+                UnityEngine.Debug.Log("Facebook payment not completed: " + product);
+                Answer(callback, new FBResult("{\"error_code\":\"payment_not_completed\",\"error_message\":\"the payment was not completed\"}", "the payment was not completed"));
             }
         }
 

@@ -7,40 +7,12 @@ using UnityEngine;
 
 public static class PhotonHost
 {
-    public sealed class SentRpc
-    {
-        public readonly PhotonPlayer sender;
-        public readonly int viewID;
-        public readonly string method;
-        /// <summary>The target group, or null when sent to one player (targetPlayer).</summary>
-        public readonly PhotonTargets? target;
-        public readonly PhotonPlayer targetPlayer;
-        public readonly object[] args;
-
-        internal SentRpc(PhotonPlayer sender, int viewID, string method, PhotonTargets? target, PhotonPlayer targetPlayer, object[] args)
-        {
-            this.sender = sender;
-            this.viewID = viewID;
-            this.method = method;
-            this.target = target;
-            this.targetPlayer = targetPlayer;
-            this.args = args;
-        }
-    }
-
     internal static readonly List<Room> rooms = new List<Room>();
     static readonly List<Action> queue = new List<Action>();
     static readonly List<KeyValuePair<string, object>> callbacks = new List<KeyValuePair<string, object>>();
     static bool roomListChanged;
     static int roomNumber;
     static PhotonRunner runner;
-
-    /// <summary>Every RPC the local client sent to other players (Others, All, MasterClient when it is not the master, or a remote player).</summary>
-    public static readonly List<SentRpc> sentRpcs = new List<SentRpc>();
-    /// <summary>The values each locally owned PhotonView last wrote in OnPhotonSerializeView, by view ID.</summary>
-    public static readonly Dictionary<int, object[]> serialized = new Dictionary<int, object[]>();
-    /// <summary>When set, ConnectUsingSettings fails (OnFailedToConnectToPhoton).</summary>
-    public static bool refuseConnections;
 
     public static Room CreateRemoteRoom(string name, TypedLobby lobby, int maxPlayers)
     {
@@ -60,9 +32,6 @@ public static class PhotonHost
     public static void RemoveRemotePlayer(PhotonPlayer player) { Leave(player, false); }
 
     public static void SetRemoteProperties(PhotonPlayer player, Hashtable properties) { player.SetCustomProperties(properties); }
-
-    /// <summary>The server removes a player from its room (a remote master kicking the local player: OnLeftRoom).</summary>
-    public static void Kick(PhotonPlayer player) { Leave(player, false); }
 
     /// <summary>A remote player's PhotonNetwork.Instantiate arriving here: the copy is not the local player's (isMine false).</summary>
     public static GameObject InstantiateAs(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data)
@@ -99,11 +68,8 @@ public static class PhotonHost
         rooms.Clear();
         queue.Clear();
         callbacks.Clear();
-        sentRpcs.Clear();
-        serialized.Clear();
         roomListChanged = false;
         roomNumber = 0;
-        refuseConnections = false;
         PhotonNetwork.ResetClient();
     }
 
@@ -180,8 +146,6 @@ public static class PhotonHost
         }
     }
 
-    internal static void Record(SentRpc rpc) { sentRpcs.Add(rpc); }
-
     internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, object[] data, PhotonPlayer owner)
     {
         var prefab = Resources.Load(prefabName) as GameObject;
@@ -238,23 +202,10 @@ public static class PhotonHost
             if (behaviour && behaviour.gameObject.activeInHierarchy) EngineHost.Call(behaviour, callback, arg);
         }
     }
-
-    /// <summary>Each frame in a room, every locally owned view writes its stream; the values are kept in serialized.</summary>
-    internal static void SerializeOwnViews()
-    {
-        if (PhotonNetwork.room == null) return;
-        foreach (PhotonView view in PhotonView.Live())
-        {
-            if (!view || !view.isMine || !view.gameObject.activeInHierarchy) continue;
-            var stream = new PhotonStream(true, null);
-            if (view.Serialize(stream, PhotonNetwork.player)) serialized[view.viewID] = stream.ToArray();
-        }
-    }
 }
 
 /// <summary>The hidden object that runs the network tick every frame.</summary>
 sealed class PhotonRunner : MonoBehaviour
 {
     void Update() { PhotonHost.Flush(); }
-    void LateUpdate() { PhotonHost.SerializeOwnViews(); }
 }

@@ -30,11 +30,6 @@ public static class PhotonNetwork
         PhotonHost.Send(() =>
         {
             connecting = false;
-            if (PhotonHost.refuseConnections)
-            {
-                PhotonHost.Notify("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
-                return;
-            }
             connected = true;
             EnterLobby();
         });

@@ -33,7 +33,7 @@ public class PhotonMessageInfo
     internal PhotonMessageInfo(PhotonPlayer sender) { this.sender = sender; }
 }
 
-/// <summary>The values a PhotonView's owner writes each frame (isWriting) or a copy of it reads back (isReading), in order.</summary>
+/// <summary>The values a PhotonView's owner writes (isWriting) or a copy of it reads back, in order.</summary>
 public class PhotonStream
 {
     readonly List<object> values;
@@ -46,7 +46,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get; }
-    public bool isReading { get { return !isWriting; } }
 
     public void SendNext(object value)
     {
@@ -59,6 +58,4 @@ public class PhotonStream
         if (isWriting) { Debug.LogError("PhotonStream.ReceiveNext called on a writing stream"); return null; }
         return next < values.Count ? values[next++] : null;
     }
-
-    internal object[] ToArray() { return values.ToArray(); }
 }

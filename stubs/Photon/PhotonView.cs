@@ -44,7 +44,6 @@ public class PhotonView : MonoBehaviour, ICloneState
     }
 
     internal static PhotonView Find(int id) { return live.TryGetValue(id, out PhotonView view) && view ? view : null; }
-    internal static PhotonView[] Live() { return live.Values.ToArray(); }
 
     /// <summary>All runs here at once and goes to the others; Others and MasterClient (when another player is master) only go out.
     /// What goes out is matched here against the receivers (the other clients hold the same objects), as they would.</summary>
@@ -52,11 +51,7 @@ public class PhotonView : MonoBehaviour, ICloneState
     {
         if (!PhotonNetwork.inRoom) { Debug.LogWarning("RPC \"" + methodName + "\" not sent: the client is not in a room"); return; }
         bool here = target == PhotonTargets.All || target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
-        if (target != PhotonTargets.MasterClient || !here)
-        {
-            PhotonHost.Record(new PhotonHost.SentRpc(PhotonNetwork.player, viewID, methodName, target, null, parameters ?? new object[0]));
-            if (!here) Receivers(methodName, parameters, PhotonNetwork.player);
-        }
+        if (!here) Receivers(methodName, parameters, PhotonNetwork.player);
         if (here) Execute(methodName, parameters, PhotonNetwork.player);
     }
 
@@ -64,11 +59,7 @@ public class PhotonView : MonoBehaviour, ICloneState
     {
         if (!PhotonNetwork.inRoom) { Debug.LogWarning("RPC \"" + methodName + "\" not sent: the client is not in a room"); return; }
         if (targetPlayer == PhotonNetwork.player) Execute(methodName, parameters, PhotonNetwork.player);
-        else
-        {
-            PhotonHost.Record(new PhotonHost.SentRpc(PhotonNetwork.player, viewID, methodName, null, targetPlayer, parameters ?? new object[0]));
-            Receivers(methodName, parameters, PhotonNetwork.player);
-        }
+        else Receivers(methodName, parameters, PhotonNetwork.player);
     }
 
     /// <summary>Calls the [PunRPC] method of that name on each MonoBehaviour of this GameObject whose parameters take the arguments

@@ -28,8 +28,6 @@ public class RoomInfo
     public string name { get; }
     public int maxPlayers { get; }
     public int playerCount { get { return players.Count; } }
-    public bool open { get { return openFlag; } }
-    public bool visible { get { return visibleFlag; } }
 
     internal bool hasSpace { get { return maxPlayers <= 0 || players.Count < maxPlayers; } }
 }
@@ -38,13 +36,13 @@ public class Room : RoomInfo
 {
     internal Room(string name, RoomOptions options, TypedLobby lobby) : base(name, options, lobby) { }
 
-    public new bool open
+    public bool open
     {
         get { return openFlag; }
         set { if (value != openFlag) { openFlag = value; PhotonHost.RoomListChanged(); } }
     }
 
-    public new bool visible
+    public bool visible
     {
         get { return visibleFlag; }
         set { if (value != visibleFlag) { visibleFlag = value; PhotonHost.RoomListChanged(); } }

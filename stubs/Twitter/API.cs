@@ -12,11 +12,6 @@ namespace Twitter
 
     public static class API
     {
-        /// <summary>The PIN last shown on the authorization page, for tests.</summary>
-        public static string lastPin;
-        /// <summary>The tweets posted, in order.</summary>
-        public static readonly List<string> tweets = new List<string>();
-
         static readonly Dictionary<string, string> pins = new Dictionary<string, string>();
         static readonly Dictionary<string, AccessTokenResponse> issued = new Dictionary<string, AccessTokenResponse>();
 
@@ -34,7 +29,6 @@ namespace Twitter
             if (requestToken == null || !pins.ContainsKey(requestToken)) return;
             string pin = RandomNumberGenerator.GetInt32(1000000, 10000000).ToString();
             pins[requestToken] = pin;
-            lastPin = pin;
             Console.WriteLine("Twitter PIN for " + requestToken + ": " + pin);
         }
 
@@ -59,7 +53,6 @@ namespace Twitter
         {
             bool ok = response != null && response.Token != null && issued.TryGetValue(response.Token, out AccessTokenResponse access)
                 && access.TokenSecret == response.TokenSecret && !string.IsNullOrWhiteSpace(text);
-            if (ok) tweets.Add(text);
             callback(ok);
             yield break;
         }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Application: the platform this build acts as (GAME_PLATFORM), level loads, URLs and quitting.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -13,9 +12,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Calls to the page's script (web platforms) and opened URLs, kept for the host to read.</summary>
-        public static readonly List<string> externalCalls = new List<string>();
-        public static string lastOpenedURL { get; private set; }
         public static bool quitRequested { get; private set; }
 
         public static RuntimePlatform platform
@@ -29,7 +25,6 @@ namespace UnityEngine
             }
         }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 
         public static string persistentDataPath
         {
@@ -43,7 +38,6 @@ namespace UnityEngine
             }
         }
 
-        public static string loadedLevelName { get { return EngineHost.loadedLevelName; } }
         public static void LoadLevel(string name) { EngineHost.RequestLevel(name, null); }
         public static void LoadLevel(int index) { EngineHost.RequestLevel(EngineHost.SceneName(index), null); }
         public static AsyncOperation LoadLevelAsync(string name)
@@ -56,14 +50,12 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
         public static void OpenURL(string url)
         {
-            lastOpenedURL = url;
             Debug.Log("OpenURL " + url);
         }
         public static void ExternalEval(string script) { External(script); }
         public static void ExternalCall(string functionName, params object[] args) { External(functionName + "(" + string.Join(",", args) + ")"); }
         static void External(string call)
         {
-            externalCalls.Add(call);
             Debug.Log("page script: " + call);
         }
         public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot " + filename); }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.WWW: an HTTP GET sent to GAME_SERVER_URL (path and query kept), or, with no server set, no request at all.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -12,10 +11,7 @@ namespace UnityEngine
     public class WWW : IEngineWait, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        /// <summary>Every URL the code asked for, as written in the code (the host reads it).</summary>
-        public static readonly List<string> requestedURLs = new List<string>();
 
-        readonly string address;
         byte[] body = new byte[0];
         string failure;
         volatile bool done;
@@ -23,8 +19,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            address = url;
-            lock (requestedURLs) requestedURLs.Add(url);
             string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
             if (string.IsNullOrEmpty(server))
             {
@@ -35,11 +29,7 @@ namespace UnityEngine
             fetch = Fetch(server.TrimEnd('/') + PathAndQuery(url));
         }
 
-        public string url { get { return address; } }
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
         public string error { get { return done ? failure : null; } }
-        public byte[] bytes { get { return done ? body : new byte[0]; } }
         public string text
         {
             get
@@ -93,6 +83,5 @@ namespace UnityEngine
 
         /// <summary>Form-style escaping of UTF-8 text: spaces become '+', other reserved characters %XX.</summary>
         public static string EscapeURL(string s) { return s == null ? null : WebUtility.UrlEncode(s); }
-        public static string UnEscapeURL(string s) { return s == null ? null : WebUtility.UrlDecode(s); }
     }
 }
