@@ -45,13 +45,10 @@ public static class PlatformInfo
 
 	/// <summary>
 	/// Whether the Facebook features can be used: always on the Facebook canvas; elsewhere only with
-	/// the Facebook app on the device, which this machine does not have (false unless set).
+	/// the Facebook app on the device, which this machine does not have.
 	/// </summary>
 	public static bool isFacebookInstalled
 	{
-		get { return currentPlatform == Platform.canvas || hasFacebookApp; }
-		set { hasFacebookApp = value; }
+		get { return currentPlatform == Platform.canvas; }
 	}
-
-	static bool hasFacebookApp = false;
 }

@@ -127,11 +127,6 @@ public class SaveDataManager : MonoBehaviour
 		addToIndex(key, 'i');
 	}
 
-	public static string loadString(string key)
-	{
-		return PlayerPrefs.GetString(key, "");
-	}
-
 	public static void saveString(string key, string value)
 	{
 		PlayerPrefs.SetString(key, value);
