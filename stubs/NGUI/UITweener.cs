@@ -1,7 +1,6 @@
 // Stand-in for NGUI's UITweener: the base of the tweens; moves a factor from 0 to 1 (or back) over its duration in game time.
 using System;
 using System.Collections.Generic;
-using AnimationOrTween;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour, ICloneState
@@ -25,8 +24,6 @@ public abstract class UITweener : MonoBehaviour, ICloneState
 
     /// <summary>Factor change per second; negative while playing in reverse.</summary>
     public float amountPerDelta { get { return (duration > 0f ? 1f / duration : 1000f) * mSign; } }
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-    public Direction direction { get { return mSign < 0f ? Direction.Reverse : Direction.Forward; } }
 
     void Update()
     {

@@ -6,12 +6,10 @@ public class UIWidget : MonoBehaviour, ICloneState
 {
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
 
     public Color color { get { return mColor; } set { mColor = value; } }
     public float alpha { get { return mColor.a; } set { mColor.a = Mathf.Clamp01(value); } }
     public int width { get { return mWidth; } set { mWidth = Math.Max(0, value); } }
-    public int height { get { return mHeight; } set { mHeight = Math.Max(0, value); } }
 
     /// <summary>
     /// True when the widget would show: its GameObject is active in the hierarchy, it is enabled, its own alpha is

@@ -6,9 +6,6 @@ public class InvEquipment : MonoBehaviour, ICloneState
 {
     [SerializeField] InvGameItem[] mItems;
 
-    /// <summary>The worn items indexed by slot - 1 (Slot.None has no place); empty slots are null.</summary>
-    public InvGameItem[] equippedItems { get { return mItems; } }
-
     /// <summary>Puts the item in the slot and returns what was there. An item of another slot is refused and returned.</summary>
     public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
     {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the life cycle, coroutines and Invoke.
+// Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the life cycle and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,12 +20,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object value) { owner.BroadcastMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -48,8 +43,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal readonly List<Coroutine> routines = new List<Coroutine>();
-        internal readonly List<Invocation> invokes = new List<Invocation>();
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -65,60 +58,16 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = EngineHost.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            var routine = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
-            var co = StartCoroutine(routine);
-            co.methodName = methodName;
-            return co;
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in routines.ToArray()) if (co.Holds(routine)) co.Stop();
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in routines.ToArray()) if (co.methodName == methodName) co.Stop();
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in routines.ToArray()) co.Stop();
-        }
-
-        public void Invoke(string methodName, float time) { invokes.Add(new Invocation(methodName, Time.time + time, -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invokes.Add(new Invocation(methodName, Time.time + time, repeatRate));
-        }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
-
-        internal void RunInvokes()
-        {
-            foreach (Invocation inv in invokes.ToArray())
-            {
-                if (inv.due > Time.time || !invokes.Contains(inv)) continue;
-                if (inv.repeat < 0) invokes.Remove(inv); else inv.due += Math.Max(inv.repeat, 0.0001f);
-                EngineHost.Call(this, inv.method, null);
-            }
         }
 
         internal void StepRoutines(YieldPhase phase)
         {
             foreach (Coroutine co in routines.ToArray())
                 if (co.Waits(phase)) co.Step();
-        }
-
-        internal sealed class Invocation
-        {
-            public readonly string method;
-            public float due;
-            public readonly float repeat;
-            public Invocation(string method, float due, float repeat) { this.method = method; this.due = due; this.repeat = repeat; }
         }
     }
 }

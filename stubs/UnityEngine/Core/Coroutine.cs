@@ -23,7 +23,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         bool IEngineWait.keepWaiting { get { return !isDone; } }
     }
 
@@ -35,7 +34,6 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitingOn;
         float resumeAt;
-        internal string methodName;
         int steppedFrame = -1;
         public bool finished { get; private set; }
 
@@ -44,8 +42,6 @@ namespace UnityEngine
             this.owner = owner;
             stack.Push(routine);
         }
-
-        internal bool Holds(IEnumerator routine) { return stack.Contains(routine); }
 
         internal void Stop()
         {

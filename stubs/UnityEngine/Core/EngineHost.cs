@@ -57,7 +57,6 @@ namespace UnityEngine
             return prefabs[path] = p;
         }
 
-        public static bool HasPrefab(string path) { return prefabBuilders.ContainsKey(path); }
         internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
         /// <summary>Clears the scene and the clock (tests start from nothing); builders stay registered.</summary>
@@ -118,7 +117,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour b in Live()) b.StepRoutines(YieldPhase.Fixed);
             }
             foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "Update", null);
-            foreach (MonoBehaviour b in Running()) { b.RunInvokes(); b.StepRoutines(YieldPhase.Update); }
+            foreach (MonoBehaviour b in Running()) b.StepRoutines(YieldPhase.Update);
             foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "LateUpdate", null);
             foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "OnGUI", null);
             foreach (MonoBehaviour b in Running()) b.StepRoutines(YieldPhase.EndOfFrame);
@@ -261,7 +260,7 @@ namespace UnityEngine
             {
                 Sleep(b);
                 if (b.awoken) Call(b, "OnDestroy", null);
-                if (b is MonoBehaviour m) { m.StopAllCoroutines(); m.CancelInvoke(); }
+                if (b is MonoBehaviour m) m.StopAllCoroutines();
             }
             c.destroyed = true;
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: keys, axes and touches that the host sets (a player's input).
+// Stand-in for UnityEngine.Input: keys that the host sets (a player's input); no axes or touches.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,36 +15,28 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly List<Touch> touchList = new List<Touch>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 
         public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static int touchCount { get { return touchList.Count; } }
-        public static Touch[] touches { get { return touchList.ToArray(); } }
+        public static float GetAxis(string axisName) { return 0f; }
+        public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
 
         // The host's side: what the player does before the next frame.
         public static void PressKey(KeyCode key) { if (held.Add(key)) down.Add(key); }
-        public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        public static void AddTouch(TouchPhase phase, Vector2 position) { touchList.Add(new Touch { phase = phase, position = position }); }
+        public static void ReleaseKey(KeyCode key) { held.Remove(key); }
 
-        /// <summary>Ends the frame's key presses and touches (the engine calls it after each frame).</summary>
+        /// <summary>Ends the frame's key presses (the engine calls it after each frame).</summary>
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
-            touchList.Clear();
         }
 
         internal static void Reset()
         {
             EndFrame();
             held.Clear();
-            axes.Clear();
         }
     }
 }

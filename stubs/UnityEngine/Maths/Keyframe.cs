@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public struct Keyframe
     {
-        float m_Time, m_Value, m_InTangent, m_OutTangent;
+        float m_InTangent, m_OutTangent;
         // Tangent-mode bits; CurveExtended.KeyframeUtil reads and writes this field by reflection.
         int m_TangentMode;
 
@@ -11,12 +11,10 @@ namespace UnityEngine
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
-            m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent;
+            m_InTangent = inTangent; m_OutTangent = outTangent;
             m_TangentMode = 0;
         }
 
-        public float time { get => m_Time; set => m_Time = value; }
-        public float value { get => m_Value; set => m_Value = value; }
         public float inTangent { get => m_InTangent; set => m_InTangent = value; }
         public float outTangent { get => m_OutTangent; set => m_OutTangent = value; }
     }

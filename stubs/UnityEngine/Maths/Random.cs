@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     // One generator for the whole game. GAME_RANDOM_SEED (an int) makes runs repeatable;
-    // without it the seed is time-based. InitState reseeds it.
+    // without it the seed is time-based.
     public static class Random
     {
         const int Steps = 1 << 24;
@@ -14,8 +14,6 @@ namespace UnityEngine
             int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out int seed)
                 ? new System.Random(seed)
                 : new System.Random(Environment.TickCount);
-
-        public static void InitState(int seed) => rng = new System.Random(seed);
 
         // 0..1 with both ends included.
         public static float value => rng.Next(Steps + 1) / (float)Steps;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera: settings, Camera.main, and real projections between world, viewport and screen points.
+// Stand-in for UnityEngine.Camera: settings, Camera.main, and real projections of world points to viewport and screen points.
 using System;
 using System.Collections.Generic;
 
@@ -9,11 +9,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         /// <summary>The part of the screen drawn to, in 0..1 viewport units.</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -48,8 +43,6 @@ namespace UnityEngine
         {
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; } }
 
         // Half the view's height at distance 1 (perspective) or in world units (orthographic).
@@ -67,33 +60,13 @@ namespace UnityEngine
             float h = HalfHeight(local.z);
             return new Vector3(local.x / (h * aspect) * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            float h = HalfHeight(position.z);
-            var local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
-            return transform.position + transform.rotation * local;
-        }
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect p = pixelRect;
             return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect p = pixelRect;
-            return new Vector3(p.width > 0f ? (position.x - p.x) / p.width : 0f, p.height > 0f ? (position.y - p.y) / p.height : 0f, position.z);
-        }
         /// <summary>Pixels from the screen's bottom-left corner; z is the distance in front of the camera.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-        /// <summary>From the near plane through the point, away from the camera.</summary>
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane + 1f));
-            return new Ray(near, far - near);
-        }
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
         void ICloneState.CopyStateTo(Component clone, Func<object, object> remap) { ComponentState.Copy(this, clone, remap); }
     }

@@ -16,12 +16,9 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static bool HasKey(string key)
@@ -34,15 +31,6 @@ namespace UnityEngine
             {
                 Load();
                 if (key != null && values.Remove(key)) Write();
-            }
-        }
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                Load();
-                values.Clear();
-                Write();
             }
         }
         public static void Save()

@@ -8,13 +8,6 @@ namespace UnityEngine
         Material[] mats = new Material[0];
         [NonSerialized] bool ownsMaterials;
 
-        public bool enabled { get; set; } = true;
-
-        public Material sharedMaterial
-        {
-            get { return mats.Length > 0 ? mats[0] : null; }
-            set { SetFirst(value, false); }
-        }
         public Material[] sharedMaterials
         {
             get { return (Material[])mats.Clone(); }
@@ -29,7 +22,6 @@ namespace UnityEngine
                 Own();
                 return mats[0];
             }
-            set { SetFirst(value, true); }
         }
         public Material[] materials
         {
@@ -43,14 +35,6 @@ namespace UnityEngine
             for (int i = 0; i < mats.Length; i++)
                 if (mats[i] != null) mats[i] = new Material(mats[i]) { name = mats[i].name + " (Instance)" };
             ownsMaterials = true;
-        }
-
-        void SetFirst(Material m, bool own)
-        {
-            if (mats.Length == 0) mats = new Material[1];
-            else mats = (Material[])mats.Clone();
-            mats[0] = m;
-            ownsMaterials = own;
         }
 
         void ICloneState.CopyStateTo(Component clone, Func<object, object> remap) { ComponentState.Copy(this, clone, remap); }

@@ -10,30 +10,9 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { c = center; e = size * 0.5f; }
 
         public Vector3 center { get { return c; } set { c = value; } }
-        public Vector3 size { get { return e * 2f; } set { e = value * 0.5f; } }
-        public Vector3 extents { get { return e; } set { e = value; } }
-        public Vector3 min { get { return c - e; } set { SetMinMax(value, max); } }
-        public Vector3 max { get { return c + e; } set { SetMinMax(min, value); } }
+        public Vector3 min { get { return c - e; } }
+        public Vector3 max { get { return c + e; } }
 
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            e = (max - min) * 0.5f;
-            c = min + e;
-        }
-        public void Encapsulate(Vector3 point) { SetMinMax(Min(min, point), Max(max, point)); }
-        public void Encapsulate(Bounds b)
-        {
-            Encapsulate(b.min);
-            Encapsulate(b.max);
-        }
-        public void Expand(float amount) { e += new Vector3(amount, amount, amount) * 0.5f; }
-        public void Expand(Vector3 amount) { e += amount * 0.5f; }
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 lo = min, hi = max;
-            return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-        }
         public bool Intersects(Bounds b)
         {
             Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
@@ -41,14 +20,6 @@ namespace UnityEngine
         }
         public Vector3 ClosestPoint(Vector3 p) { return Max(min, Min(max, p)); }
         public float SqrDistance(Vector3 p) { return (ClosestPoint(p) - p).sqrMagnitude; }
-
-        public bool IntersectRay(Ray ray) { return IntersectRay(ray, out float _); }
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            bool hit = Slab(ray.origin - c, ray.direction, e, out float tNear, out float tFar, out Vector3 _);
-            distance = hit ? Math.Max(tNear, 0f) : 0f;
-            return hit && tFar >= 0f;
-        }
 
         // Ray (origin relative to the box center) against a box of half size h: entry and exit distances and the entry face normal.
         internal static bool Slab(Vector3 o, Vector3 d, Vector3 h, out float tNear, out float tFar, out Vector3 normal)
@@ -80,8 +51,6 @@ namespace UnityEngine
         internal static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
         internal static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
-        public static bool operator ==(Bounds a, Bounds b) { return a.c == b.c && a.e == b.e; }
-        public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
         public bool Equals(Bounds o) { return c.Equals(o.c) && e.Equals(o.e); }
         public override bool Equals(object o) { return o is Bounds b && Equals(b); }
         public override int GetHashCode() { return HashCode.Combine(c, e); }

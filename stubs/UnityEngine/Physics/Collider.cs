@@ -18,14 +18,6 @@ namespace UnityEngine
 
         public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default(RaycastHit);
-            if (!Cast(ray.origin, ray.direction, out float t, out Vector3 n) || t > maxDistance) return false;
-            hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(t), normal = n, distance = t };
-            return true;
-        }
-
         /// <summary>Ray (unit direction) against the shape; a ray that starts inside does not hit it, as in the engine.</summary>
         internal virtual bool Cast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
         {

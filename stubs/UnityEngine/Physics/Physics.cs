@@ -26,18 +26,6 @@ namespace UnityEngine
         /// <summary>Touching the class subscribes the step (Rigidbody and Collider call this once).</summary>
         internal static void Hook() { }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(origin, direction, out RaycastHit _, maxDistance, layerMask);
-        }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, out RaycastHit _, maxDistance, layerMask);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
         /// <summary>Nearest hit among enabled colliders on active objects in the mask (triggers too); colliders around the origin are not hit.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -47,8 +35,8 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Colliders(layerMask))
             {
-                if (!c.Cast(origin, dir, out float t, out Vector3 n) || t > maxDistance || (found && t >= hitInfo.distance)) continue;
-                hitInfo = new RaycastHit { collider = c, point = origin + dir * t, normal = n, distance = t };
+                if (!c.Cast(origin, dir, out float t, out Vector3 _) || t > maxDistance || (found && t >= hitInfo.distance)) continue;
+                hitInfo = new RaycastHit { collider = c, point = origin + dir * t, distance = t };
                 found = true;
             }
             return found;
@@ -72,10 +60,6 @@ namespace UnityEngine
         {
             if (collider1 == null || collider2 == null) return;
             if (ignore) ignored.Add(Key(collider1, collider2)); else ignored.Remove(Key(collider1, collider2));
-        }
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-        {
-            return collider1 != null && collider2 != null && ignored.Contains(Key(collider1, collider2));
         }
 
         static long Key(Collider a, Collider b)
@@ -226,33 +210,24 @@ namespace UnityEngine
 
         static Collision MakeCollision(Collider self, Collider other, bool withContact)
         {
-            Rigidbody mine = self.attachedRigidbody, theirs = other.attachedRigidbody;
+            Rigidbody theirs = other.attachedRigidbody;
             var info = new Collision
             {
                 collider = other,
-                rigidbody = theirs,
-                gameObject = theirs != null ? theirs.gameObject : other.gameObject,
-                relativeVelocity = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero)
+                gameObject = theirs != null ? theirs.gameObject : other.gameObject
             };
             if (withContact) info.contacts = new[] { ContactBetween(self, other) };
             return info;
         }
 
-        // One contact in the middle of the overlap; the normal points from the other shape to the receiver.
+        // One contact in the middle of the overlap.
         static ContactPoint ContactBetween(Collider self, Collider other)
         {
             Bounds a = self.bounds, b = other.bounds;
-            Vector3 lo = Bounds.Max(a.min, b.min), hi = Bounds.Min(a.max, b.max), depth = hi - lo, apart = a.center - b.center;
-            Vector3 normal;
-            if (self.Sphere(out Vector3 _, out float _) || other.Sphere(out Vector3 _, out float _)) normal = apart.normalized;
-            else if (depth.x <= depth.y && depth.x <= depth.z) normal = new Vector3(apart.x < 0f ? -1f : 1f, 0f, 0f);
-            else if (depth.y <= depth.z) normal = new Vector3(0f, apart.y < 0f ? -1f : 1f, 0f);
-            else normal = new Vector3(0f, 0f, apart.z < 0f ? -1f : 1f);
-            if (normal == Vector3.zero) normal = Vector3.up;
+            Vector3 lo = Bounds.Max(a.min, b.min), hi = Bounds.Min(a.max, b.max);
             return new ContactPoint
             {
-                point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other,
-                separation = -Math.Max(0f, Math.Min(depth.x, Math.Min(depth.y, depth.z)))
+                point = (lo + hi) * 0.5f
             };
         }
     }
