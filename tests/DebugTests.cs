@@ -55,8 +55,8 @@ namespace Tests
         public void CameraFollowsThePlayerCarAndTheSceneButtonLoadsTheTitle()
         {
             // In a race, CarCameraTest keeps 8.8 above the player car and 5 + speed/37 behind it, easing to it; TestRushChat's
-            // button loads level 0.
-            Type("click CourseSelectHelper.onStartMissionBtn 5", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 8", "add CarCameraTest", "wait 1");
+            // button loads level 0. (The pane's first tip is closed, as a player would: whether a tip is open is static, kept by the tests' process.)
+            Type("click CourseSelectHelper.onStartMissionBtn 5", "click UITip.onExit", "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 8", "add CarCameraTest", "wait 1");
             Transform camera = Scene.Find<CarCameraTest>().transform, car = PlayerCar.instance.transform;
             Assert.Equal(car.position.y + 8.8f, camera.position.y, 3);
             float behind = car.position.z - camera.position.z;
