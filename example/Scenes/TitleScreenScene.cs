@@ -135,14 +135,15 @@ namespace Example
 
             // The garage holds the car's stats; the achievements board sits in the single-player pane.
             Scene.Find<StatsPanel>().transform.SetParent(Scene.Find<GarageManager>().transform, false);
+            Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);
+            // The car's ability shows under its stats; the unlock prompt fades itself in.
             Scene.Fill(Scene.Add<AbilityDisplay>("AbilityDisplay", Scene.Find<StatsPanel>().transform));
             var unlock = Scene.Find<UnlockCarPrompt>();
-            unlock.playTween = unlock.GetComponent<UIPlayTween>(); // fades the prompt itself in
+            unlock.playTween = unlock.GetComponent<UIPlayTween>();
             // The loading screen's play tween fades its tip in too.
             var loading = Scene.Find<LoadingScreen>();
             loading.loadingTip.transform.SetParent(loading.transform, false);
             loading.GetComponent<UIPlayTween>().includeChildren = true;
-            Scene.Find<MissionGrid>().transform.SetParent(Scene.Find<SinglePlayerPane>().transform, false);
             // The repair meter's timers sit in its two panes (the single-player pane's, the garage's); the repair prompt is its own popup.
             var meter = Scene.Find<RepairMeter>();
             meter.label_timeRemain.transform.SetParent(meter.repairUIs.transform, false);
