@@ -223,7 +223,7 @@ public class LeaderGrid : MonoBehaviour {
 			toggleBtnTexts[1].SetActive(false);
 
 			int targetCursor = -1;
-			for(int i = 0; i < currentEntries.Count; i++)
+			for(int i = 0; currentEntries != null && i < currentEntries.Count; i++)
 			{
 				if (currentEntries[i].username.Equals(UserInfo.username))
 				{
@@ -288,6 +288,9 @@ public class LeaderGrid : MonoBehaviour {
 		{
 			addItemToGrid(entries[i], i);
 		}
+		for (int i = entries.Count; i < listNode.Count; i++) {
+			listNode[i].gameObject.SetActive (false);
+		}
 		
 
 
@@ -338,7 +341,6 @@ public class LeaderGrid : MonoBehaviour {
 		
 		string post_url = Queries.QAddress
 			+ "username=" + escapedUsername
-				+ "&password=" + escapedPassword
 					+ "&hash=" + hash
 						+ "&column=" + column
 							+ "&id=" + UserInfo.userid
@@ -346,10 +348,10 @@ public class LeaderGrid : MonoBehaviour {
 									+ "&rankmin=" + minRank
 										+ "&range=" + range;
 		
-		WWW hs_post = new WWW(post_url);
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(UserInfo.password));
 		yield return hs_post;
 
-		currentEntries = new List<LeaderBoardEntries> ();
+		List<LeaderBoardEntries> entries = new List<LeaderBoardEntries> ();
 		
 		string[] content = hs_post.text.Split (new string [] {"..."}, System.StringSplitOptions.RemoveEmptyEntries);
 
@@ -361,14 +363,21 @@ public class LeaderGrid : MonoBehaviour {
 				bool result = System.Int32.TryParse(nodeDetail[0], out currentRank);
 				if (result)
 				{
-					currentEntries.Add(new LeaderBoardEntries(nodeDetail[2], nodeDetail[1], nodeDetail[0]));
+					entries.Add(new LeaderBoardEntries(nodeDetail[2], nodeDetail[1], nodeDetail[0]));
 				}
 			}
 		}
 
-		boardContainer.setBoard (currentTag, queryType, currentEntries);
-		loadGrid (currentEntries);
-		Debug.Log (currentEntries.Count);
+		// Kept under the board this request was for (the player may have switched since), and only when it arrived.
+		int tag = System.Array.IndexOf (queryText, column);
+		if (string.IsNullOrEmpty (hs_post.error)) {
+			boardContainer.setBoard (tag, qType, entries);
+		}
+		if (tag == currentTag && qType == queryType) {
+			currentEntries = entries;
+			loadGrid (currentEntries);
+		}
+		Debug.Log (entries.Count);
 		
 		
 	}

@@ -122,8 +122,8 @@ public class LoginMenu : MonoBehaviour {
 	
 	IEnumerator PostRegister(string username,string pass,string email){
 		string hash = MD5.Md5Sum(username + pass + Queries.getSecretKey());
-		string post_url = Queries.RegisterAddress + "username=" + WWW.EscapeURL(username)+ "&password=" + WWW.EscapeURL(pass) +"&email="+WWW.EscapeURL(email)+"&hash="+hash;
-		WWW hs_post = new WWW(post_url);
+		string post_url = Queries.RegisterAddress + "username=" + WWW.EscapeURL(username)+"&email="+WWW.EscapeURL(email)+"&hash="+hash;
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(pass));
 		yield return hs_post;
 		string[] splittedResult = hs_post.text.Split(',');
 		
@@ -147,8 +147,8 @@ public class LoginMenu : MonoBehaviour {
 	}	
 	IEnumerator PostLogin(string name , string pass){
 		string hash = MD5.Md5Sum(name + pass + Queries.getSecretKey());
-		string post_url = Queries.loginAddress + "username=" + WWW.EscapeURL(name)+ "&password=" + WWW.EscapeURL(pass) + "&hash="+hash;
-		WWW hs_post = new WWW(post_url);
+		string post_url = Queries.loginAddress + "username=" + WWW.EscapeURL(name)+ "&hash="+hash;
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(pass));
 		yield return hs_post;
 		Debug.Log ("post login");
 		if (hs_post.text.Equals ("true")) {

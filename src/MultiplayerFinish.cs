@@ -278,9 +278,9 @@ public class MultiplayerFinish : MonoBehaviour
 		string escapedPassword = WWW.EscapeURL(UserInfo.password);
 		string hash = MD5.Md5Sum(escapedUsername + escapedPassword + Queries.getSecretKey());
 		
-		string post_url = Queries.PAddress + "username=" + escapedUsername + "&password=" + escapedPassword + "&hash=" + hash + "&carwreck=" + carwreck + "&meter=" + meter + "&dailypoint=" + dailypoint+ "&point=" + point + "&id=" + UserInfo.userid;
+		string post_url = Queries.PAddress + "username=" + escapedUsername + "&hash=" + hash + "&carwreck=" + carwreck + "&meter=" + meter + "&dailypoint=" + dailypoint+ "&point=" + point + "&id=" + UserInfo.userid;
 		
-		WWW hs_post = new WWW(post_url);
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(UserInfo.password));
 		yield return hs_post;
 		
 		if (hs_post.text.Equals("success"))
@@ -307,9 +307,9 @@ public class MultiplayerFinish : MonoBehaviour
 		string escapedPassword = WWW.EscapeURL(UserInfo.password);
 		string hash = MD5.Md5Sum(escapedUsername + escapedPassword + Queries.getSecretKey());
 			
-		string post_url = Queries.QAddress + "username=" + escapedUsername + "&password=" + escapedPassword + "&hash=" + hash + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + (int)Queries.QueryType.getRankPerRecord + "&rankmin=" + 0 + "&range=" + 0;
+		string post_url = Queries.QAddress + "username=" + escapedUsername + "&hash=" + hash + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + (int)Queries.QueryType.getRankPerRecord + "&rankmin=" + 0 + "&range=" + 0;
 				
-		WWW hs_post = new WWW(post_url);
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(UserInfo.password));
 		yield return hs_post;
 		
 		string[] content = hs_post.text.Split(','); 

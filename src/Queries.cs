@@ -29,6 +29,13 @@ public class Queries  {
         return secretKey;
     }
 
+    // The password goes in the request's form body, where no URL log or cache keeps it.
+    public static WWWForm passwordForm(string password) {
+        WWWForm form = new WWWForm();
+        form.AddField("password", password);
+        return form;
+    }
+
 	public static IEnumerator GetRank(string column, int qType, int minRank, int range,UILabel outPut,System.Collections.Generic.List<LeaderGrid.LeaderBoardEntries> entriesPointer){
 		string escapedUsername = WWW.EscapeURL(UserInfo.username);
 		
@@ -36,12 +43,12 @@ public class Queries  {
 		
 		string hash = MD5.Md5Sum(escapedUsername + escapedPassword + secretKey);
 		
-		string post_url = QAddress + "username=" + escapedUsername +"&password=" + escapedPassword +  "&hash=" + hash + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + qType + "&rankmin=" + minRank + "&range=" + range;
+		string post_url = QAddress + "username=" + escapedUsername +  "&hash=" + hash + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + qType + "&rankmin=" + minRank + "&range=" + range;
 
 		Debug.Log(QAddress + "username=" + escapedUsername + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + qType + "&rankmin=" + minRank + "&range=" + range);
 
 		// post the URL to the site and create a download object to get the result
-		WWW hs_post = new WWW(post_url);
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(UserInfo.password));
 		yield return hs_post; // Wait until the download is done
 
 		//step 1. read responding data
@@ -59,7 +66,7 @@ public class Queries  {
 
 		}
 		
-		entriesPointer = entries;
+		entriesPointer.AddRange(entries);
 	}
 
 

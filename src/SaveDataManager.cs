@@ -739,7 +739,9 @@ public class SaveDataManager : MonoBehaviour
 	public IEnumerator UploadFile(string user, string url)
 	{
 		lastTransferOk = false;
-		WWW www = new WWW(cloudUrl(url, "upload", user) + "&data=" + WWW.EscapeURL(exportSave()));
+		WWWForm form = new WWWForm(); // the save holds the password: it goes in the body, not the URL
+		form.AddField("data", exportSave());
+		WWW www = new WWW(cloudUrl(url, "upload", user), form);
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error))
 		{

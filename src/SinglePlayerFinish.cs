@@ -222,9 +222,9 @@ public class SinglePlayerFinish : MonoBehaviour
         string escapedUsername = WWW.EscapeURL(UserInfo.username);
         string escapedPassword = WWW.EscapeURL(UserInfo.password);
         string hash = MD5.Md5Sum(escapedUsername + escapedPassword + Queries.getSecretKey());
-        string post_url = Queries.PAddress+ "username=" + escapedUsername + "&password=" + escapedPassword + "&hash=" + hash
+        string post_url = Queries.PAddress+ "username=" + escapedUsername + "&hash=" + hash
                  + "&carwreck=" + carwreck + "&meter=" + meter + "&dailypoint=" + dailypoint + "&point=" + point + "&id=" + UserInfo.userid;
-        WWW hs_post = new WWW(post_url);
+        WWW hs_post = new WWW(post_url, Queries.passwordForm(UserInfo.password));
         yield return hs_post;
 
         if (hs_post.text.Equals("success"))
@@ -251,17 +251,17 @@ public class SinglePlayerFinish : MonoBehaviour
         string post_url = string.Empty;
         if (column.Equals("meter"))
         {
-            post_url = Queries.QAddress + "username=" + escapedUsername + "&password=" + escapedPassword + "&hash=" + hash
+            post_url = Queries.QAddress + "username=" + escapedUsername + "&hash=" + hash
                                + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + -1 + "&rankmin=" + 0 + "&range=" + 0 + "&meter=" + RaceInfo.totalDistanceRan;
         }
         else
         {
-            post_url = Queries.QAddress + "username=" + escapedUsername + "&password=" + escapedPassword + "&hash=" + hash
+            post_url = Queries.QAddress + "username=" + escapedUsername + "&hash=" + hash
             + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + 0 + "&rankmin=" + 0 + "&range=" + 0;
         }
         
         
-        WWW hs_post = new WWW(post_url);
+        WWW hs_post = new WWW(post_url, Queries.passwordForm(UserInfo.password));
         yield return hs_post;
 
         string[] content = hs_post.text.Split(new char[] { ',' });

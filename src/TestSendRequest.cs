@@ -18,9 +18,9 @@ public class TestSendRequest : MonoBehaviour {
 	IEnumerator PostRegister( string name, string pass, string email)
 	{
 		string hash = MD5.Md5Sum( name+pass+secretKey );
-		string post_url = "http://localhost/rushhour/index.php?username="+ WWW.EscapeURL(name)+"&password="+ WWW.EscapeURL(pass)+"&email="+ WWW.EscapeURL(email)+"&hash="+ hash;
+		string post_url = "http://localhost/rushhour/index.php?username="+ WWW.EscapeURL(name)+"&email="+ WWW.EscapeURL(email)+"&hash="+ hash;
 		
-		WWW hs_post = new WWW(post_url);
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(pass));
 		yield return hs_post;
 		if(hs_post.error != null)
 		{
@@ -40,9 +40,9 @@ public class TestSendRequest : MonoBehaviour {
 	IEnumerator PostLogin( string name, string pass)
 	{
 		string hash = MD5.Md5Sum( name+pass+secretKey  );
-		string post_url = "http://localhost/rushhour/login.php?username="+ WWW.EscapeURL(name)+"&password="+ WWW.EscapeURL(pass)+"&hash="+ hash;
+		string post_url = "http://localhost/rushhour/login.php?username="+ WWW.EscapeURL(name)+"&hash="+ hash;
 		
-		WWW hs_post = new WWW(post_url);
+		WWW hs_post = new WWW(post_url, Queries.passwordForm(pass));
 		yield return hs_post;
 		if(hs_post.error != null)
 		{

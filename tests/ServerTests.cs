@@ -1,6 +1,11 @@
 // The title screen's jobs that talk to the web server stand-in: T5 daily reward, T14 leaderboard, T15 inbox,
 // T20 version check.
 using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +45,46 @@ namespace Tests
             Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[1]);
             Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[2]);
             Assert.Contains("LeaderNode(Clone)/label_name: racer_one", shows[3]);
+        }
+
+        /// <summary>An account made on the running server as the game's register does (the password in the form body).</summary>
+        void RegisterOnServer(string name)
+        {
+            string hash = MD5.Md5Sum(name + "secret123" + Queries.getSecretKey());
+            using (var http = new HttpClient())
+                Assert.StartsWith("register success", http.PostAsync(settings["GAME_SERVER_URL"] + "/register.php?username=" + name + "&hash=" + hash,
+                    new FormUrlEncodedContent(new Dictionary<string, string> { { "password", "secret123" } })).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void LeaderboardFetchesAFailedBoardAgainAndShowsOnlyTheRowsOfTheBoardShown()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            settings["GAME_SERVER_URL"] = "http://127.0.0.1:" + port;
+            UserInfo.username = "racer_one";
+            UserInfo.password = "secret123";
+            UserInfo.userid = 1;
+            SaveDataManager.SaveUserData();
+            // The career board's fetch fails (no server yet); the server comes up with two players.
+            string output = Play("click LeaderBoardPan.OnEnter", "wait 1", (Func<string, string>)(_ =>
+            {
+                StartServer(port);
+                RegisterOnServer("racer_one");
+                RegisterOnServer("racer_two");
+                return "click LeaderGrid.onCarwreckTag";
+            }), "wait 1", "click LeaderGrid.onOnlineCareerTag", "wait 1", "show", (Func<string, string>)(_ =>
+            {
+                RegisterOnServer("racer_three");
+                return "click LeaderGrid.onOnlineDailyTag";
+            }), "wait 1", "show", "click LeaderGrid.onCarwreckTag", "wait 1", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("LeaderNode(Clone)/label_name: racer_two", shows[2]);
+            Assert.Contains("LeaderNode(Clone)/label_name: racer_three", shows[4]);
+            // The car wreck board was kept with two rows: the daily board's third row goes.
+            Assert.Equal(2, Regex.Matches(shows[5], @"LeaderNode\(Clone\)/label_name").Count);
         }
 
         [Fact]

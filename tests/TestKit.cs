@@ -33,9 +33,12 @@ namespace Tests
         Process server;
 
         /// <summary>Starts the web server stand-in on a free port and points the program at it.</summary>
-        protected void StartServer(params string[] env)
+        protected void StartServer(params string[] env) { StartServer(0, env); }
+
+        /// <summary>Starts the web server stand-in on that port (0: a free one) and points the program at it.</summary>
+        protected void StartServer(int port, params string[] env)
         {
-            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " 0")
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port)
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false,

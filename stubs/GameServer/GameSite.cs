@@ -74,21 +74,17 @@ public class GameSite
     long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + epochOffset; }
     long Today() { return Now() / 86400; }
 
-    // The reply to a request target ("/dir/name.php?a=1&b=2"), or null for an unknown path (404).
-    public string Answer(string target)
+    // The reply to a request target ("/dir/name.php?a=1&b=2") and its form body ("c=3"), or null for an unknown path (404).
+    // The password and a cloud save (which holds it) are read from the form body alone, never from the URL.
+    public string Answer(string target, string form)
     {
         int mark = target.IndexOf('?');
         string path = mark < 0 ? target : target.Substring(0, mark);
         Dictionary<string, string> q = new Dictionary<string, string>();
-        if (mark >= 0)
-        {
-            foreach (string pair in target.Substring(mark + 1).Split('&', StringSplitOptions.RemoveEmptyEntries))
-            {
-                int eq = pair.IndexOf('=');
-                string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
-                q[name] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-            }
-        }
+        Fields(mark < 0 ? "" : target.Substring(mark + 1), q);
+        q.Remove("password");
+        q.Remove("data");
+        Fields(form, q);
         lock (state)
         {
             switch (path.Substring(path.LastIndexOf('/') + 1))
@@ -105,6 +101,16 @@ public class GameSite
                 case "sendMsg.php": return SendMessage(q);
                 default: return null;
             }
+        }
+    }
+
+    static void Fields(string pairs, Dictionary<string, string> q)
+    {
+        foreach (string pair in pairs.Split('&', StringSplitOptions.RemoveEmptyEntries))
+        {
+            int eq = pair.IndexOf('=');
+            string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+            q[name] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's web server host: reads the settings and answers HTTP/1.1 GETs on 127.0.0.1 with GameSite.
+// Stand-in for the game's web server host: reads the settings and answers HTTP/1.1 GETs and form POSTs on 127.0.0.1 with GameSite.
 // Usage: GameServer [port] [data.json]   (or --data data.json; 0 = any free port)
 using System;
 using System.Collections.Generic;
@@ -38,7 +38,7 @@ static class Program
         }
     }
 
-    // One request a connection: the request line (any length: the cloud save travels in it), the headers, the answer.
+    // One request a connection: the request line (any length), the headers, a form body (Content-Length), the answer.
     static async Task Serve(TcpClient client, GameSite site)
     {
         try
@@ -50,10 +50,14 @@ static class Program
                 string requestLine = await reader.ReadLineAsync();
                 if (requestLine == null) return;
                 string header;
-                while (!string.IsNullOrEmpty(header = await reader.ReadLineAsync())) { }
+                int length = 0;
+                while (!string.IsNullOrEmpty(header = await reader.ReadLineAsync()))
+                    if (header.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(header.Substring(15).Trim());
+                char[] form = new char[length];
+                if (length > 0) await reader.ReadBlockAsync(form, 0, length);
 
                 string[] parts = requestLine.Split(' ');
-                string body = parts.Length == 3 ? site.Answer(parts[1]) : null;
+                string body = parts.Length == 3 ? site.Answer(parts[1], new string(form)) : null;
                 int status = body != null ? 200 : 404;
                 byte[] content = Encoding.UTF8.GetBytes(body ?? "not found");
                 string head = "HTTP/1.1 " + (status == 200 ? "200 OK" : "404 Not Found") + "\r\n"

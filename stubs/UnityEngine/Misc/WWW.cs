@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW: an HTTP GET sent to GAME_SERVER_URL (path and query kept), or, with no server set, no request at all.
+// Stand-in for UnityEngine.WWW and WWWForm: an HTTP GET (or, with a form, a POST of its fields) sent to GAME_SERVER_URL (path and
+// query kept), or, with no server set, no request at all.
 using System;
 using System.Net;
 using System.Net.Http;
@@ -17,7 +18,9 @@ namespace UnityEngine
         volatile bool done;
         Task fetch;
 
-        public WWW(string url)
+        public WWW(string url) : this(url, null) { }
+
+        public WWW(string url, WWWForm form)
         {
             string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
             if (string.IsNullOrEmpty(server))
@@ -26,7 +29,7 @@ namespace UnityEngine
                 done = true;
                 return;
             }
-            fetch = Fetch(server.TrimEnd('/') + PathAndQuery(url));
+            fetch = Fetch(server.TrimEnd('/') + PathAndQuery(url), form);
         }
 
         public string error { get { return done ? failure : null; } }
@@ -59,11 +62,12 @@ namespace UnityEngine
             return rest.StartsWith("/") ? rest : "/" + rest;
         }
 
-        async Task Fetch(string target)
+        async Task Fetch(string target, WWWForm form)
         {
             try
             {
-                using (HttpResponseMessage response = await client.GetAsync(target).ConfigureAwait(false))
+                using (HttpResponseMessage response = await (form == null ? client.GetAsync(target)
+                    : client.PostAsync(target, new StringContent(form.data, Encoding.UTF8, "application/x-www-form-urlencoded"))).ConfigureAwait(false))
                 {
                     body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                     if (!response.IsSuccessStatusCode)
@@ -83,5 +87,16 @@ namespace UnityEngine
 
         /// <summary>Form-style escaping of UTF-8 text: spaces become '+', other reserved characters %XX.</summary>
         public static string EscapeURL(string s) { return s == null ? null : WebUtility.UrlEncode(s); }
+    }
+
+    /// <summary>The fields of a form post, sent form-escaped in the request's body.</summary>
+    public class WWWForm
+    {
+        internal string data = "";
+
+        public void AddField(string fieldName, string value)
+        {
+            data += (data.Length > 0 ? "&" : "") + WWW.EscapeURL(fieldName) + "=" + WWW.EscapeURL(value);
+        }
     }
 }
