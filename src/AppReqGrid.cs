@@ -214,6 +214,7 @@ public class AppReqGrid : MonoBehaviour
         // The room is hidden from the lobby listing, so others can only join it by name. It holds
         // up to 4 players.
         RoomOptions roomOpt = new RoomOptions() { maxPlayers = 4, isOpen = true, isVisible = false };
+        roomNumber = UnityEngine.Random.Range(0, 9999999);
         PhotonNetwork.JoinOrCreateRoom(roomNumber + string.Empty, roomOpt, PhotonNetwork.lobby);
     }
 

@@ -210,7 +210,7 @@ public class FacebookHelper : MonoBehaviour {
     }
     
     /// <summary>
-    /// Clearing both flags sends the request result to the repair branch.
+    /// Clearing both flags sends the request result to the repair branch, which sets the reward flag back.
     /// </summary>
     public void onInviteForCarfix() {
         isInviteForReward = false;
@@ -259,7 +259,7 @@ public class FacebookHelper : MonoBehaviour {
         if (result != null) {
             var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
             object obj = 0;
-            if (dict.TryGetValue("cancelled", out obj)) {
+            if (dict == null || dict.TryGetValue("cancelled", out obj)) {
                 Debug.Log("cancel or error, no reward");
             } else {
                 GA3.LogEvent("Social", "FacebookShare-"+PlatformInfo.currentPlatform, UserInfo.username, 1);
@@ -301,7 +301,7 @@ public class FacebookHelper : MonoBehaviour {
         if (result != null) {
             var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
             object obj = 0;
-            if (dict.TryGetValue("cancelled", out obj)) {
+            if (dict == null || dict.TryGetValue("cancelled", out obj)) {
                 Debug.Log("cancel or error, no reward");
             } else if (isInviteForNothing) {
                 TutorialManager.instance.onErrorMessage("INVITATION SENT!", 2);
@@ -324,6 +324,7 @@ public class FacebookHelper : MonoBehaviour {
                     SaveDataManager.saveBool("KEY_PROMPT_FACEBOOK_INVITE_Repair", true);
                     TutorialManager.instance.onErrorMessage("CAR REPAIRED!", 2);
                     repairPrompt.confirmRepair();
+                    isInviteForReward = true;
                     GA3.LogEvent("Social", "FacebookInviteRepair-"+PlatformInfo.currentPlatform, UserInfo.username+"-"+totalFriendInvited, 1);
                 }
                 inviteGrid.onExit();

@@ -151,7 +151,7 @@ public class FriendGrid : MonoBehaviour
         grid.repositionNow = true;
         scrollview.UpdatePosition();
         bar.value = 0;
-        selectCount = 0;
+        selectCount = getSelected().Count;
 
         SaveDataManager.saveFriendList(listName);
     }

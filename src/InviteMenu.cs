@@ -9,7 +9,7 @@ public class InviteMenu : MonoBehaviour
     public UIInput userNameField;
     public GameObject btnFacebookInvite;
     List<string> playerNotFound;
-    int roomNumber = 123;
+    int roomNumber;
 	// Use this for initialization
 	void Start () {
         btnFacebookInvite.SetActive(PlatformInfo.isFacebookInstalled);
@@ -19,6 +19,7 @@ public class InviteMenu : MonoBehaviour
     {
         gameObject.GetComponent<PlayTweenPlayer>().onExit();
         MultiplayerPan.instance.onEnterCarSelectInvite();
+        roomNumber = Random.Range(0, 9999999);
         PhotonNetwork.JoinOrCreateRoom(roomNumber + string.Empty, new RoomOptions() 
         { 
             maxPlayers = 4, 

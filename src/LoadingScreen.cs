@@ -143,15 +143,19 @@ public class LoadingScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Yielding a non-coroutine value only waits one frame before the next check.
+	/// The lobby is joined once the connection has been made; a failed one ends here with its message.
 	/// </summary>
 	IEnumerator prepareFreePvp ()
 	{
 		Debug.Log ("try to join lobby" + MultiplayerPan.lobbies [4].Name);
 		if (!PhotonNetwork.connected) {
 			yield return PhotonNetwork.ConnectUsingSettings ("0.1v");
+			while (PhotonNetwork.connecting) {
+				yield return null;
+			}
 			if (!PhotonNetwork.connected) {
 				TutorialManager.instance.onErrorMessage ("unable to connect to server, please try again later.");
+				yield break;
 			}
 		}
 
@@ -285,6 +289,12 @@ public class LoadingScreen : MonoBehaviour
 
 	public void onBackBtn ()
 	{
+		// The player stops waiting: out of the room, and no more room rules.
+		isLoadingMultiPlayer = false;
+		if (PhotonNetwork.inRoom) {
+			MultiplayerPan.flg_kicked = false;
+			PhotonNetwork.LeaveRoom ();
+		}
 		this.gameObject.SetActive (false);
 		backBtn.gameObject.SetActive (false);
 		courseSelector.onEnter ();

@@ -101,6 +101,7 @@ public class MultiplayerPan : Photon.MonoBehaviour
 		if(!TutorialManager.instance.isReadyForMultiplayer())
 		{
 			Debug.Log("not ready for multiplayer");
+			isMultiplayerBtnClicked = false;
 			
 			TutorialManager.instance.showMultiplayerTip();						
 			
@@ -205,7 +206,10 @@ public class MultiplayerPan : Photon.MonoBehaviour
     {
 		Debug.Log("onjoinedRoom");
 		
-		PhotonMain.mPlayerId = PhotonNetwork.room.playerCount-1;
+		// The lowest start place that no other player in the room holds (one who left frees his).
+		PhotonMain.mPlayerId = 0;
+		while(System.Array.Exists(PhotonNetwork.otherPlayers, p => PhotonMain.mPlayerId.Equals(p.customProperties["playerId"])))
+			PhotonMain.mPlayerId++;
 		Debug.Log("mplayerid " + PhotonMain.mPlayerId);
 		
 		listRoomLabel.text = "Room: " + PhotonNetwork.room.name + "\n     Player: " + PhotonNetwork.room.playerCount + "/" + PhotonNetwork.room.maxPlayers;
@@ -213,6 +217,7 @@ public class MultiplayerPan : Photon.MonoBehaviour
 		chatLog.text = string.Empty;
 		
 		PhotonNetwork.player.customProperties["isReady"] = false;
+		PhotonNetwork.player.customProperties["playerId"] = PhotonMain.mPlayerId;
 		PhotonNetwork.player.customProperties[PhotonMain.KeyIsCarSpawned] = false;
 		PhotonNetwork.player.customProperties[PhotonMain.KeyIsSceneLoaded] = false;
 		PhotonNetwork.player.SetCustomProperties(PhotonNetwork.player.customProperties);	

@@ -22,12 +22,13 @@ namespace Tests
             Assert.Contains("NOT ENOUGH CP TO ENTER.", Play("click MultiplayerPan.onMultiplayerBtn", "wait 1", "click BetManager.onBtnStandarLobby", "show"));
 
             PlayerPrefs.SetInt("KEY_CP", 50000);
+            // Zed's invite room in the same lobby is not the player's: each invite room has a name of its own.
             string output = Play("click MultiplayerPan.onMultiplayerBtn", "wait 1", "click BetManager.onBtnStandarLobby", "wait 1", "show",
-                "click InviteMenu.createRoomForInvite", "wait 1", "type PhotonChat.inputBox hi all", "click PhotonChat.sendChatToAll", "peer join Bob", "show",
+                "peer join Zed 123", "wait 1", "click InviteMenu.createRoomForInvite", "wait 1", "type PhotonChat.inputBox hi all", "click PhotonChat.sendChatToAll", "peer join Bob", "show",
                 "click PlayerDisplayNode[1].onKickBtn", "peer join Cy", "peer ready Cy", "wait 0.1", "show", "click ReadyButton.toggleReady", "wait 1", "show");
             string[] shows = output.Split("\nscene ");
             Assert.Contains("MultiplayerPan/listRoomLabel: betSma", shows[0]);
-            Assert.Contains("listRoomLabel: Room: 123 |      Player: 2/4", shows[1]);
+            Assert.Matches(@"listRoomLabel: Room: \d+ \|      Player: 2/4", shows[1]);
             Assert.Matches(@"chatLog: \[GUEST_\d+\] hi all", shows[1]);
             Assert.Contains("listDisplayNode1/nameLabel: Bob - WAITING", shows[1]);
             Assert.Matches(@"listDisplayNode0/nameLabel: GUEST_\d+ - WAITING", shows[2]);

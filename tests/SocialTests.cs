@@ -55,13 +55,16 @@ namespace Tests
             OnCanvas();
             string output = Play("click FacebookHelper.LoginToFacebook", "click CourseSelectHelper.onStartMissionBtn 9", "click CourseSelectHelper.checkTechAvailableThenStartRace",
                 "wait 50", "click CourseSelectHelper.onStartMissionBtn 9", "click PromptRepair.Init", "show", "click PromptRepair.onInviteBtn", "click AppReqGrid.onSendBtn",
-                "wait 3", "show", "click PromptRepair.Init", "click PromptRepair.onInviteBtn", "show");
+                "wait 3", "show", "click PromptRepair.Init", "click PromptRepair.onInviteBtn", "show",
+                "click FacebookHelper.onInviteButton", "click AppReqGrid.onSendBtn", "wait 3", "show");
             string[] shows = output.Split("scene TitleScreen");
             Assert.Contains("PromptRepair/goFacebook/labelDescr0: OR repair your vehicle for 1", shows[1]);
             Assert.Contains("CAR REPAIRED!", shows[2]);
             Assert.DoesNotContain("label_timeRemain", shows[2]);
             Assert.Contains("ALREADY INVITED FRIEND ONCE TODAY, TRY AGAIN TOMORROW!", shows[3]);
             Assert.Contains("CP 55000, diamonds 10", shows[3]);
+            // A plain invite afterwards pays the invite reward again, not a repair.
+            Assert.Contains("RECEIVED 30,000 CP AND 3 DIAMONDS!", shows[4]);
         }
 
         [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 public static class PhotonNetwork
 {
     static PhotonPlayer local = new PhotonPlayer(true, "");
-    static bool connecting;
+    public static bool connecting { get; private set; }
     internal static bool insideLobby;
 
     public static bool connected { get; private set; }
