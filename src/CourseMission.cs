@@ -543,6 +543,21 @@ public class CourseMission
 	};
 
     /// <summary>
+    /// The entries' initializers set compCP and compDia only after their constructors ran, so an
+    /// entry completed in saved data takes its completed reward here, once the list is built.
+    /// </summary>
+    static CourseMission()
+    {
+        foreach (CourseMission mission in list)
+        {
+            if(mission.compCP!=0)
+            {
+                mission.changeReward(mission.compDia, mission.compCP);
+            }
+        }
+    }
+
+    /// <summary>
     /// Marks the mission at currentMission as completed and daily-completed, both in memory and in
     /// saved data. It throws if currentMission is out of range.
     /// </summary>
