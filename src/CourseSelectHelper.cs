@@ -151,6 +151,7 @@ public class CourseSelectHelper : MonoBehaviour {
 	public void onCourseSelected(){
 		onExit();
 		missionId = 44;
+		CourseMission.currentMission = missionId;
 		singlePane.onSinglePlayerEnter();
 	}
 
@@ -189,6 +190,7 @@ public class CourseSelectHelper : MonoBehaviour {
 
 	public void onStartMissionBtn(int mId){ // called by Mission UI btn
 		missionId = mId;
+		CourseMission.currentMission = mId;
 		// Categories up to 2 show a tech recommendation for the listed mission ids. Every other
 		// mission goes straight to the single-player pane.
 		if(MissionCategory.lastCategoryId <= 2){
