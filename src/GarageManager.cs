@@ -27,6 +27,7 @@ public class GarageManager : MonoBehaviour {
 	}
 
 	public void onEtnerMultiInvite() {
+		backToId = 1;
 		backTo = MultiplayerPan.instance.playCarSelect_invite;
 		enterGarage();
 	}
