@@ -65,7 +65,9 @@ public class StatsPanel : MonoBehaviour
 		tempNitro.width 	= CarInfo.listCars[ car ].nitro    * 5;
 
 		fillTechPower.width = CarInfo.listCars[ car ].techPower * 5;
+		tempTechPower.width = CarInfo.listCars[ car ].techPower * 5;
 		fillStunPower.width = CarInfo.listCars[ car ].stunPower * 5;
+		tempStunPower.width = CarInfo.listCars[ car ].stunPower * 5;
 
 		if( CarInfo.currentCar == 12 )
 		{
@@ -146,6 +148,7 @@ public class StatsPanel : MonoBehaviour
 		}
 
 		StateGauge.totalCpCost 	= 0;
+		CarInfo.upgradeCost 	= 0;
 
 		if( CarInfo.carStateTemp.isUnlocked )
 		{
