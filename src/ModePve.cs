@@ -171,6 +171,7 @@ public class ModePve : MonoBehaviour, MissionInterface {
 		// ended the race.
 		if(!RaceInfo.flg_raceFinished) {
 			RaceInfo.flg_raceFinished = true;
+			StageMaster.missionResult = true;
 			int finishedPos = registerRank();
 
 			switch (finishedPos) {

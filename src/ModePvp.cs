@@ -70,6 +70,8 @@ public class ModePvp : MonoBehaviour, MissionInterface {
 		}
 
 		isGameEnded = true;
+		StageMaster.missionResult = true;
+		RaceInfo.flg_raceFinished = true;
 
 		// Puts the player at the top of the ranking on all clients, then reads the resulting place
 		// to show the finish tag.

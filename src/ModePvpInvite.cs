@@ -59,6 +59,8 @@ public class ModePvpInvite : MonoBehaviour , MissionInterface{
     {
         if (isGameEnded) return;
         isGameEnded = true;
+        StageMaster.missionResult = true;
+        RaceInfo.flg_raceFinished = true;
 
         // Finishing sends the top-rank RPC to all clients, this one included.
         PhotonMain.instance.photonView.RPC("inputeRankTop", PhotonTargets.All, PhotonNetwork.player.name);

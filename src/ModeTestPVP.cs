@@ -70,6 +70,8 @@ public class ModeTestPVP : MonoBehaviour , MissionInterface{
     {
         if (isGameEnded) return;
         isGameEnded = true;
+        StageMaster.missionResult = true;
+        RaceInfo.flg_raceFinished = true;
 
 
         PhotonMain.instance.photonView.RPC("inputeRankTop", PhotonTargets.All, PhotonNetwork.player.name);
