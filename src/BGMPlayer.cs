@@ -66,6 +66,7 @@ public class BGMPlayer : MonoBehaviour {
 
 	public void fadeInSound(){
 		isFadingIn = true;
+		isFadingOut = false;
 	}
 
 	public void fadeOutSound(){

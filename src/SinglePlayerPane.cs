@@ -144,7 +144,7 @@ public class SinglePlayerPane : MonoBehaviour
 
     public void onMultiplayerStart()
     {
-        if (CarInfo.cpAvailable <= RaceInfo.betAmount)
+        if (CarInfo.cpAvailable < RaceInfo.betAmount)
         {
             TutorialManager.instance.onErrorMessage("NOT ENOUGH CP TO PLACE BET.");
             return;

@@ -225,6 +225,7 @@ public class TutorialManager : MonoBehaviour {
 				ingameTipCursor = 0;
 				isInRaceShown3 = true;
 				listOfCurrentMission = ingameTipList3;
+				displayingIngameTutorial = true;
 				tipCooldown = 7f;
 				isOnCooldown = true;
 			} else if (!isInRaceShown4){
