@@ -19,16 +19,29 @@ namespace Tests
             // Tier 1's missions are done: tier 2 unlocks (its prompt shows its stars), tier 3 stays locked.
             foreach (int mission in CourseMission.diff1) PlayerPrefs.SetInt(CourseMission.KEY_MISSION_COMPLESION + mission, 1);
             string output = Play("click CourseSelectHelper.onEnter", "click DifficultySelect.onEnter", "click MissionCategory3.onCategoryClick", "show",
-                "click MissionCategory2.onCategoryClick", "wait 1", "show",
+                "click MissionCategory2.onCategoryClick", "wait 1", "show", "click MissionCategory1.onCategoryClick", "wait 1", "show",
                 "click CourseSelectHelper.onStartMissionBtn 0", "click SinglePlayerPane.onStartButton", "show", "wait 1", "show");
             string[] shows = output.Split("\nscene ");
             Assert.Contains("DIFFICULTY LOCKED!", shows[0]);
             Assert.Contains("PromptDifficulty/labelStars: {S}{S}", shows[0]);
             Assert.Contains("MissionNode(Clone)/label_name: Challenge: Last Man Standing 1", shows[1]);
             Assert.Contains("MissionNode(Clone)/label_reward: 15,000CP", shows[1]);
-            Assert.Matches("LoadingScreen/LoadingTip: [A-Z]", shows[2]);
-            Assert.StartsWith("InfiniteRun", shows[3]);
+            // A tutorial done in the save offers its smaller repeat reward.
+            Assert.Matches(@"label_name: Tutorial 1: Get Started\n.*\n.*label_reward: 2,500CP\n", shows[2]);
+            Assert.Matches("LoadingScreen/LoadingTip: [A-Z]", shows[3]);
+            Assert.StartsWith("InfiniteRun", shows[4]);
             Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AMissionStartedAfterBackingOutOfFreePvpLoadsThatMission()
+        {
+            StartServer();
+            string output = Register("pvp_quitter", "click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
+                "click SinglePlayerPane.onSinglePlayerExit", "click CourseSelectHelper.onStartMissionBtn 5",
+                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 2", "show");
+            Assert.Contains("errorMsg: WRECK 20 CARS TO COMPLETE THIS MISSION!", output);
+            Assert.DoesNotContain("JOINING ROOM", output);
         }
 
         [Fact]
@@ -110,6 +123,25 @@ namespace Tests
             Assert.Contains("CP 110000", shows[3]);
         }
     
+        [Fact]
+        public void GarageReturnsToThePaneItWasEnteredFrom()
+        {
+            string output = Play("click GarageManager.onEtnerDiff", "click GarageManager.onExit", "show", "click CourseSelectHelper.onExit",
+                "click MultiplayerPan.onEnterCarSelectInvite", "click GarageManager.onEtnerMultiInvite", "click GarageManager.onExit", "show");
+            string[] shows = output.Split("scene TitleScreen");
+            Assert.Contains("CourseSelectHelper/labelCourseTitle: MISSIONS", shows[1]);
+            Assert.DoesNotContain("CourseSelectHelper", shows[2]);
+        }
+
+        [Fact]
+        public void SwitchingCarInTheTuneMenuDropsThePendingCost()
+        {
+            string output = Play("click GarageManager.onEnter", "click TuneMenu.onEnter", "click StateGauge0.onPlusBtnPress", "click StatsPanel.onRightButtonClick",
+                "click StatsPanel.onLeftButtonClick", "click StateGauge0.onPlusBtnPress", "click TuneMenu.onUpgradeButtonClick", "show");
+            Assert.Contains("UpgradePropt/labelCost: 40,000CP", output);
+            Assert.DoesNotContain("NOT ENOUGH CP", output);
+        }
+
         [Fact]
         public void TpExpansionTakesDiamondsAndRefusesWhenShort()
         {
