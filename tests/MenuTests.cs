@@ -42,6 +42,12 @@ namespace Tests
                 "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 2", "show");
             Assert.Contains("errorMsg: WRECK 20 CARS TO COMPLETE THIS MISSION!", output);
             Assert.DoesNotContain("JOINING ROOM", output);
+
+            // Backing out of the room's 20 s wait: the room's rules no longer run, so the mission is not swapped for the lone player's 61.
+            output = Play("click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp", "click CourseSelectHelper.checkTechAvailableThenStartRace",
+                "wait 19.8", "click LoadingScreen.onBackBtn", "click CourseSelectHelper.onStartMissionBtn 5", "click CourseSelectHelper.checkTechAvailableThenStartRace",
+                "wait 2", "show");
+            Assert.Contains("errorMsg: WRECK 20 CARS TO COMPLETE THIS MISSION!", output);
         }
 
         [Fact]
