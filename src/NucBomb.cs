@@ -20,7 +20,8 @@ public class NucBomb : MonoBehaviour {
 
 	/// <summary>
 	/// On expiry, traffic, police, roadblocks and the helicopter are hit, and mines and spikes are
-	/// removed. Then every racer except the activator is damaged.
+	/// removed. Then every AI racer except the activator is damaged, and the local player by the
+	/// rule below.
 	/// </summary>
 	void FixedUpdate(){
 		if(isDeploying){
@@ -57,16 +58,15 @@ public class NucBomb : MonoBehaviour {
 
 				foreach (AI_CarState state in StageMaster.current.listAIPlayer) {
 					if(state != activator){
-						if(state.carType == AI_CarState.vehicleType.PLAYER){
-							PlayerCar.instance.ListenToNukeDodge();
-							PlayerCar.instance.onLandmine();
-						}else if(state.carType == AI_CarState.vehicleType.AI_PLAYER){
-							state.ownerTrans.GetComponent<AI_Driver>().onMapBomb(activator.ownerTrans.name);
+						// The local player is left to the rule below.
+						if(state.carType == AI_CarState.vehicleType.AI_PLAYER){
+							// A tutorial bomb or another player's bomb may have no activator.
+							state.ownerTrans.GetComponent<AI_Driver>().onMapBomb(activator != null ? activator.ownerTrans.name : string.Empty);
 						}
 					}
 				}
 
-				// The local player is also hit when a rival set it off, unless nukeEffect is 2. A
+				// The local player is hit when a rival set it off, unless nukeEffect is 2. A
 				// tutorial bomb always hits the player.
 				if(!isActivator && StageMaster.current.nukeEffect != 2){
 					PlayerCar.instance.ListenToNukeDodge();
@@ -74,8 +74,8 @@ public class NucBomb : MonoBehaviour {
 				}else if(isTutorialBomb){
 					PlayerCar.instance.ListenToNukeDodge();
 					PlayerCar.instance.onLandmine();
-					isTutorialBomb = false;
 				}
+				isTutorialBomb = false;
 
 			}
 		}else{

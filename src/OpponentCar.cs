@@ -251,7 +251,6 @@ public class OpponentCar : MonoBehaviour
 	
 	public void accelerate()
 	{
-		varianProgress = varianProgress + Time.deltaTime;
 		if (state.isSpiked)
 		{
 			state.isInNitro = false;
@@ -495,11 +494,11 @@ public class OpponentCar : MonoBehaviour
 		{
 			if (mainGun.childCount > 1)
 			{
-				for (int i = 0; i < mainGun.childCount; i++)
+				for (int i = mainGun.childCount - 1; i >= 0; i--)
 				{
 					if (!mainGun.GetChild(i).name.Equals("shell_001"))
 					{
-						mainGun.parent = null;
+						mainGun.GetChild(i).parent = null;
 					}
 				}
 			}
@@ -509,11 +508,11 @@ public class OpponentCar : MonoBehaviour
 		{
 			if (backGun.childCount > 1)
 			{
-				for (int i =0 ; i < backGun.childCount; i++)
+				for (int i = backGun.childCount - 1; i >= 0; i--)
 				{
 					if (!backGun.GetChild(i).name.Equals("shell_001"))
 					{
-						backGun.parent = null;
+						backGun.GetChild(i).parent = null;
 					}
 				}
 			}

@@ -54,6 +54,23 @@ namespace Tests
         }
 
         [Fact]
+        public void R9_AnotherPlayersNukeHitsThePlayerOnceAndHisCarCatchesUpWithWhatHeSends()
+        {
+            StartServer();
+            Register("racer_two");
+            string output = Play("click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
+                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1", "peer join Bob", "wait 31", "peer race Bob", "wait 1",
+                "peer rpc Bob PhotonMain.activateNuc", "wait 5", "show", "peer move Bob -3 1200 30", "wait 0.5", "show");
+            string[] s = Shows(output);
+            // Bob's bomb goes off among the master's rivals; the player, in the racer list too, is hit once.
+            Assert.Contains("CarHP/fillBar: (hp) 83%", s[0]);
+            // Within half a second his car is where he says it is (1200 of 3000).
+            int place = -212 + 414 * 1200 / 3000;
+            Assert.InRange(Number(s[1], "miniCar0: (rival) 100% at -20,"), place - 3, place + 3);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void R9_TheInviteRaceAndTheTestRacePlayByTheirRules()
         {
             string guest = Regex.Match(Play("show", "click MultiplayerPan.onMultiplayerBtn", "click TutorialManager.showGarageTip", "click TutorialManager.showEquipTip",
