@@ -46,7 +46,7 @@ public class PhotoCarInit : Photon.MonoBehaviour
 				stream.SendNext(false);
 				stream.SendNext(false);
 				stream.SendNext(true);
-				stream.SendNext(20);
+				stream.SendNext(20f);
 				stream.SendNext(100);
 				stream.SendNext(false);
 				stream.SendNext(false);

@@ -192,7 +192,7 @@ public class PoliceCarV2 : MonoBehaviour {
 
 	public void takeDamage(int damage){
 		hp -= damage;
-		if (hp <= 0) {
+		if (hp <= 0 && !isWrecked()) {
 			onWreck();
 			// Set after onWreck so the wreck counter and heat gain fire only once.
 			this.isSentFlying = true;
@@ -563,10 +563,9 @@ public class PoliceCarV2 : MonoBehaviour {
 	private void removeMuzzleFlare(){
 		foreach(Transform go in this.backGunMuzzle){
 			if(go.childCount > 1){
-				for(int i=0;i<go.childCount;i++){
+				for(int i=go.childCount-1;i>=0;i--){
 					if(!go.GetChild(i).name.Equals("shell_001")){
-						// Detaches the muzzle itself rather than the child being inspected.
-						go.parent = null;
+						go.GetChild(i).parent = null;
 					}
 				}
 			}
