@@ -166,8 +166,8 @@ public class CarCamera : MonoBehaviour
       var newXrotation = Mathf.Lerp(lastXRotation, currentRotation, Time.deltaTime);
 
       Vector3 shake = new Vector3(Random.value * shakeRange, Random.value * shakeRange, 0f);
-      // X stays at 0, keeping the camera on the road centreline.
-      base.transform.position = new Vector3(0f, newYpos, pos.z + newZpos);
+      // X stays at 0 but for the shake, keeping the camera on the road centreline.
+      base.transform.position = new Vector3(0f, newYpos, pos.z + newZpos) + shake;
       lastZpos = newZpos;
       lastXRotation = newXrotation;
       base.transform.rotation = Quaternion.Euler(new Vector3(lastXRotation, 0f, 0f));

@@ -72,9 +72,6 @@ public class Countdown : MonoBehaviour {
 					currentLight.alpha = interval/.15f;
 					
 				}else{
-					// After the fade-in this always switches to the red sprite, even while green
-					// is showing.
-					currentLight= redLight.GetComponent<UISprite>();
 					if(currentLight){
 						currentLight.alpha = 1.0f - (interval-.15f)/.85f;
 					}

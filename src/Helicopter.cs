@@ -65,7 +65,7 @@ public class Helicopter : MonoBehaviour
             }
             else
             {
-                weaponController.HeliFire(20,accuracy,2f * StageMaster.current.npcDamageMultiplier * 0.5f);
+                weaponController.HeliFire(gunShotCount,accuracy,2f * StageMaster.current.npcDamageMultiplier * 0.5f);
                 coolDownTime = gunCoolDown;
             }
         }

@@ -103,6 +103,7 @@ public class Mayham : MonoBehaviour {
 		currentCar = 0;
 		currentPolice = 0;
 		currentHeli = 0;
+		currentCombo = 0;
 		currentCredit = 0;
 		
 		animate = true;

@@ -57,7 +57,7 @@ public class TargetFollower : MonoBehaviour
 	        {
 				if( p == null )
 				{
-					return;
+					continue;
 				}
 
 				if( myTransform != p.ownerTrans )
