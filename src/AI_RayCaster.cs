@@ -113,9 +113,8 @@ public class AI_RayCaster : MonoBehaviour
         {
             if (raycastHit.collider.tag.Equals("spike"))
             {
-                // This skips the penalty only when the car is both in charge and invincible.
-                // Either flag alone still applies it.
-                if (!state.isInCharge || !state.isInvinceable)
+                // Charge or invincibility alone skips the penalty, as for every other hazard.
+                if (!state.isInCharge && !state.isInvinceable)
                 {
                     state.onSpike();
                 }
@@ -126,7 +125,7 @@ public class AI_RayCaster : MonoBehaviour
                 // A mine is destroyed before the penalty is applied, while a spike is destroyed
                 // after.
                 raycastHit.collider.GetComponent<Mine>().Destroy();
-                if (!state.isInCharge || !state.isInvinceable)
+                if (!state.isInCharge && !state.isInvinceable)
                 {
                     state.onLandmine();
                 }
@@ -290,9 +289,10 @@ public class AI_RayCaster : MonoBehaviour
         }
         else if (state.currentSpeed >= car.getSpeed())
         {
-            // This calls onSlowDown without the player check used for NPC cars, so an AI car
-            // hitting police triggers it too.
-            StageMaster.current.onSlowDown();
+            if (state.carType == AI_CarState.vehicleType.PLAYER)
+            {
+                StageMaster.current.onSlowDown();
+            }
             state.takeDamage(5f);
             // Unlike the NPC case, damage comes first and bumpFromBehind gets the speed before
             // setSpeed lowers it.

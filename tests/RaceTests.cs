@@ -138,6 +138,18 @@ namespace Tests
         }
 
         [Fact]
+        public void R4_AnInvincibleCarRunsOverASpikeOnNitro()
+        {
+            // Mission 6: a police car has laid a spike in the player's lane; B makes the car invincible, Space fires nitro.
+            string output = Play(Race(6, false, "wait 25", "show", "key B", "key Space", "wait 1", "show"));
+            string[] s = Shows(output);
+            Assert.Contains("spike 2 (2,-192 0,+35)", s[0]);
+            Assert.Contains("spike 1 (2,-235)", s[1]);
+            Assert.Contains("NitroBar: 81%", s[1]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void R5_PoliceHelicopterRoadblocksAndPickupsRaiseTheMayhem()
         {
             // Mission 6 starts at heat 2. The car takes lane 6 (a repair kit), then lane 3: a bomb, then ammo.
