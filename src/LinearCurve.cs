@@ -44,7 +44,8 @@ public class LinearCurve  {
 
     /// <summary>
     /// Returns 0 when there are no keys, or when the key left of x has y of 0. Example with keys
-    /// (1,2) and (3,6): x=2 gives gradient 2, constant 0, result 4.
+    /// (1,2) and (3,6): x=2 gives gradient 2, constant 0, result 4. At or below the first key and
+    /// past the last, the end key's y is returned.
     /// </summary>
     public float evaluate(float x)
     {
@@ -71,6 +72,10 @@ public class LinearCurve  {
         }
 
         CurveKey key = list_key[cursor_key];
+        if (cursor_after == 0 || cursor_after == list_key.size)
+        { // No key on one side of x: cursor_key is that end key
+            return key.y;
+        }
         CurveKey after = list_key[cursor_after];
 
         if (key.y == 0.0f)

@@ -134,6 +134,8 @@ namespace Tests
             curve.addKey(new LinearCurve.CurveKey(3f, 6f));
             Assert.Equal(4f, curve.evaluate(2f));
             Assert.Equal(6f, curve.evaluate(3f));
+            Assert.Equal(6f, curve.evaluate(5f));
+            Assert.Equal(2f, curve.evaluate(1f));
             var table = new MultiKeyDictionary<string, int, float>();
             table["lane"][2] = 0.5f;
             Assert.True(table.ContainsKey("lane", 2));
