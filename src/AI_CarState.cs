@@ -219,11 +219,11 @@ public class AI_CarState
 	}
 	public void onActivateNitro(bool b)
 	{
-		// Both branches use owner.nitro, so a car without an AI owner needs owner set before nitro
-		// is used.
+		// The player's tank (Nitrogen_scr) toggles, so it is pressed only when the state differs;
+		// an AI car sets its AI_Nitro.
 		if (carType == vehicleType.PLAYER)
 		{
-			owner.nitro.onActivate(b);
+			if (isInNitro != b) player.nitro.onNitroButton();
 		}else
             if (carType == vehicleType.AI_PLAYER)
 		{

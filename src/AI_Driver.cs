@@ -198,12 +198,15 @@ public class AI_Driver : MonoBehaviour
 			myLane = roundedLane;
 			onLaneChange(myLane);
 		}
-		// Every lane's weight must be set before the pass below, because calculateWeight1 adds up
-		// half the weights of the lanes it crosses.
+		// Every lane's own weight is set before calculateWeight1 runs, because it adds up half the
+		// own weights of the lanes it crosses.
 		int j = 0;
 		for (int count = lane.Length; j < count; j++)
 		{
 			lane[j].calculateWeight0(thresholdZ);
+		}
+		for (j = 0; j < lane.Length; j++)
+		{
 			lane[j].calculateWeight1(myLane, this);
 		}
 		// lowestThreadLane carries over from the last frame, so another lane is picked only when
@@ -581,6 +584,8 @@ public class AI_Driver : MonoBehaviour
 
 		public float weight;
 
+		public float ownWeight;
+
 		public int laneValue;
 
 		private AI_CarState state;
@@ -634,12 +639,14 @@ public class AI_Driver : MonoBehaviour
 			}
 			gap = 80f - gap;
 			weight = laneWeight + gap;
+			ownWeight = weight;
 		}
 
 		public void calculateWeight1(float playerLaneValue, AI_Driver driver)
 		{
-			// Adjacent lanes cross nothing; for lanes further away, half the weight of each lane
-			// in between is added, so blocked middle lanes make far lanes costly.
+			// Adjacent lanes cross nothing; for lanes further away, half the own weight (without
+			// crossing costs) of each lane in between is added, so blocked middle lanes make far
+			// lanes costly.
 			int laneSteps = (int)((playerLaneValue - laneValue) / 3f);
 			int stepCount = Mathf.Abs(laneSteps);
 			if (stepCount <= 1)
@@ -650,7 +657,7 @@ public class AI_Driver : MonoBehaviour
 			for (int i = 1; i < stepCount; i++)
 			{
 				Lane between = driver.getLane(laneValue + i * 3 * direction);
-				weight += between.weight * 0.5f;
+				weight += between.ownWeight * 0.5f;
 			}
 		}
 

@@ -38,10 +38,13 @@ public class AI_ParticleController : MonoBehaviour
     private bool tempIsShield;
     private bool tempIsRim = true;
     public GameObject FX_ShieldBreak;
+    private float lightningRate;
 
     public void init(AI_CarState s)
     {
         this.state = s;
+        // The lightning's own rate, given back whenever nitro starts after it was zeroed.
+        this.lightningRate = this.nitroLightning.emissionRate;
         return;
     }
 
@@ -172,6 +175,7 @@ public class AI_ParticleController : MonoBehaviour
             this.taigateWave.startSpeed = num2;
             this.nitroTrailSourceA.SetActive(true);
             this.nitroTrailSourceB.SetActive(true);
+            this.nitroLightning.emissionRate = this.lightningRate;
             this.nitroLightning.Play();
             this.nitroBoosterA.Play();
             this.nitroBoosterB.Play();

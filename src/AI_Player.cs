@@ -228,13 +228,14 @@ public class AI_Player : MonoBehaviour
 		state.isGrounded = false;
 		state.isSpiked = false;
 		GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.None;
+		float launchSpeed = state.currentSpeed;
 		GetComponent<Rigidbody> ().velocity = new Vector3 (Random.Range(-5,5), 0, state.currentSpeed);
 		state.currentSpeed = 0;
 		GetComponent<Rigidbody> ().AddExplosionForce (30000f, new Vector3 (transform.position.x - 0.2f, -2f, transform.position.z - 0.5f), 20f);
 
 		if (GetComponent<PhotonView> () != null) 
 		{
-			GetComponent<PhotonView> ().RPC ("onSendFlying", PhotonTargets.All, state.currentSpeed);
+			GetComponent<PhotonView> ().RPC ("onSendFlying", PhotonTargets.All, launchSpeed);
 		}
 	}
 

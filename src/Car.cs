@@ -119,8 +119,11 @@ public class Car : Vehicle
           currentSpeed = newSpeed;
           // The integer Range upper bound is exclusive, so this picks clips 58 to 62.
           AudioSource sfx = F3DPool.instance.SpawnAudio(F3DPool.instance.audioPoolItems[Random.Range(58, 63)], transform.position, null);
-          sfx.volume = 0.75f;
-          sfx.Play();
+          if (sfx != null)
+          {
+            sfx.volume = 0.75f;
+            sfx.Play();
+          }
         }
 
         return true;

@@ -597,13 +597,13 @@ public class PlayerCar : MonoBehaviour {
 		GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 		// Forward speed becomes physics velocity with a random sideways push, and currentSpeed is
 		// zeroed so that nothing else adds speed while airborne.
+		float launchSpeed = PlayerCar.state.currentSpeed;
 		GetComponent<Rigidbody>().velocity = new Vector3(Random.Range(-5, 5),0,PlayerCar.state.currentSpeed);
 		PlayerCar.state.currentSpeed = 0;
 		GetComponent<Rigidbody>().AddExplosionForce(15000, new Vector3(transform.position.x - .2f, -1f, transform.position.z -2f), 20f);
 
 		if (GetComponent<PhotonView>() != null) {
-			// Speed is read after it was set to 0, so the other clients receive 0.
-			GetComponent<PhotonView>().RPC("onSendFlying", PhotonTargets.Others, getSpeed());
+			GetComponent<PhotonView>().RPC("onSendFlying", PhotonTargets.Others, launchSpeed);
 		}
 	}
 
@@ -725,8 +725,8 @@ public class PlayerCar : MonoBehaviour {
 	public void damageShield(float damage){
 		shieldHP -= damage;
 		dmgManager.playShieldHit ();
-		// At zero or below the shield drops. The HP left over is not carried into car HP.
-		if (shieldHP <= 0) {
+		// At zero or below a raised shield drops. The HP left over is not carried into car HP.
+		if (shieldHP <= 0 && PlayerCar.state.isShielded) {
 			PlayerCar.state.isShielded = false;
 
 			AudioSource sound = F3DPool.instance.SpawnAudio(F3DPool.instance.audioPoolItems[54], transform.position, null);
