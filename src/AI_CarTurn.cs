@@ -194,6 +194,7 @@ public class AI_CarTurn : MonoBehaviour
         if (state.pos.x < -6.5f || state.pos.x > 6.5f)
         {
             resetTurn((state.pos.x < 0f)? -6 : 6);
+            return endX;
         }
         checkCollision(steeringDir);
         float speed = state.currentSpeed;

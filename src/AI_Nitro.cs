@@ -24,6 +24,10 @@ public class AI_Nitro : MonoBehaviour
 		{
 			// A full refill from empty takes 15 seconds, whatever maxNitro is.
 			currentNitro += maxNitro / 15f * Time.deltaTime;
+			if (currentNitro > maxNitro)
+			{
+				currentNitro = maxNitro;
+			}
 		}
 	}
 

@@ -55,8 +55,8 @@ public class DamageManager : MonoBehaviour
         }
 
 
-        // Hits after HP has dropped below zero are ignored.
-        if (HP < 0)
+        // Hits after HP has dropped to zero or below are ignored.
+        if (HP <= 0)
             return;
 
 		if (HitSound.Length > 0)

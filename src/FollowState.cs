@@ -60,8 +60,8 @@ public class FollowState : MonoBehaviour
                 speedCooldown = 10;
                 camSpeed = state.currentSpeed - 10f;
             }
-            // Otherwise it advances a fixed 20 units per second along z.
-            transform.position += Vector3.forward * Time.deltaTime * 20f;
+            // Otherwise it advances camSpeed units per second along z.
+            transform.position += Vector3.forward * Time.deltaTime * camSpeed;
         }
     }
 

@@ -38,6 +38,8 @@ public class Nitrogen_scr : MonoBehaviour {
 				}else{
 					currentNitro += maxNitro/15 * Time.deltaTime;
 				}
+				if(currentNitro > maxNitro)
+					currentNitro = maxNitro;
 			}
 		}
 		updateHud();
