@@ -46,17 +46,15 @@ public class ModeCarwreck : MonoBehaviour, MissionInterface {
 
 	#region MissionInterface implementation
 
-	/// <summary>
-	/// Unlike the other handlers this has no isGameEnded guard, so a death after winning overwrites
-	/// missionResult with false and starts a second score board load.
-	/// </summary>
 	public void onPlayerDied() {
-		isGameEnded = true;
-		StageMaster.missionResult = false;
-		RaceInfo.flg_raceFinished = true;
-		PlayerCar.instance.setWrecked();
-		StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-		StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+		if(!isGameEnded) {
+			isGameEnded = true;
+			StageMaster.missionResult = false;
+			RaceInfo.flg_raceFinished = true;
+			PlayerCar.instance.setWrecked();
+			StageMaster.current.WreckTag.onEnter("WRECKED!!!");
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+		}
 	}
 
 	public void onDestinationReached () {

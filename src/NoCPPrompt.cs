@@ -26,7 +26,7 @@ public class NoCPPrompt : MonoBehaviour {
 	public void onButtonYesClick(){
 		print("going to shop");
 		NaviInfo.previousUIScreen = NaviInfo.UISCREEN_GARAGE;
-		NaviInfo.previousUIScreen = NaviInfo.UISCREEN_SHOP;
+		NaviInfo.nextScreen = NaviInfo.UISCREEN_SHOP;
 		gameObject.SetActive(false);
 	}
 }

@@ -43,6 +43,7 @@ public class SinglePlayerFinish : MonoBehaviour
         float carmodifier = CarInfo.selectedCar == 7 ? 1.15f : 1f;
 
         float baseReward = 0;
+        totalDiamondEarned = 0;
         if (StageMaster.missionResult)
         {
             baseReward = CourseMission.list[CourseMission.currentMission].rewardCp*carmodifier;
