@@ -116,7 +116,14 @@ namespace Example
         {
             PhotonPlayer other = PhotonNetwork.otherPlayers.FirstOrDefault(p => p.name == args[0]);
             GameObject car = other != null ? GameObject.Find(other.name) : null;
-            if (act == "join") PhotonHost.AddRemotePlayer(args[0], args.Length > 1 ? PhotonHost.CreateRemoteRoom(args[1], PhotonNetwork.lobby, 5) : PhotonNetwork.room);
+            if (act == "join")
+            {
+                PhotonPlayer joined = PhotonHost.AddRemotePlayer(args[0], args.Length > 1 ? PhotonHost.CreateRemoteRoom(args[1], PhotonNetwork.lobby, 5) : PhotonNetwork.room);
+                // Its client takes the lowest start place that no one else in the room holds, as MultiplayerPan.OnJoinedRoom does.
+                int id = 0;
+                while (args.Length == 1 && (id == PhotonMain.mPlayerId || PhotonNetwork.otherPlayers.Any(p => p != joined && id.Equals(p.customProperties["playerId"])))) id++;
+                PhotonHost.SetRemoteProperties(joined, new Hashtable { { "playerId", id } });
+            }
             else if (act == "ready" && other != null) PhotonHost.SetRemoteProperties(other, new Hashtable { { "isReady", true } });
             else if (act == "leave" && other != null)
             {
@@ -127,7 +134,7 @@ namespace Example
             {
                 PhotonHost.SetRemoteProperties(other, new Hashtable { { PhotonMain.KeyIsSceneLoaded, true }, { PhotonMain.KeyIsCarSpawned, true } });
                 CarStats stat = CarInfo.listCars[0];
-                Vector3 pos = PhotonMain.list_startPos[Array.IndexOf(PhotonNetwork.playerList, other)];
+                Vector3 pos = PhotonMain.list_startPos[(int)other.customProperties["playerId"]];
                 PhotonHost.InstantiateAs(other, "_Player", pos, Quaternion.identity, new object[] { new[] { 0, 100, 2, 4, 5, stat.techPower, stat.stunPower },
                     pos, other.name, new[] { stat.getConvertedAccel(), stat.getConvertedTopSpeed(), stat.techPower * 0.2f + 7 } });
                 streams[other] = ((int)pos.x, pos.z, 0f);

@@ -38,15 +38,17 @@ namespace Tests
             Assert.DoesNotContain("Exception", output);
 
             // Another player's room in the bet lobby is listed there and joined; the lobby's car select races by the PvP rule.
+            // Rejoining after Bob came takes the start place left free (lane -3), not Bob's (lane 3).
             output = Play("click MultiplayerPan.onMultiplayerBtn", "wait 1", "click BetManager.onBtnStandarLobby", "wait 1", "peer join Zed zroom", "wait 1", "show",
-                "click MultiplayerPan.joinRandomRoom", "wait 1", "show", "click MultiplayerPan.onEnterCarSelect", "click OnlineCarSelect.onMultiplayerStart", "wait 31",
-                "peer race Zed", "wait 8", "show");
+                "click MultiplayerPan.joinRandomRoom", "wait 1", "show", "peer join Bob", "click MultiplayerPan.leaveRoomNoKick", "wait 1", "click MultiplayerPan.joinRandomRoom",
+                "wait 1", "click MultiplayerPan.onEnterCarSelect", "click OnlineCarSelect.onMultiplayerStart", "wait 31", "peer race Zed", "peer race Bob", "wait 0.5", "show", "wait 8", "show");
             shows = output.Split("\nscene ");
             Assert.Contains("MultiplayerPan/listRoomLabel: betSma | Room: zroom     Player: 1/5", shows[0]);
             Assert.Contains("listRoomLabel: Room: zroom |      Player: 2/5", shows[1]);
-            Assert.StartsWith("InfiniteRun", shows[2]);
-            Assert.Contains("tag0/labelUsername: Zed", shows[2]);
-            Assert.DoesNotContain("TutorialManager/slide", shows[2]);
+            Assert.Contains("Player 3 (0,+0 3,+0 -3,+0)", shows[2]);
+            Assert.StartsWith("InfiniteRun", shows[3]);
+            Assert.Contains("tag0/labelUsername: Zed", shows[3]);
+            Assert.DoesNotContain("TutorialManager/slide", shows[3]);
             Assert.DoesNotContain("Exception", output);
         }
 
