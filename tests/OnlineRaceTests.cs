@@ -51,6 +51,16 @@ namespace Tests
             Assert.Contains("labelDailyRank: DAILY RANK: 1", s[3]);
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("Error", output);
+
+            // Reaching the goal (3000) ends the race there: the clock stops, and the finish screen gives that lap time and the daily rank.
+            commands = new List<string> { "click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
+                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1", "peer join Bob", "wait 31", "peer race Bob" };
+            commands.AddRange(Enumerable.Repeat(new[] { "key B", "wait 4.5", "show" }, 9).SelectMany(c => c));
+            commands.AddRange(new[] { "wait 12", "show" });
+            s = Shows(Play(commands.ToArray()));
+            string lap = Regex.Match(s.First(show => show.Contains("PLACE!")), @"TimeCounter/mTimeLabel: (\S+)").Groups[1].Value;
+            Assert.Contains("MultiplayerFinish/labelLapResult: LAPSE RESULT  " + lap + "\n", s.Last());
+            Assert.Contains("labelDailyRank: DAILY RANK: 1", s.Last());
         }
 
         [Fact]
