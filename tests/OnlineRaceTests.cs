@@ -9,6 +9,10 @@ namespace Tests
 {
     public class OnlineRaceTests : TestKit
     {
+        /// <summary>Free PvP from the course pane, Bob joining the room and racing in it.</summary>
+        static readonly string[] FreePvpWithBob = { "click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
+            "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1", "peer join Bob", "wait 31", "peer race Bob" };
+
         static string[] Rockets(string peer, string at, int count)
         {
             return Enumerable.Repeat(new[] { "peer rpc " + peer + " " + peer + ".onRocket Player," + at, "wait 0.5" }, count).SelectMany(c => c).ToArray();
@@ -19,9 +23,7 @@ namespace Tests
         {
             StartServer();
             Register("racer_one");
-            var commands = new List<string> { "click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
-                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1", "peer join Bob", "wait 31", "peer race Bob", "wait 1", "show",
-                "peer rpc Bob Bob.onShock", "wait 6", "peer move Bob 3 600 5", "wait 1", "show" };
+            var commands = new List<string>(FreePvpWithBob) { "wait 1", "show", "peer rpc Bob Bob.onShock", "wait 6", "peer move Bob 3 600 5", "wait 1", "show" };
             commands.AddRange(Rockets("Bob", "racer_one", 10));
             commands.AddRange(new[] { "wait 2", "show", "peer rpc Bob PhotonMain.broadcastWreck racer_one", "peer rpc Bob PhotonMain.inputeRankBottom Bob", "wait 14", "show" });
             string output = Play(commands.ToArray());
@@ -53,8 +55,7 @@ namespace Tests
             Assert.DoesNotContain("Error", output);
 
             // Reaching the goal (3000) ends the race there: the clock stops, and the finish screen gives that lap time and the daily rank.
-            commands = new List<string> { "click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
-                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1", "peer join Bob", "wait 31", "peer race Bob" };
+            commands = new List<string>(FreePvpWithBob);
             commands.AddRange(Enumerable.Repeat(new[] { "key B", "wait 4.5", "show" }, 9).SelectMany(c => c));
             commands.AddRange(new[] { "wait 12", "show" });
             s = Shows(Play(commands.ToArray()));
@@ -68,9 +69,8 @@ namespace Tests
         {
             StartServer();
             Register("racer_two");
-            string output = Play("click CourseSelectHelper.onPVPCourseBtn", "click CourseSelectHelper.onLoadPvp",
-                "click CourseSelectHelper.checkTechAvailableThenStartRace", "wait 1", "peer join Bob", "wait 31", "peer race Bob", "wait 1",
-                "peer rpc Bob PhotonMain.activateNuc", "wait 5", "show", "peer move Bob -3 1200 30", "wait 0.5", "show");
+            string output = Play(FreePvpWithBob.Concat(new[] { "wait 1", "peer rpc Bob PhotonMain.activateNuc", "wait 5", "show",
+                "peer move Bob -3 1200 30", "wait 0.5", "show" }).ToArray());
             string[] s = Shows(output);
             // Bob's bomb goes off among the master's rivals; the player, in the racer list too, is hit once.
             Assert.Contains("CarHP/fillBar: (hp) 83%", s[0]);
