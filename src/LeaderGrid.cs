@@ -50,7 +50,7 @@ public class LeaderGrid : MonoBehaviour {
 
 		public List<LeaderBoardEntries> getBoard(int tag, int type)
 		{
-			if (type == 1) 
+			if (type == QUERYTOP100) 
 			{
 				switch(tag)
 				{
@@ -83,7 +83,7 @@ public class LeaderGrid : MonoBehaviour {
 
 		public void setBoard(int tag, int type, List<LeaderBoardEntries> board)
 		{
-			if (type == 1) 
+			if (type == QUERYTOP100) 
 			{
 				switch(tag)
 				{
