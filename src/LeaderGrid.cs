@@ -33,15 +33,15 @@ public class LeaderGrid : MonoBehaviour {
 
 	public class BoardContainer
 	{
-		//carwreck, distance, daily, alltime
+		//alltime, daily, carwreck, distance
+		private List<LeaderBoardEntries> career_myrank;
+		private List<LeaderBoardEntries> career_top;
+		private List<LeaderBoardEntries> daily_myrank;
+		private List<LeaderBoardEntries> daily_top;
 		private List<LeaderBoardEntries> wreck_myrank;
 		private List<LeaderBoardEntries> wreck_top;
 		private List<LeaderBoardEntries> distance_myrank;
 		private List<LeaderBoardEntries> distance_top;
-		private List<LeaderBoardEntries> daily_myrank;
-		private List<LeaderBoardEntries> daily_top;
-		private List<LeaderBoardEntries> career_myrank;
-		private List<LeaderBoardEntries> career_top;
 
 		public BoardContainer()
 		{
@@ -55,13 +55,13 @@ public class LeaderGrid : MonoBehaviour {
 				switch(tag)
 				{
 				case 0:
-					return wreck_top;
-				case 1:
-					return distance_top;
-				case 2:
-					return daily_top;
-				case 3:
 					return career_top;
+				case 1:
+					return daily_top;
+				case 2:
+					return wreck_top;
+				case 3:
+					return distance_top;
 				}
 			}
 			else
@@ -69,13 +69,13 @@ public class LeaderGrid : MonoBehaviour {
 				switch(tag)
 				{
 				case 0:
-					return wreck_myrank;
-				case 1:
-					return distance_myrank;
-				case 2:
-					return daily_myrank;
-				case 3:
 					return career_myrank;
+				case 1:
+					return daily_myrank;
+				case 2:
+					return wreck_myrank;
+				case 3:
+					return distance_myrank;
 				}
 			}
 			return null;
@@ -88,16 +88,16 @@ public class LeaderGrid : MonoBehaviour {
 				switch(tag)
 				{
 				case 0:
-					wreck_top = board;
+					career_top = board;
 					break;
 				case 1:
-					distance_top = board;
-					break;
-				case 2:
 					daily_top = board;
 					break;
+				case 2:
+					wreck_top = board;
+					break;
 				case 3:
-					career_top = board;
+					distance_top = board;
 					break;
 				}
 			}
@@ -106,16 +106,16 @@ public class LeaderGrid : MonoBehaviour {
 				switch(tag)
 				{
 				case 0:
-					wreck_myrank = board;
+					career_myrank = board;
 					break;
 				case 1:
-					distance_myrank = board;
-					break;
-				case 2:
 					daily_myrank = board;
 					break;
+				case 2:
+					wreck_myrank = board;
+					break;
 				case 3:
-					career_myrank = board;
+					distance_myrank = board;
 					break;
 				}
 			}
