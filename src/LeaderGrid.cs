@@ -165,29 +165,29 @@ public class LeaderGrid : MonoBehaviour {
 	}
 
 	public void onCarwreckTag(){
-		if (currentTag != 2) {
-			currentTag = 2;
+		if (currentTag != LeaderboardTags.idCarwreck) {
+			currentTag = LeaderboardTags.idCarwreck;
 			prepare ();
 		}
 	}
 	
 	public void onDistanceTag(){
-		if (currentTag != 3) {
-			currentTag = 3;
+		if (currentTag != LeaderboardTags.idDisance) {
+			currentTag = LeaderboardTags.idDisance;
 			prepare ();
 		}
 	}	
 
 	public void onOnlineDailyTag(){
-		if (currentTag != 1) {
-			currentTag = 1;
+		if (currentTag != LeaderboardTags.idPvpDaily) {
+			currentTag = LeaderboardTags.idPvpDaily;
 			prepare ();
 		}
 	}
 	
 	public void onOnlineCareerTag(){
-		if (currentTag != 0) {
-			currentTag = 0;
+		if (currentTag != LeaderboardTags.idPvpAlltime) {
+			currentTag = LeaderboardTags.idPvpAlltime;
 			prepare ();
 		}
 	}
