@@ -360,8 +360,7 @@ public class LeaderGrid : MonoBehaviour {
 			if (nodeDetail.Length == 3)
 			{
 				System.Int32 currentRank;
-				bool result = System.Int32.TryParse(nodeDetail[0], out currentRank);
-				if (result)
+				if (System.Int32.TryParse(nodeDetail[0], out currentRank))
 				{
 					entries.Add(new LeaderBoardEntries(nodeDetail[2], nodeDetail[1], nodeDetail[0]));
 				}
