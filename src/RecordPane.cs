@@ -15,7 +15,7 @@ public class RecordPane : MonoBehaviour
 			SaveDataManager.loadRecordTimes();
 		}
 
-        if (NaviInfo.nextScreen == 4)
+        if (NaviInfo.nextScreen == NaviInfo.UISCREEN_RACEFINISHED)
 		{
             RaceInfo.RecordTimeLast[RaceInfo.MODE_NKM] = RaceInfo.totalDistanceRan;
             if (RaceInfo.totalDistanceRan > RaceInfo.RecordTimeBest[RaceInfo.MODE_NKM])
@@ -25,7 +25,7 @@ public class RecordPane : MonoBehaviour
 
             SaveDataManager.saveRecord();
         }
-        else if(NaviInfo.nextScreen == 6)
+        else if(NaviInfo.nextScreen == NaviInfo.UISCREEN_CARWRECKED)
 		{
             RaceInfo.RecordTimeLast[RaceInfo.MODE_NKM] = RaceInfo.totalDistanceRan;
             if (RaceInfo.totalDistanceRan > RaceInfo.RecordTimeBest[RaceInfo.MODE_NKM])
@@ -54,7 +54,7 @@ public class RecordPane : MonoBehaviour
 
         if (bestRecord != null)
         {
-            bestRecord.text = ((int)RaceInfo.RecordTimeBest[2]) + " M";
+            bestRecord.text = ((int)RaceInfo.RecordTimeBest[RaceInfo.MODE_NKM]) + " M";
         }
 	}
 
