@@ -176,16 +176,14 @@ public class LoginMenu : MonoBehaviour {
 	{
 		// Return true if strIn is in valid username format.
 		
-		bool temp = Regex.IsMatch(strIn, @"^(?=.{5,20}$)(?![_.])(?!.*[_.]{2})[a-zA-Z0-9_]+(?<![_.])$",
+		return Regex.IsMatch(strIn, @"^(?=.{5,20}$)(?![_.])(?!.*[_.]{2})[a-zA-Z0-9_]+(?<![_.])$",
 		                          RegexOptions.IgnoreCase);
-		return temp;
 	}
 	public bool IsValidEmail( string strIn)
 	{
 		// Return true if strIn is in valid e-mail format.
-		bool temp = Regex.IsMatch(strIn, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z",
+		return Regex.IsMatch(strIn, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z",
 		                          RegexOptions.IgnoreCase);
-		return temp;
 		
 	}
 
