@@ -98,11 +98,11 @@ public class PhotonMain : Photon.MonoBehaviour {
 			carStat.techPower,carStat.stunPower}; //techPower, Stunpower
 		float[] usingStat = {carStat.getConvertedAccel(),carStat.getConvertedTopSpeed(),carStat.techPower * 0.2f + 7};
 		object[] myInstantiateData = {data,pos,PhotonNetwork.player.name,usingStat};
-		GameObject g;
+		GameObject player;
 		if(StageMaster.current.isMultiplayer){
-			 g = PhotonNetwork.Instantiate("_Player", pos, Quaternion.identity, 0,myInstantiateData);
+			 player = PhotonNetwork.Instantiate("_Player", pos, Quaternion.identity, 0,myInstantiateData);
 		}else{
-			g = PhotonNetwork.Instantiate("_Player", pos=pos+new Vector3(0,0,InfinityOnlineManager.currentRoomPos), Quaternion.identity, 0,myInstantiateData);
+			player = PhotonNetwork.Instantiate("_Player", pos=pos+new Vector3(0,0,InfinityOnlineManager.currentRoomPos), Quaternion.identity, 0,myInstantiateData);
 		}
 		if(generateAI&&PhotonNetwork.player.isMasterClient){
 			int minCarRange =0;
@@ -129,14 +129,14 @@ public class PhotonMain : Photon.MonoBehaviour {
 				Debug.Log("aiinitPos ="+aiinitPos);
 				int selectedCarAI = UnityEngine.Random.Range(minCarRange,maxCarRange);
 				
-				AI_StatObject temp = new AI_StatObject(selectedCarAI, new int[]{6,0,1}, new int[]{4,4,8}, 1f,1f,1f);
-				float[] usingStatAI = {CarStats.ConvertAccel(temp.accel),CarStats.ConvertSpeed(temp.topspeed),(temp.techPower)*0.2f + 7};
+				AI_StatObject statAI = new AI_StatObject(selectedCarAI, new int[]{6,0,1}, new int[]{4,4,8}, 1f,1f,1f);
+				float[] usingStatAI = {CarStats.ConvertAccel(statAI.accel),CarStats.ConvertSpeed(statAI.topspeed),(statAI.techPower)*0.2f + 7};
 				int[] dataAI = {selectedCarAI,100, // car + curHP
 					0,1,RaceInfo.tech[2], // nuc accel decel
-					temp.techPower,temp.stunPower}; 
+					statAI.techPower,statAI.stunPower}; 
 				object[] myInstantiateDataAI = {dataAI,aiinitPos,RushUtil.getRandomName(),usingStatAI};
 				GameObject ai = PhotonNetwork.Instantiate("AIPlayer_photon",aiinitPos, Quaternion.identity, 0,myInstantiateDataAI);
-				ai.GetComponent<AI_Player>().myStat = temp;
+				ai.GetComponent<AI_Player>().myStat = statAI;
 				ai.GetComponent<AI_Player>().enabled = true;
 			}
 		}		
