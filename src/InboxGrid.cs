@@ -35,9 +35,9 @@ public class InboxGrid : MonoBehaviour
         }
         else
         {
-            foreach (bool temp in inboxContent.isread)
+            foreach (bool isRead in inboxContent.isread)
             {
-                if (!temp)
+                if (!isRead)
                 {
                     newMSG.gameObject.SetActive(true);
                     break;
@@ -83,10 +83,10 @@ public class InboxGrid : MonoBehaviour
 
     private void addMSGToGrid(string name, string content, string date, bool isread)
     {
-        GameObject temp = Instantiate(Container) as GameObject;
-        grid.AddChild(temp.transform);
-        temp.GetComponent<InboxNode>().setInboxNode(name, content, date, isread);
-        temp.transform.localScale = Vector3.one;
+        GameObject node = Instantiate(Container) as GameObject;
+        grid.AddChild(node.transform);
+        node.GetComponent<InboxNode>().setInboxNode(name, content, date, isread);
+        node.transform.localScale = Vector3.one;
     }
 
     public IEnumerator checkForMessage(string username)
@@ -150,10 +150,10 @@ public class InboxGrid : MonoBehaviour
     {
         if (grid != null)
         {
-            BetterList<Transform> td = grid.GetChildList();
-            for (int i = 0; i < td.size; i++)
+            BetterList<Transform> children = grid.GetChildList();
+            for (int i = 0; i < children.size; i++)
             {
-                Destroy(td[i].gameObject);
+                Destroy(children[i].gameObject);
             }
         }
     }
