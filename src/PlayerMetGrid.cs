@@ -25,11 +25,10 @@ public class PlayerMetGrid : MonoBehaviour {
 		}
 	}
 	void addPlayerNameToGrid(string name){
-		GameObject go = (GameObject)Instantiate (Container);
-		grid.AddChild (go.transform);
-		PlayerNode p = go.GetComponent<PlayerNode> ();
-		p.setPlayerNode (name);
+		GameObject node = (GameObject)Instantiate (Container);
+		grid.AddChild (node.transform);
+		node.GetComponent<PlayerNode> ().setPlayerNode (name);
 		// Reset scale after reparenting so the row keeps its prefab size inside the grid.
-		go.transform.localScale = Vector3.one;
+		node.transform.localScale = Vector3.one;
 	}
 }
