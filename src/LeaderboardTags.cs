@@ -19,17 +19,17 @@ public class LeaderboardTags : MonoBehaviour {
 		currentID = id;
 
 		Debug.Log ("change tag " + id);
-		foreach (UISprite list in tag) {
-			list.alpha = 1;
+		foreach (UISprite sprite in tag) {
+			sprite.alpha = 1;
 		}
-		foreach (UISprite list in tagHighlighted) {
-			list.alpha = 0;
+		foreach (UISprite sprite in tagHighlighted) {
+			sprite.alpha = 0;
 		}
-		foreach (UISprite list in text) {
-			list.color = Color.gray;
+		foreach (UISprite sprite in text) {
+			sprite.color = Color.gray;
 		}
-		foreach (UILabel list in labelText) {
-			list.color = Color.gray;
+		foreach (UILabel label in labelText) {
+			label.color = Color.gray;
 		}
 		
 		
