@@ -140,7 +140,7 @@ public class AppReqGrid : MonoBehaviour
 
     void addNewNodeToGrid(string _name, string _id, string _name1, string _id1)
     {
-        GameObject newNode = Instantiate(friendNode) as GameObject;
+        GameObject newNode = Instantiate(friendNode);
         newNode.GetComponent<AppReqNode>().setNode(_name, _id, _name1, _id1, scrollview);
         grid.AddChild(newNode.transform);
         newNode.transform.localScale = Vector3.one;
@@ -173,7 +173,7 @@ public class AppReqGrid : MonoBehaviour
     //do not use it.
     void addNewNameToGrid(string name, bool top)
     {
-        GameObject newNode = Instantiate(friendNode) as GameObject;
+        GameObject newNode = Instantiate(friendNode);
         newNode.GetComponent<FriendContainer>().labelUsername.text = name;
         grid.AddChild(newNode.transform);
         newNode.transform.localScale = Vector3.one;

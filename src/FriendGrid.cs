@@ -98,7 +98,7 @@ public class FriendGrid : MonoBehaviour
 			isOnline = rushChat.isUserOnline(username);
 		}
 		
-		 GameObject holder = GameObject.Instantiate(friendNode) as GameObject;
+		 GameObject holder = GameObject.Instantiate(friendNode);
 		 grid.AddChild(holder.transform);
 		
 		holder.GetComponent<FriendContainer>().init(username, isOnline, this);

@@ -83,7 +83,7 @@ public class InboxGrid : MonoBehaviour
 
     private void addMSGToGrid(string name, string content, string date, bool isread)
     {
-        GameObject node = Instantiate(Container) as GameObject;
+        GameObject node = Instantiate(Container);
         grid.AddChild(node.transform);
         node.GetComponent<InboxNode>().setInboxNode(name, content, date, isread);
         node.transform.localScale = Vector3.one;

@@ -311,7 +311,7 @@ public class LeaderGrid : MonoBehaviour {
 			listNode[id].updateItem (entry.username, entry.rank, entry.score);
 			listNode[id].gameObject.SetActive(true);
 		} else {
-			GameObject newPanel = (GameObject)GameObject.Instantiate (Container);
+			GameObject newPanel = GameObject.Instantiate (Container);
 			newPanel.GetComponent<LeaderNode> ().setItem (entry.username, (entry.rank), entry.score, scrollviewWidth, scrollview);
 
 			listNode.Add(newPanel.GetComponent<LeaderNode>());

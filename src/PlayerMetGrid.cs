@@ -25,7 +25,7 @@ public class PlayerMetGrid : MonoBehaviour {
 		}
 	}
 	void addPlayerNameToGrid(string name){
-		GameObject node = (GameObject)Instantiate (Container);
+		GameObject node = Instantiate (Container);
 		grid.AddChild (node.transform);
 		node.GetComponent<PlayerNode> ().setPlayerNode (name);
 		// Reset scale after reparenting so the row keeps its prefab size inside the grid.
