@@ -180,10 +180,9 @@ public class FacebookHelper : MonoBehaviour {
             return;
         }
 
-        FacebookDelegate feedCB = feedCallback;
         FB.ShareLink("https://videos.example/game/trailer",
                       "Check out this awsome game",
-                      "We should play it together", string.Empty, feedCB);
+                      "We should play it together", string.Empty, feedCallback);
     }
     /******************************************************/
     /*invite friend functions*/
