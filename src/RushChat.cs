@@ -213,7 +213,7 @@ public class RushChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
 			if(messages.Length==7)
 			{
 				
-				string invtiation=messages[1];
+				string msgType=messages[1];
 				string receipient=messages[2];
 				string roomName=messages[3];
 				string lobby=messages[4];
@@ -229,15 +229,15 @@ public class RushChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
 				RaceInfo.tempBetDiamond=betDiamond;
 				Debug.Log("lobby number is "+lobby);
 				lobbyNumber=parsedLobby;
-				Debug.Log(invtiation+"/"+INVITE);
-				if(invtiation.Equals(INVITE)&& string.Compare(receipient,userName,true)==0)
+				Debug.Log(msgType+"/"+INVITE);
+				if(msgType.Equals(INVITE)&& string.Compare(receipient,userName,true)==0)
 				{
 					Debug.Log("receive invite that's for me");
 					invitationSender=fromName;
 					RushChat.roomName=roomName;
 					TutorialManager.instance.onInvitation(fromName);
 				}
-				else if(invtiation.Equals(RESPONSE)&& receipient.Equals(userName))
+				else if(msgType.Equals(RESPONSE)&& receipient.Equals(userName))
 				{
 					Debug.Log("receive response to my invite");
 				}
