@@ -18,7 +18,7 @@ public class RoomDisplay : MonoBehaviour {
 		if(PhotonNetwork.inRoom)
 		{
 			PhotonPlayer[] listPlayer = PhotonNetwork.playerList;
-			int numBuildingComplete=0;
+			int readyCount=0;
 			for(int i=0;i<listDisplayNode.Length;i++)
 			{
 				if(i>=listPlayer.Length)
@@ -29,13 +29,13 @@ public class RoomDisplay : MonoBehaviour {
 				
 				listDisplayNode[i].gameObject.SetActive(true);
 				listDisplayNode[i].player = listPlayer[i];
-				numBuildingComplete+= listDisplayNode[i].updateNode();
+				readyCount+= listDisplayNode[i].updateNode();
 			
 			}
 			
 			
 			
-			if(numBuildingComplete>=listPlayer.Length && listPlayer.Length>=2)//all players finish buildin
+			if(readyCount>=listPlayer.Length && listPlayer.Length>=2)//all players finish buildin
 			{
 				if(PhotonNetwork.room.open)
 				{
