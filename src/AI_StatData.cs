@@ -19,9 +19,9 @@ public class AI_StatObject
     /// <summary>
     /// tec and usage are parallel arrays, and usage needs at least as many entries as tec.
     /// </summary>
-    public AI_StatObject(int _i, int[] tec, int[] usage, float statMultiplier, float techStunMultiplier, float _difficulty)
+    public AI_StatObject(int carId, int[] tec, int[] usage, float statMultiplier, float techStunMultiplier, float _difficulty)
     {
-        this.setup(_i, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
+        this.setup(carId, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
         return;
     }
 
@@ -29,46 +29,46 @@ public class AI_StatObject
     /// Picks two distinct gadgets from ids 0 to 5, plus repair (6). Turbo and shield get 4 uses,
     /// others 20. Range(2, 3) is int-exclusive, so repair always gets 2.
     /// </summary>
-    public AI_StatObject(int _i, float statMultiplier, float techStunMultiplier, float _difficulty)
+    public AI_StatObject(int carId, float statMultiplier, float techStunMultiplier, float _difficulty)
     {
-        int num = UnityEngine.Random.Range(0, 6);
-        int r2 = UnityEngine.Random.Range(0, 6);
-        while (r2 == num)
+        int firstTech = UnityEngine.Random.Range(0, 6);
+        int secondTech = UnityEngine.Random.Range(0, 6);
+        while (secondTech == firstTech)
         {
-            r2 = UnityEngine.Random.Range(0, 6);
+            secondTech = UnityEngine.Random.Range(0, 6);
         }
-        int usage = ((num == 0) || (num == 3)) ? 4 : 20;
-        int[] tec = {num, r2, 6};
-        int[] usage2 = {usage, ((r2 == 0) || (r2 == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
-        this.setup(_i, tec, usage2, statMultiplier, techStunMultiplier, _difficulty);
+        int firstUsage = ((firstTech == 0) || (firstTech == 3)) ? 4 : 20;
+        int[] tec = {firstTech, secondTech, 6};
+        int[] usage = {firstUsage, ((secondTech == 0) || (secondTech == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
+        this.setup(carId, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
         return;
     }
 
-    public AI_StatObject(int _i, float statMultiplier, float techStunMultiplier, float _difficulty, bool canHaveTurbo)
+    public AI_StatObject(int carId, float statMultiplier, float techStunMultiplier, float _difficulty, bool canHaveTurbo)
     {
-        int num = UnityEngine.Random.Range(0, 6);
-        int r2 = UnityEngine.Random.Range(0, 6);
-        while (r2 == num)
+        int firstTech = UnityEngine.Random.Range(0, 6);
+        int secondTech = UnityEngine.Random.Range(0, 6);
+        while (secondTech == firstTech)
         {
-            r2 = UnityEngine.Random.Range(0, 6);
+            secondTech = UnityEngine.Random.Range(0, 6);
         }
         // Turbo is swapped for rocket or main gun. The swap can make both slots equal, for example
         // 0 and 2 become 2 and 2.
         if (!canHaveTurbo)
         {
-            if (num == 0)
+            if (firstTech == 0)
             {
-                num = 2;
+                firstTech = 2;
             }
-            if (r2 == 0)
+            if (secondTech == 0)
             {
-                r2 = 4;
+                secondTech = 4;
             }
         }
-        int num2 = ((num == 0) || (num == 3)) ? 4 : 20;
-        int[] tec = {num, r2, 6};
-        int[] usage = {num2, ((r2 == 0) || (r2 == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
-        this.setup(_i, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
+        int firstUsage = ((firstTech == 0) || (firstTech == 3)) ? 4 : 20;
+        int[] tec = {firstTech, secondTech, 6};
+        int[] usage = {firstUsage, ((secondTech == 0) || (secondTech == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
+        this.setup(carId, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
         return;
     }
 
@@ -76,9 +76,9 @@ public class AI_StatObject
     /// Stats are the car's default parameters scaled down with int truncation. For example, 95 ×
     /// 0.9 gives 85.
     /// </summary>
-    public void setup(int _i, int[] tec, int[] usage, float statMultiplier, float techStunMultiplier, float _difficulty)
+    public void setup(int carId, int[] tec, int[] usage, float statMultiplier, float techStunMultiplier, float _difficulty)
     {
-        this.id = _i;
+        this.id = carId;
         int[] parameters = CarInfo.listCarStatsDefault[this.id].getParameters();
         this.topspeed = (int)((float)parameters[0] * statMultiplier);
         this.accel = (int)((float)parameters[1] * statMultiplier);
@@ -106,10 +106,10 @@ public class AI_Tech
     public int usage;
     public AI_Player owner;
 
-    public AI_Tech(int _id, int usa, AI_Player _owner)
+    public AI_Tech(int _id, int usage, AI_Player _owner)
     {
         this.id = _id;
-        this.usage = usa;
+        this.usage = usage;
         this.owner = _owner;
     }
 
