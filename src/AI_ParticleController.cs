@@ -91,8 +91,7 @@ public class AI_ParticleController : MonoBehaviour
         {
             this.flyingDust.Play();
         }
-        var _length = tailLight.Length;
-        for (int i = 0; i < _length; i++)
+        for (int i = 0; i < tailLight.Length; i++)
         {
             if (currentSpeed < 5f)
             {
@@ -142,10 +141,10 @@ public class AI_ParticleController : MonoBehaviour
         }
         // This is the shared start speed for the red wave and tailgate wave. It is 0 at about
         // 19.25 and 75.5 at 100.
-        float num2 = (currentSpeed * 0.935f) - 18f;
+        float waveSpeed = (currentSpeed * 0.935f) - 18f;
         if ((state.isInCharge || state.isInvinceable) && state.isGrounded)
         {
-            this.redWave.startSpeed = num2;
+            this.redWave.startSpeed = waveSpeed;
             if (!this.redWave.isPlaying)
             {
                 this.redWave.Play();
@@ -172,7 +171,7 @@ public class AI_ParticleController : MonoBehaviour
             {
                 this.taigateWave.Play();
             }
-            this.taigateWave.startSpeed = num2;
+            this.taigateWave.startSpeed = waveSpeed;
             this.nitroTrailSourceA.SetActive(true);
             this.nitroTrailSourceB.SetActive(true);
             this.nitroLightning.emissionRate = this.lightningRate;
@@ -194,7 +193,7 @@ public class AI_ParticleController : MonoBehaviour
                 {
                     this.taigateWave.Play();
                 }
-                this.taigateWave.startSpeed = num2;
+                this.taigateWave.startSpeed = waveSpeed;
             }
             else
             {
@@ -216,22 +215,20 @@ public class AI_ParticleController : MonoBehaviour
             tempIsRim = state.isSpiked;
             if (!this.list_rimsparkParticle[0].isPlaying)
             {
-                var _len2 = list_rimsparkParticle.Length;
-                for (var i = 0; i < _len2; i++)
+                for (var i = 0; i < list_rimsparkParticle.Length; i++)
                 {
                     this.list_rimsparkParticle[i].Play();
                 }
             }
-            var num3 = -currentSpeed + 15f;
-            this.list_rimsparkParticle[0].startSpeed = num3;
-            this.list_rimsparkParticle[1].startSpeed = num3;
-            this.list_rimsparkParticle[2].startSpeed = num3;
-            this.list_rimsparkParticle[3].startSpeed = num3;
+            var rimSparkSpeed = -currentSpeed + 15f;
+            this.list_rimsparkParticle[0].startSpeed = rimSparkSpeed;
+            this.list_rimsparkParticle[1].startSpeed = rimSparkSpeed;
+            this.list_rimsparkParticle[2].startSpeed = rimSparkSpeed;
+            this.list_rimsparkParticle[3].startSpeed = rimSparkSpeed;
         }
         else if (this.list_rimsparkParticle[0].isPlaying)
         {
-            var _len3 = this.list_rimsparkParticle.Length;
-            for (int j = 0; j < _len3; j++)
+            for (int j = 0; j < this.list_rimsparkParticle.Length; j++)
             {
                 this.list_rimsparkParticle[j].Stop();
             }
@@ -251,8 +248,8 @@ public class AI_ParticleController : MonoBehaviour
         if (state.currentHP < state.maxHP / 2f){
             // Smoke grows as HP falls. It is about 10 at half HP and is capped at 50 from about
             // 20% HP down.
-            var temp = ((-133.33f * state.currentHP / state.maxHP) + 76.667f);
-            this.dmgSmoke.emissionRate = temp > 50 ? 50 : temp;
+            var smokeRate = ((-133.33f * state.currentHP / state.maxHP) + 76.667f);
+            this.dmgSmoke.emissionRate = smokeRate > 50 ? 50 : smokeRate;
             if (state.currentHP <= 0){
                 // Fire is only turned off again once HP is back above half.
                 dmgFire.SetActive(true);
