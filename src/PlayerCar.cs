@@ -284,8 +284,8 @@ public class PlayerCar : MonoBehaviour {
 			shadow.position = new Vector3(transform.position.x+0.12f, 0.1f, transform.position.z);
 			shadow.rotation = Quaternion.Euler(-90f, transform.rotation.eulerAngles.y, 0f);
 			// Shadow alpha fades with height: 1 at y = 0, 0.5 at y = 5, and 0 at y = 10.
-			float tempC = -0.1f * transform.position.y + 1;
-			shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f,1f,1f,tempC));
+			float alpha = -0.1f * transform.position.y + 1;
+			shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f,1f,1f,alpha));
 		}
 
 		PlayerCar.state.pos = transform.position;
@@ -441,12 +441,12 @@ public class PlayerCar : MonoBehaviour {
 		anim = loadedModel.GetComponent<Animator> ();
 		dmgManager =loadedModel.GetComponent<DamageManager>();
 
-		Vector3 temp_pos = new Vector3(transform.position.x, transform.position.y+0.7502167f, transform.position.z+0.08813105f);
-		GameObject tempEffect = (GameObject)Instantiate (carEffect, temp_pos, Quaternion.identity);
+		Vector3 effectPos = new Vector3(transform.position.x, transform.position.y+0.7502167f, transform.position.z+0.08813105f);
+		GameObject effect = (GameObject)Instantiate (carEffect, effectPos, Quaternion.identity);
 		// The effect is attached to the model's bone_main, so it follows the animated body.
-		tempEffect.transform.parent = RushUtil.findChildWithName(loadedModel.transform, "bone_main").transform;
+		effect.transform.parent = RushUtil.findChildWithName(loadedModel.transform, "bone_main").transform;
 
-		fXController = tempEffect.GetComponent<AI_ParticleController> ();
+		fXController = effect.GetComponent<AI_ParticleController> ();
 		fXController.init (PlayerCar.state);
 		fXController.enabled = true;
 		dmgManager.shieldFlash = fXController.shieldHit;
@@ -780,20 +780,20 @@ public class PlayerCar : MonoBehaviour {
 		}
 		// The back gun aims at the nearest racer behind; with none it gets a null target and sends
 		// an empty name.
-		Transform trans = getNearestAIPlayerCar (false, PlayerCar.state);
-		backGunFollowers [0].setTarget (trans);
-		backGunFollowers [1].setTarget (trans);
+		Transform target = getNearestAIPlayerCar (false, PlayerCar.state);
+		backGunFollowers [0].setTarget (target);
+		backGunFollowers [1].setTarget (target);
 
-		string s = string.Empty;
-		if (trans != null) {
-			s = trans.name;
+		string targetName = string.Empty;
+		if (target != null) {
+			targetName = target.name;
 		}
 
 		F3DFXController.instance.setWeapon(F3DFXType.Vulcan);
 		F3DFXController.instance.Fire(PlayerCar.state.dmgBackgun, 0f);
 
 		if (photonView != null) {
-			photonView.RPC ("onBackGun", PhotonTargets.Others, s);
+			photonView.RPC ("onBackGun", PhotonTargets.Others, targetName);
 		}
 	}
 
@@ -854,11 +854,11 @@ public class PlayerCar : MonoBehaviour {
 
 			if(hitColliders[i].GetComponent<Collider>().gameObject.tag.Equals("Player"))
 			{
-				GameObject o = hitColliders[i].GetComponent<Collider>().transform.parent.gameObject;
+				GameObject playerObj = hitColliders[i].GetComponent<Collider>().transform.parent.gameObject;
 				for(int k = 0; k< StageMaster.current.listAIPlayer.Count; k++){
 					// This car's own collider is skipped, so the shockwave never damages its
 					// sender.
-					if(StageMaster.current.listAIPlayer[k].ownerTrans == o.transform && StageMaster.current.listAIPlayer[k].ownerTrans != transform){
+					if(StageMaster.current.listAIPlayer[k].ownerTrans == playerObj.transform && StageMaster.current.listAIPlayer[k].ownerTrans != transform){
 						StageMaster.current.listAIPlayer[k].takeDamageShockwave(gameObject.name, state.dmgShock, state.stunShock);
 					}
 				}
@@ -912,36 +912,36 @@ public class PlayerCar : MonoBehaviour {
 	public void onRocketButtonClick(){
 		string tag = string.Empty;
 		string name = string.Empty;
-		PoliceCarV2 minPoli = null;
+		PoliceCarV2 policeAhead = null;
 		foreach (PoliceCarV2 p in CarGenerator.instance.listPoliceCar) {
 			if (p.gameObject.activeSelf) {
 				if (p.transform.position.z > transform.position.z) {
-					if (minPoli == null) {
-						minPoli = p;
+					if (policeAhead == null) {
+						policeAhead = p;
 					} else {
-						if (p.transform.position.z > minPoli.transform.position.z) {
-							minPoli = p;
+						if (p.transform.position.z > policeAhead.transform.position.z) {
+							policeAhead = p;
 						}
 					}
 				}
 			}
 		}
 
-		Transform AI_cat = getNearestAIPlayerCar (true, PlayerCar.state);
+		Transform nearestRacer = getNearestAIPlayerCar (true, PlayerCar.state);
 
 		// A racer ahead is the rocket target only within 90 units. After that come the helicopter
 		// if it is more than 5 ahead, then police, then traffic.
-		if (AI_cat != null && AI_cat.position.z - 90 < transform.position.z) {
+		if (nearestRacer != null && nearestRacer.position.z - 90 < transform.position.z) {
 			print ("trying to shoot player");
-			launcher.shootRocket (RocketLauncher.tagPlayer, AI_cat.gameObject, gameObject, PlayerCar.state.currentSpeed, PlayerCar.state.stunRocket, PlayerCar.state.dmgRocket);
+			launcher.shootRocket (RocketLauncher.tagPlayer, nearestRacer.gameObject, gameObject, PlayerCar.state.currentSpeed, PlayerCar.state.stunRocket, PlayerCar.state.dmgRocket);
 			tag = RocketLauncher.tagPlayer[0];
-			name = AI_cat.name;
+			name = nearestRacer.name;
 		} else if (Helicopter.instance.gameObject.activeSelf && Helicopter.instance.transform.position.z > transform.position.z + 5) {
 			print ("trying to shoot heli");
 			launcher.shootRocket (RocketLauncher.tagHeli, Helicopter.instance.gameObject, gameObject, PlayerCar.state.currentSpeed, PlayerCar.state.stunRocket, PlayerCar.state.dmgRocket);
 			tag = RocketLauncher.tagHeli[0];
 			name = Helicopter.instance.gameObject.name;
-		} else if (minPoli != null) {
+		} else if (policeAhead != null) {
 			print ("trying to shoot police");
 			launcher.shootRocket (RocketLauncher.tagPolice, null, gameObject, PlayerCar.state.currentSpeed, PlayerCar.state.stunRocket, PlayerCar.state.dmgRocket);
 			tag = RocketLauncher.tagPolice[0];
@@ -954,8 +954,8 @@ public class PlayerCar : MonoBehaviour {
 		if (photonView != null) {
 			// The tag and target name are sent so the other clients can copy the shot. name stays
 			// empty for police and traffic targets.
-			string[] s = {tag, name};
-			photonView.RPC ("onRocket", PhotonTargets.Others, new object[]{s});
+			string[] content = {tag, name};
+			photonView.RPC ("onRocket", PhotonTargets.Others, new object[]{content});
 		}
 	}
 
