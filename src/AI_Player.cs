@@ -328,20 +328,20 @@ public class AI_Player : MonoBehaviour
 		if (state.isGrounded) 
 		{
 			accelerate ();
-			float pos = 0;
+			float newZ = 0;
 			// Ground travel this frame is 90% of currentSpeed times deltaTime. The raycaster sees
 			// this same distance, so it looks ahead exactly as far as the car moves.
-			float speed = Time.deltaTime * state.currentSpeed * 0.9f;
+			float distance = Time.deltaTime * state.currentSpeed * 0.9f;
 
-			raycaster.checkForObstacle (speed);
+			raycaster.checkForObstacle (distance);
 
 			float x =carTurn.executeTurn(true);
 
-			pos = transform.position.z + speed;
+			newZ = transform.position.z + distance;
 			if (isMoving) {				
 				// y is forced to 0 while grounded; only the airborne branch lets physics move the
 				// car vertically.
-				transform.position = new Vector3 (x, 0, pos);
+				transform.position = new Vector3 (x, 0, newZ);
 			} else {
 				transform.position = new Vector3 (x, 0, transform.position.z);
 			}
@@ -421,32 +421,32 @@ public class AI_Player : MonoBehaviour
 			state.nitroBoost = 1;
 		}
 
-		float a = currentMaxSpeed;
+		float speedCap = currentMaxSpeed;
 		if (state.isInvinceable) 
 		{
 			// 9999 lifts the speed cap. Invincibility and turbo add a flat rate per second and
 			// ignore gear acceleration.
-			a = 9999;
+			speedCap = 9999;
 			state.currentSpeed += Time.deltaTime * 15 + state.chargeBoost*Time.deltaTime;
 		} 
 		else if (state.isInTurbo) 
 		{
-			a = 9999;
+			speedCap = 9999;
 			state.currentSpeed += Time.deltaTime * state.turboSpeed + state.chargeBoost*Time.deltaTime;
 		}
 		else
 		{			
 			if (state.isInvinceable) 
 			{
-				a = 9999;
+				speedCap = 9999;
 			} 
 			else if (state.followBoost > 1 || state.isFollowing_fake)
 			{
 				// Following (followBoost above 1, or the fake flag) raises the cap to 120% of
 				// maxSpeed.
-				a = maxSpeed * 1.2f;
+				speedCap = maxSpeed * 1.2f;
 			}
-			if (state.currentSpeed < a) 
+			if (state.currentSpeed < speedCap) 
 			{
 				state.currentSpeed += Time.deltaTime * gearList [gear].acceKM * state.nitroBoost * state.followBoost + state.chargeBoost*Time.deltaTime;
 
@@ -646,37 +646,37 @@ public class AI_Player : MonoBehaviour
 		anim = playerCar.GetComponent<Animator> ();
 		dmgManager = playerCar.GetComponent<DamageManager> ();
 
-		Vector3 mainT = new Vector3 (transform.position.x, transform.position.y + 0.7502167f, transform.position.z + 0.08813105f);
-		GameObject fx = (GameObject)Instantiate (carEffect, mainT, Quaternion.identity);
+		Vector3 effectPos = new Vector3 (transform.position.x, transform.position.y + 0.7502167f, transform.position.z + 0.08813105f);
+		GameObject fx = (GameObject)Instantiate (carEffect, effectPos, Quaternion.identity);
 		fx.transform.parent = RushUtil.findChildWithName (playerCar.transform, "bone_main").transform ;
 		fXController = fx.GetComponent<AI_ParticleController>();
 		fXController.init (state);
 		fXController.enabled = true;
 		dmgManager.shieldFlash = fXController.shieldHit;
 
-		Transform currentTransform = null;
+		Transform boneBase = null;
 		// Only direct children are searched. If there are several named bone_base, the last one
 		// wins; if none, the guns and shadow stay where they are.
 		for (int i = 0; i < playerCar.transform.childCount;i++)
 		{
 			if (playerCar.transform.GetChild (i).name.Equals ("bone_base")) 
 			{
-				currentTransform = playerCar.transform.GetChild (i);
+				boneBase = playerCar.transform.GetChild (i);
 			}
 		}
-		if (currentTransform != null)
+		if (boneBase != null)
 		{
-			BackGun.transform.parent = currentTransform;
-			MainGun.transform.parent =  currentTransform;
-			rocketLauncher.transform.parent = currentTransform;
-			shadow.transform.parent = currentTransform;
+			BackGun.transform.parent = boneBase;
+			MainGun.transform.parent =  boneBase;
+			rocketLauncher.transform.parent = boneBase;
+			shadow.transform.parent = boneBase;
 		}
 	}
 
 	public void onShockButtonClick()
 	{
-		int motocount = 0;
-		int cars = 0;
+		int poliNo = 0;
+		int heliNo = 0;
 
 		shockAffect.SetActive (true);
 		shockAffect.GetComponent<ParticleSystem> ().Stop ();
@@ -688,7 +688,7 @@ public class AI_Player : MonoBehaviour
 			spawnAudio.Play ();
 		}
 
-		bool ohhh = false;
+		bool flg_flyingCar = false;
 		// Hits everything within 24 units. Players are matched to registered AI states through
 		// ownerTrans, and this car is skipped so it cannot shockwave itself.
 		Collider[] hitColliders = Physics.OverlapSphere (transform.position, 24f);
@@ -696,14 +696,14 @@ public class AI_Player : MonoBehaviour
 		{
 			if (hitCollider.GetComponent<Collider>().gameObject.tag.Equals("car"))
 			{
-				Car carr = hitCollider.GetComponent<Collider> ().transform.parent.GetComponent<Car> ();
-				if (carr != null) {
-					carr.hitByShockWave ();
+				Car car = hitCollider.GetComponent<Collider> ().transform.parent.GetComponent<Car> ();
+				if (car != null) {
+					car.hitByShockWave ();
 				}
 			}
 			if (hitCollider.GetComponent<Collider>().gameObject.tag.Equals("police")) 
 			{
-				motocount++;
+				poliNo++;
 				PoliceCarV2 p = hitCollider.GetComponent<Collider> ().transform.parent.GetComponent<PoliceCarV2> ();
 				if (p != null) {
 					p.onWreck ();
@@ -711,7 +711,7 @@ public class AI_Player : MonoBehaviour
 			}
 			if (hitCollider.GetComponent<Collider>().gameObject.tag.Equals("CarBlock")) 
 			{
-				motocount++;
+				poliNo++;
 				Roadblock roadblock = hitCollider.transform.GetComponent<Roadblock> ();
 				if (roadblock != null) {
 					roadblock.hitFromBehind ();
@@ -719,10 +719,10 @@ public class AI_Player : MonoBehaviour
 			}
 			if (hitCollider.GetComponent<Collider>().gameObject.tag.Equals("Enemy")) 
 			{
-				cars++;
-				Helicopter MyHeli = hitCollider.transform.GetComponent<Helicopter> ();
-				if (MyHeli != null) {
-					MyHeli.getHit ();
+				heliNo++;
+				Helicopter heli = hitCollider.transform.GetComponent<Helicopter> ();
+				if (heli != null) {
+					heli.getHit ();
 				}
 			}
 
@@ -786,11 +786,11 @@ public class AI_Player : MonoBehaviour
 		}
 
 
-		Transform nearestP = PlayerCar.getNearestAIPlayerCar (true,state);
-		if (nearestP != null) {
-			launcher.shootRocket (RocketLauncher.tagPlayer, nearestP.gameObject, gameObject,state.currentSpeed, this.state.stunRocket, this.state.dmgRocket); 
+		Transform nearestRacer = PlayerCar.getNearestAIPlayerCar (true,state);
+		if (nearestRacer != null) {
+			launcher.shootRocket (RocketLauncher.tagPlayer, nearestRacer.gameObject, gameObject,state.currentSpeed, this.state.stunRocket, this.state.dmgRocket); 
 			tag = RocketLauncher.tagPlayer [0];
-			target = nearestP.name;
+			target = nearestRacer.name;
 		} else {
 			if (Helicopter.instance.gameObject.activeSelf) {
 				if (Helicopter.instance.gameObject.transform.position.z > transform.position.z + 5) {
