@@ -122,27 +122,27 @@ public class PhotoCarInit : Photon.MonoBehaviour
 	    // example for accessing the data
 	    object[] data = this.photonView.instantiationData;
 		int[] carStats = (int[])data[0];
-		float[] carStats2 = (float[])data[3];
+		float[] convertedStats = (float[])data[3];
 		Vector3 initPos = (Vector3)data[1];
-		string OpName = (string)data[2];
+		string opponentName = (string)data[2];
 		
-		gameObject.name = OpName;
+		gameObject.name = opponentName;
 	   
 	    if (false == photonView.isMine) {
 	    	//remote player
 	    	//don't init the cars , just turn flag on and off
 	    	opponentCar = this.GetComponent<OpponentCar>();
-			state = new AI_CarState(opponentCar, OpName, null);
+			state = new AI_CarState(opponentCar, opponentName, null);
 			opponentCar.state = state;
 			state.id = carStats[0];
 			state.maxHP = carStats[1];
 			state.currentHP = carStats[1];
 			state.setupStunAndTechPower(carStats[5], carStats[6]);
-			state.turboSpeed = carStats2[2];
+			state.turboSpeed = convertedStats[2];
 			
 			state.currentSpeed = 20f;
-			opponentCar.init(carStats2[0], carStats2[1], initPos, carStats[2], carStats[3], carStats[4]);
-			StageMaster.playerMet.Add(OpName);
+			opponentCar.init(convertedStats[0], convertedStats[1], initPos, carStats[2], carStats[3], carStats[4]);
+			StageMaster.playerMet.Add(opponentName);
 	    } 
 		else 
 		{
