@@ -85,8 +85,8 @@ public class InputV3 : MonoBehaviour {
 	
 	public void raycastForTouch(Vector2 touchPos)
 	{
-		Vector3 power = new Vector3(touchPos.x,touchPos.y,0);
-		if(UICamera.Raycast(power, out UICamera.lastHit))
+		Vector3 screenPos = new Vector3(touchPos.x,touchPos.y,0);
+		if(UICamera.Raycast(screenPos, out UICamera.lastHit))
 		{
 			if(UICamera.hoveredObject == hitBoxleft)
 			{
@@ -136,7 +136,7 @@ public class InputV3 : MonoBehaviour {
 	{
 		if(PlayerCar.instance != null)
 		{
-			if (playerTurn == null) playerTurn = playerTurn = PlayerCar.instance.GetComponent<AI_CarTurn>();
+			if (playerTurn == null) playerTurn = PlayerCar.instance.GetComponent<AI_CarTurn>();
 			
             if (KeyMapper.MappedKeys[0] == key && !RaceInfo.flg_raceFinished)
             {
