@@ -48,8 +48,8 @@ public class Car : Vehicle
       shadow.rotation = Quaternion.Euler(new Vector3(-90, carModel.rotation.eulerAngles.y, 0));
 
       // Shadow fades as the model rises: height 0 gives alpha 1, 5 gives 0.5, and 10 gives 0.
-      float dalpha = -0.1f * carModel.position.y + 1;
-      shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f, 1f, 1f, dalpha));
+      float alpha = -0.1f * carModel.position.y + 1;
+      shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f, 1f, 1f, alpha));
     }
     else
     {
@@ -281,8 +281,7 @@ public class Car : Vehicle
 
   public bool isWrecked()
   {
-    var wrecked = isSentFlying;
-    return wrecked;
+    return isSentFlying;
   }
 
   public void activateModelRandom()
