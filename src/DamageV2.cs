@@ -9,15 +9,15 @@ public class DamageV2 : DamageBase {
 	public bool HitedActive = true;
 	
 	
-	private float timetemp = 0;
+	private float startTime = 0;
 
 	void Start(){
-		// With no owner collider, timetemp stays 0 and the delay counts from game start.
+		// With no owner collider, startTime stays 0 and the delay counts from game start.
 		if(!Owner || !Owner.GetComponent<Collider>()){
 			return;
 		}
 		Physics.IgnoreCollision(GetComponent<Collider>(), Owner.GetComponent<Collider>());
-		timetemp = Time.time;
+		startTime = Time.time;
 	}
 	
 	void Update()
@@ -25,7 +25,7 @@ public class DamageV2 : DamageBase {
 		// Triggers by itself once TimeActive seconds pass. With HitedActive true and TimeActive 0,
 		// it never triggers here.
 		if(!this.HitedActive || this.TimeActive > 0) {
-			if(Time.time >= this.timetemp + this.TimeActive) {
+			if(Time.time >= this.startTime + this.TimeActive) {
 				this.Active();
 			}
 		}
@@ -33,9 +33,9 @@ public class DamageV2 : DamageBase {
 	
 	public void Active() {
 		if(this.Effect) {
-			var EfTemp = (GameObject)Instantiate(this.Effect, this.transform.position, this.transform.rotation);
+			var effect = (GameObject)Instantiate(this.Effect, this.transform.position, this.transform.rotation);
 			// The effect is destroyed separately after 3 seconds, outliving this object.
-			Destroy(EfTemp, 3);
+			Destroy(effect, 3);
 		}
 		
 		if(this.Explosive) {
@@ -57,7 +57,7 @@ public class DamageV2 : DamageBase {
 			}
 			// An object with several colliders inside the radius is damaged once per collider.
 			DamageManager targetManager = nearby.gameObject.GetComponent<DamageManager>();
-			if (targetManager && targetManager)
+			if (targetManager)
 			{
 				targetManager.ApplyDamage(this.Damage);
 			}
