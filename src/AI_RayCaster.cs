@@ -82,24 +82,24 @@ public class AI_RayCaster : MonoBehaviour
     /// </summary>
     public bool isColliderSpike(AI_RayCaster.HitInfo result)
     {
-        bool result2;
+        bool isSpikeOrMine;
         if (result.go.tag.Equals("spike"))
         {
             state.onSpike();
             result.go.gameObject.SendMessage("Destroy");
-            result2 = true;
+            isSpikeOrMine = true;
         }
         else if (result.go.tag.Equals("mine"))
         {
             state.onLandmine();
             result.go.gameObject.SendMessage("Destroy");
-            result2 = true;
+            isSpikeOrMine = true;
         }
         else
         {
-            result2 = false;
+            isSpikeOrMine = false;
         }
-        return result2;
+        return isSpikeOrMine;
     }
 
     /// <summary>
@@ -134,23 +134,23 @@ public class AI_RayCaster : MonoBehaviour
             {
                 // Car colliders are expected on a child object, so the Car component is read from
                 // the parent.
-                Car component = raycastHit.collider.transform.parent.GetComponent<Car>();
-                if (component.isWrecked())
+                Car car = raycastHit.collider.transform.parent.GetComponent<Car>();
+                if (car.isWrecked())
                 {
                     // lastCarHit keeps one wreck from being shoved again on every frame that the
                     // ray stays on it. Each push costs 4 speed.
-                    if (this.lastCarHit != component)
+                    if (this.lastCarHit != car)
                     {
                         state.currentSpeed -= 4f;
-                        component.hitByShockWave();
-                        component.GetComponent<Rigidbody>().AddForceAtPosition(transform.forward * state.currentSpeed * 0.6f, raycastHit.point, ForceMode.VelocityChange);
+                        car.hitByShockWave();
+                        car.GetComponent<Rigidbody>().AddForceAtPosition(transform.forward * state.currentSpeed * 0.6f, raycastHit.point, ForceMode.VelocityChange);
                     }
                 }
-                else if (Mathf.Abs(component.transform.position.x - base.transform.position.x) < 0.5f)
+                else if (Mathf.Abs(car.transform.position.x - base.transform.position.x) < 0.5f)
                 {
-                    this.onHitNpcCar(component);
+                    this.onHitNpcCar(car);
                 }
-                this.lastCarHit = component;
+                this.lastCarHit = car;
             }
             else if (raycastHit.collider.tag.Equals("police"))
             {
