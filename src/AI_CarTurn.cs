@@ -69,23 +69,23 @@ public class AI_CarTurn : MonoBehaviour
 			{
                 if (hInfo.go.transform.parent.tag.Equals("car"))
                 {
-                    Car c = hInfo.go.transform.parent.GetComponent<Car>();
-                    if (c == null)
+                    Car car = hInfo.go.transform.parent.GetComponent<Car>();
+                    if (car == null)
                     {
                         return;
                     }
-					c.bumpFromSide(-dir, hInfo.hitPos);
+					car.bumpFromSide(-dir, hInfo.hitPos);
 				}else
 					if (hInfo.go.transform.parent.tag.Equals("police"))
 				{
-					PoliceCarV2 ps = hInfo.go.transform.parent.GetComponent<PoliceCarV2>();
-					if (ps == null)
+					PoliceCarV2 police = hInfo.go.transform.parent.GetComponent<PoliceCarV2>();
+					if (police == null)
 					{
 						return;
 					}
 					// A side bump the police car does not absorb pushes this car back the other
 					// way.
-					if (ps.bumpFromSide(-dir))
+					if (police.bumpFromSide(-dir))
 					{
 						return;
 					}else{
