@@ -40,7 +40,7 @@ public class AI_Driver : MonoBehaviour
 
 	private float difficultyLevel = 1f;
 
-	private Lane lowestThreadLane;
+	private Lane lowestThreatLane;
 
 	private float disruptionMultiplier = 0.2f;
 
@@ -75,7 +75,7 @@ public class AI_Driver : MonoBehaviour
 		lane[2] = new Lane(0, state, this);
 		lane[3] = new Lane(3, state, this);
 		lane[4] = new Lane(6, state, this);
-		lowestThreadLane = lane[0];
+		lowestThreatLane = lane[0];
 		if (stat != null)
 		{
 			difficultyLevel = stat.aiDifficulty;
@@ -209,23 +209,23 @@ public class AI_Driver : MonoBehaviour
 		{
 			lane[j].calculateWeight1(myLane, this);
 		}
-		// lowestThreadLane carries over from the last frame, so another lane is picked only when
+		// lowestThreatLane carries over from the last frame, so another lane is picked only when
 		// its weight is strictly lower; on a tie the earlier choice stays.
 		int k = 0;
 		for (int count = lane.Length; k < count; k++)
 		{
-			if (lowestThreadLane.weight > lane[k].weight)
+			if (lowestThreatLane.weight > lane[k].weight)
 			{
-				lowestThreadLane = lane[k];
+				lowestThreatLane = lane[k];
 			}
 		}
 		// Lane values grow toward the right, so a lower target than the current destination means
 		// turning left.
-		if (lowestThreadLane.laneValue < turn_scr.getDestination())
+		if (lowestThreatLane.laneValue < turn_scr.getDestination())
 		{
 			turn_scr.turnLeft(true);
 		}
-		else if (lowestThreadLane.laneValue > turn_scr.getDestination())
+		else if (lowestThreatLane.laneValue > turn_scr.getDestination())
 		{
 			turn_scr.turnRight(true);
 		}
@@ -310,8 +310,8 @@ public class AI_Driver : MonoBehaviour
 			float behindZ = nearestBehind.transform.position.z;
 			if (behindZ < state.pos.z && behindZ > state.pos.z - 150f)
 			{
-				float roll2 = Random.value;
-				if (roll2 < chanceAssault)
+				float roll = Random.value;
+				if (roll < chanceAssault)
 				{
 					state.equippedBackgun.use();
 					weaponCooldown = 20f;
@@ -327,8 +327,8 @@ public class AI_Driver : MonoBehaviour
 			float rocketTargetZ = nearestAhead.position.z;
 			if (rocketTargetZ > state.pos.z + 8f && rocketTargetZ < state.pos.z + 50f)
 			{
-				float roll3 = Random.value;
-				if (roll3 < chanceAssault)
+				float roll = Random.value;
+				if (roll < chanceAssault)
 				{
 					state.equippedRocket.use();
 					cooldownRocket = 20f;
@@ -371,8 +371,8 @@ public class AI_Driver : MonoBehaviour
 				// side.
 				if (nearZ - 10f < state.pos.z && nearZ + 10f > state.pos.z)
 				{
-					float roll4 = Random.value;
-					if (roll4 < chanceAssault)
+					float roll = Random.value;
+					if (roll < chanceAssault)
 					{
 						state.equippedShock.use();
 					}
@@ -388,8 +388,8 @@ public class AI_Driver : MonoBehaviour
 		{
 			shieldActiCount++;
 			Debug.Log(shieldActiCount + "shield activated so far ********************");
-			float roll5 = Random.value;
-			if (roll5 < chanceAssault)
+			float roll = Random.value;
+			if (roll < chanceAssault)
 			{
 				state.equippedShield.use();
 			}
