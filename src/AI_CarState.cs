@@ -8,10 +8,10 @@ using UnityEngine;
 public class AI_CarState
 {
 	public int endX;
-	public float dmgBackgun = 2f;
-	public float dmgFrontgun = 25f;
-	public float dmgShock = 30f;
-	public float dmgRocket = 45f;
+	public float dmgBackgun = baseDmgBackgun;
+	public float dmgFrontgun = baseDmgFrontgun;
+	public float dmgShock = baseDmgShock;
+	public float dmgRocket = baseDmgRocket;
 	public AI_CarState.vehicleType carType = AI_CarState.vehicleType.AI_PLAYER;
 	public bool isGrounded = true;
 	public float followBoost = 1f;
@@ -377,10 +377,10 @@ public class AI_CarState
 
         techPower = 0.1f * tech;
 
-        dmgBackgun = 2f * techPower * 0.75f;
-        dmgFrontgun = 25f * techPower;
-        dmgShock = 30 * techPower;
-        dmgRocket = 45 * techPower;
+        dmgBackgun = baseDmgBackgun * techPower * 0.75f;
+        dmgFrontgun = baseDmgFrontgun * techPower;
+        dmgShock = baseDmgShock * techPower;
+        dmgRocket = baseDmgRocket * techPower;
 
         maxShieldHP = (int)(50 + (3.75f * tech));
         turboSpeed = 7f + (0.2f * tech);
