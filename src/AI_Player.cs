@@ -548,7 +548,7 @@ public class AI_Player : MonoBehaviour
 				new AI_Tech (weapon0, RaceInfo.techCarriable_Multiplayer[3], this),
 				new AI_Tech (weapon1, RaceInfo.techCarriable_Multiplayer[4], this),
 				new AI_Tech (weapon2, RaceInfo.techCarriable_Multiplayer[4], this),
-				new AI_Tech (6, RaceInfo.techCarriable_Multiplayer[4], this),
+				new AI_Tech (RaceInfo.KEY_REPAIR, RaceInfo.techCarriable_Multiplayer[4], this),
 			});
 		}
 

@@ -37,9 +37,9 @@ public class AI_StatObject
         {
             secondTech = UnityEngine.Random.Range(0, 6);
         }
-        int firstUsage = ((firstTech == 0) || (firstTech == 3)) ? 4 : 20;
-        int[] tec = {firstTech, secondTech, 6};
-        int[] usage = {firstUsage, ((secondTech == 0) || (secondTech == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
+        int firstUsage = ((firstTech == RaceInfo.KEY_TURBO) || (firstTech == RaceInfo.KEY_SHIELD)) ? 4 : 20;
+        int[] tec = {firstTech, secondTech, RaceInfo.KEY_REPAIR};
+        int[] usage = {firstUsage, ((secondTech == RaceInfo.KEY_TURBO) || (secondTech == RaceInfo.KEY_SHIELD)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
         this.setup(carId, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
         return;
     }
@@ -56,18 +56,18 @@ public class AI_StatObject
         // 0 and 2 become 2 and 2.
         if (!canHaveTurbo)
         {
-            if (firstTech == 0)
+            if (firstTech == RaceInfo.KEY_TURBO)
             {
-                firstTech = 2;
+                firstTech = RaceInfo.KEY_ROCKET;
             }
-            if (secondTech == 0)
+            if (secondTech == RaceInfo.KEY_TURBO)
             {
-                secondTech = 4;
+                secondTech = RaceInfo.KEY_MAINGUN;
             }
         }
-        int firstUsage = ((firstTech == 0) || (firstTech == 3)) ? 4 : 20;
-        int[] tec = {firstTech, secondTech, 6};
-        int[] usage = {firstUsage, ((secondTech == 0) || (secondTech == 3)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
+        int firstUsage = ((firstTech == RaceInfo.KEY_TURBO) || (firstTech == RaceInfo.KEY_SHIELD)) ? 4 : 20;
+        int[] tec = {firstTech, secondTech, RaceInfo.KEY_REPAIR};
+        int[] usage = {firstUsage, ((secondTech == RaceInfo.KEY_TURBO) || (secondTech == RaceInfo.KEY_SHIELD)) ? 4 : 20, UnityEngine.Random.Range(2, 3)};
         this.setup(carId, tec, usage, statMultiplier, techStunMultiplier, _difficulty);
         return;
     }
@@ -131,25 +131,25 @@ public class AI_Tech
         this.usage--;
         switch (this.id)
         {
-            case 0:
+            case RaceInfo.KEY_TURBO:
                 this.owner.onTurboButtonClick();
                 break;
-            case 1:
+            case RaceInfo.KEY_SHOCK:
                 this.owner.onShockButtonClick();
                 break;
-            case 2:
+            case RaceInfo.KEY_ROCKET:
                 this.owner.onRocketButtonClick();
                 break;
-            case 3:
+            case RaceInfo.KEY_SHIELD:
                 this.owner.onShieldButtonClick();
                 break;
-            case 4:
+            case RaceInfo.KEY_MAINGUN:
                 this.owner.onMainGun();
                 break;
-            case 5:
+            case RaceInfo.KEY_BACKGUN:
                 this.owner.onBackGun();
                 break;
-            case 6:
+            case RaceInfo.KEY_REPAIR:
                 this.owner.onRepairButtonClick();
                 break;
         }
@@ -157,37 +157,37 @@ public class AI_Tech
 
     public bool isTurbo()
     {
-        return this.id == 0;
+        return this.id == RaceInfo.KEY_TURBO;
     }
 
     public bool isShock()
     {
-        return this.id == 1;
+        return this.id == RaceInfo.KEY_SHOCK;
     }
 
     public bool isRocket()
     {
-        return this.id == 2;
+        return this.id == RaceInfo.KEY_ROCKET;
     }
 
     public bool isShield()
     {
-        return this.id == 3;
+        return this.id == RaceInfo.KEY_SHIELD;
     }
 
     public bool isMainGun()
     {
-        return this.id == 4;
+        return this.id == RaceInfo.KEY_MAINGUN;
     }
 
     public bool isBackGun()
     {
-        return this.id == 5;
+        return this.id == RaceInfo.KEY_BACKGUN;
     }
 
     public bool isHealth()
     {
-        return this.id == 6;
+        return this.id == RaceInfo.KEY_REPAIR;
     }
 
 }

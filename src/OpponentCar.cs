@@ -578,9 +578,9 @@ public class OpponentCar : MonoBehaviour
 		
 		for (int  i = 0 ; i < weaponSlots.Length; i++)
 		{
-			if (weaponSlots[i] == 5) BackGun.SetActive(true);
-			if (weaponSlots[i] == 4) MainGun.SetActive(true);
-			if (weaponSlots[i] == 2) RocketLauncher.SetActive(true);	
+			if (weaponSlots[i] == RaceInfo.KEY_BACKGUN) BackGun.SetActive(true);
+			if (weaponSlots[i] == RaceInfo.KEY_MAINGUN) MainGun.SetActive(true);
+			if (weaponSlots[i] == RaceInfo.KEY_ROCKET) RocketLauncher.SetActive(true);	
 		}
 	}
 		

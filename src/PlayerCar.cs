@@ -200,19 +200,19 @@ public class PlayerCar : MonoBehaviour {
 			}
 		}
 
-		if(RaceInfo.tech[0]==2 || RaceInfo.tech[1]==2 || RaceInfo.tech[2]==2 && PlayerCar.state.id==12){
+		if(RaceInfo.tech[0]==RaceInfo.KEY_ROCKET || RaceInfo.tech[1]==RaceInfo.KEY_ROCKET || RaceInfo.tech[2]==RaceInfo.KEY_ROCKET && PlayerCar.state.id==12){
 			rocketLauncher.gameObject.SetActive (true);
 		} else {
 			rocketLauncher.gameObject.SetActive (false);
 		}
 
-		if(RaceInfo.tech[0]==4 || RaceInfo.tech[1]==4 || RaceInfo.tech[2]==4 && PlayerCar.state.id==12){
+		if(RaceInfo.tech[0]==RaceInfo.KEY_MAINGUN || RaceInfo.tech[1]==RaceInfo.KEY_MAINGUN || RaceInfo.tech[2]==RaceInfo.KEY_MAINGUN && PlayerCar.state.id==12){
 			MainGun.SetActive (true);
 		} else {
 			MainGun.SetActive (false);
 		}
 
-		if(RaceInfo.tech[0]==5 || RaceInfo.tech[1]==5 || RaceInfo.tech[2]==5 && PlayerCar.state.id==12){
+		if(RaceInfo.tech[0]==RaceInfo.KEY_BACKGUN || RaceInfo.tech[1]==RaceInfo.KEY_BACKGUN || RaceInfo.tech[2]==RaceInfo.KEY_BACKGUN && PlayerCar.state.id==12){
 			backGunMuzzle[0].transform.parent.parent.gameObject.SetActive (true);
 		} else {
 			backGunMuzzle[0].transform.parent.parent.gameObject.SetActive (false);
