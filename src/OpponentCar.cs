@@ -396,23 +396,23 @@ public class OpponentCar : MonoBehaviour
 		
 		Collider[] carColliders = Physics.OverlapSphere(transform.position, 12f);
 		
-		foreach(var carC in carColliders)
+		foreach(var hitCollider in carColliders)
 		{
-			if (carC.GetComponent<Collider>().gameObject.tag.Equals("car"))
+			if (hitCollider.GetComponent<Collider>().gameObject.tag.Equals("car"))
 			{
-				carC.GetComponent<Collider>().transform.parent.GetComponent<Car>().hitByShockWave();
+				hitCollider.GetComponent<Collider>().transform.parent.GetComponent<Car>().hitByShockWave();
 				continue;
 			}
 			
-			if (carC.GetComponent<Collider>().gameObject.tag.Equals("police"))
+			if (hitCollider.GetComponent<Collider>().gameObject.tag.Equals("police"))
 			{
-				carC.GetComponent<Collider>().transform.parent.GetComponent<PoliceCarV2>().onWreck();
+				hitCollider.GetComponent<Collider>().transform.parent.GetComponent<PoliceCarV2>().onWreck();
 				continue;
 			}
 			
-			if (carC.GetComponent<Collider>().gameObject.tag.Equals("Player"))
+			if (hitCollider.GetComponent<Collider>().gameObject.tag.Equals("Player"))
 			{
-				GameObject carGameObject = carC.GetComponent<Collider>().transform.parent.gameObject;
+				GameObject carGameObject = hitCollider.GetComponent<Collider>().transform.parent.gameObject;
 				
 				for (int i =0 ; i < StageMaster.current.listAIPlayer.Count; i++)
 				{
@@ -552,24 +552,24 @@ public class OpponentCar : MonoBehaviour
 		fXController.enabled = true;
 		
 		dmgManager.shieldFlash = fXController.shieldHit;
-		Transform currentTran = null;
+		Transform boneBase = null;
 		//find car body
 		for (int  i = 0 ; i < model.transform.childCount; i++)
 		{
 			if(model.transform.GetChild(i).name.Equals("bone_base"))
 			{
-				currentTran = model.transform.GetChild(i);
+				boneBase = model.transform.GetChild(i);
 			}
 		}
-		if (currentTran != null)
+		if (boneBase != null)
 		{
 			//add weapon reference to car body
-			BackGun.transform.parent = currentTran;
-			MainGun.transform.parent = currentTran;
-			RocketLauncher.transform.parent = currentTran;
+			BackGun.transform.parent = boneBase;
+			MainGun.transform.parent = boneBase;
+			RocketLauncher.transform.parent = boneBase;
 			
 			//add shadow as well
-			shadow.transform.parent = currentTran;
+			shadow.transform.parent = boneBase;
 		}
 		
 		BackGun.SetActive(false);
