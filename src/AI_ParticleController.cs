@@ -35,7 +35,7 @@ public class AI_ParticleController : MonoBehaviour
     public ParticleSystem sparkFront;
     public ParticleSystem dmgSmoke;
     public GameObject dmgFire;
-    private bool tempIsShield;
+    private bool wasShielded;
     private bool tempIsRim = true;
     public GameObject FX_ShieldBreak;
     private float lightningRate;
@@ -235,10 +235,10 @@ public class AI_ParticleController : MonoBehaviour
         }
         // Acts only when shield state changes, so the break effect spawns once, on the frame the
         // shield goes off.
-        if (state.isShielded != tempIsShield)
+        if (state.isShielded != wasShielded)
         {
-            tempIsShield = state.isShielded;
-            this.shield.SetActive(tempIsShield);
+            wasShielded = state.isShielded;
+            this.shield.SetActive(wasShielded);
             if (!shield.activeSelf)
             {
                 var fxShieldBreak = ((GameObject)UnityEngine.Object.Instantiate(FX_ShieldBreak, shield.transform.position, FX_ShieldBreak.transform.rotation));
