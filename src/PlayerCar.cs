@@ -397,38 +397,38 @@ public class PlayerCar : MonoBehaviour {
 	/// is none. Cars at exactly the same z are never chosen.
 	/// </summary>
 	public static Transform getNearestAIPlayerCar(bool findAhead, AI_CarState myself){
-		Transform theChosenOne = null;
+		Transform nearest = null;
 		for(int i = 0; i<StageMaster.current.listAIPlayer.Count; i++){
 			if (i >= StageMaster.current.listAIPlayer.Count) {
 				return null;
 			}
-			AI_CarState state = StageMaster.current.listAIPlayer[i];
-			if (state != myself) {
-				Transform t = state.ownerTrans;
+			AI_CarState other = StageMaster.current.listAIPlayer[i];
+			if (other != myself) {
+				Transform t = other.ownerTrans;
 				if (findAhead) {
 					if (t.position.z > myself.pos.z) {
-						if (theChosenOne == null) {
-							theChosenOne = t;
+						if (nearest == null) {
+							nearest = t;
 						} else {
-							if (theChosenOne.position.z > t.position.z) {
-								theChosenOne = t;
+							if (nearest.position.z > t.position.z) {
+								nearest = t;
 							}
 						}
 					}
 				} else {
 					if (t.position.z < myself.pos.z) {
-						if (theChosenOne == null) {
-							theChosenOne = t;
+						if (nearest == null) {
+							nearest = t;
 						} else {
-							if (theChosenOne.position.z < t.position.z) {
-								theChosenOne = t;
+							if (nearest.position.z < t.position.z) {
+								nearest = t;
 							}
 						}
 					}
 				}
 			}
 		}
-		return theChosenOne;
+		return nearest;
 	}
 
 	public void loadPlayerModel(int car){
