@@ -52,7 +52,7 @@ public class PlayerSoundManager : MonoBehaviour {
 	public float enginePitchMultiplier = 1f;
 
 	public float engineVolume = 0.25f;
-	private float engineRev_ = 0f;
+	private float lastEngineRev = 0f;
 	public bool stopEngine = false;
 
 	public float engineLoopDelta = 0.4f;
@@ -157,7 +157,7 @@ public class PlayerSoundManager : MonoBehaviour {
 
 			// Revs falling: jump straight to mid pitch, or low pitch when airborne, instead of
 			// ramping down.
-			if (engineRev_ > PlayerCar.instance.Rev) {
+			if (lastEngineRev > PlayerCar.instance.Rev) {
 
 				if (!PlayerCar.state.isGrounded) {
 					enginePitch = enginePitchLow;
@@ -199,7 +199,7 @@ public class PlayerSoundManager : MonoBehaviour {
 
 			}
 
-			engineRev_ = PlayerCar.instance.Rev;
+			lastEngineRev = PlayerCar.instance.Rev;
 		}
 	}
 	void FixedUpdate(){
