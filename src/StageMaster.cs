@@ -484,7 +484,7 @@ public class StageMaster : MonoBehaviour {
 			// exit.
 			RaceInfo.flg_raceFinished = true;
 			
-			NaviInfo.nextScreen = 8;
+			NaviInfo.nextScreen = NaviInfo.UISCREEN_MULTIPLAYER_DISCONNECT;
 			cleanUp();
 			Application.LoadLevel("TitleScreen");
 		}
@@ -534,7 +534,7 @@ public class StageMaster : MonoBehaviour {
 				PhotonMain.instance.photonView.RPC("inputeRankTop",PhotonTargets.All,new object[]{PhotonNetwork.player.name});
 				int result = PhotonMain.instance.getMyRankingAndPrize();
 				onRaceFinished("FINISHED!");
-				StartCoroutine(loadScoreBoardInSec(5f,7));
+				StartCoroutine(loadScoreBoardInSec(5f,NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
 			}
 		}
 	}
