@@ -761,9 +761,7 @@ public class StageMaster : MonoBehaviour {
 
 			// The cast holds because setMission adds ModeRocket whenever the rule is
 			// RocketMastery. The same applies to the handlers below.
-			ModeRocket temp = (ModeRocket)missionRule;
-
-			temp.onRocketExplosion(count);
+			((ModeRocket)missionRule).onRocketExplosion(count);
 		}
 	}
 
@@ -771,9 +769,7 @@ public class StageMaster : MonoBehaviour {
 
 		if(currentGameRule == CourseMission.GameRule.ShockwaveMastery){
 
-			ModeShock temp = (ModeShock)missionRule;
-			
-			temp.onShockwaveDeployed(policecount,helicount);
+			((ModeShock)missionRule).onShockwaveDeployed(policecount,helicount);
 		}
 
 	}
@@ -781,9 +777,7 @@ public class StageMaster : MonoBehaviour {
 		
 		if(currentGameRule == CourseMission.GameRule.SmoothSailing){
 			
-			ModeSmoothsail temp = (ModeSmoothsail)missionRule;
-			
-			temp.onSlowdown();
+			((ModeSmoothsail)missionRule).onSlowdown();
 		}
 	}
 
@@ -806,7 +800,7 @@ public class StageMaster : MonoBehaviour {
 				currentCourseLength = 2000;
 				checkerMark.position = new Vector3(0f,checkerMark.position.y,infiniteSegmentLength);
 			}else{
-				checkerMark.position = new Vector3(0f,checkerMark.position.y,(int)currentCourseLength);
+				checkerMark.position = new Vector3(0f,checkerMark.position.y,currentCourseLength);
 			}
 
 
