@@ -526,11 +526,11 @@ public class StageMaster : MonoBehaviour {
 
 	public void checkRoomState(){
 		//if the room is all dead, end;
-		Room r = PhotonNetwork.room;
-		if(r!=null){
+		Room room = PhotonNetwork.room;
+		if(room!=null){
 			// When only this player is left in the room, this player is broadcast as the top rank
 			// and the race ends after 5 seconds.
-			if(r.playerCount == 1){
+			if(room.playerCount == 1){
 				PhotonMain.instance.photonView.RPC("inputeRankTop",PhotonTargets.All,new object[]{PhotonNetwork.player.name});
 				int result = PhotonMain.instance.getMyRankingAndPrize();
 				onRaceFinished("FINISHED!");
@@ -563,7 +563,7 @@ public class StageMaster : MonoBehaviour {
 
 		//do google ic
 
-		string ok = missionResult? "success":"fail";
+		string outcome = missionResult? "success":"fail";
 		string result = string.Empty;
 
 		if(currentGameRule == CourseMission.GameRule.Survival){
@@ -574,7 +574,7 @@ public class StageMaster : MonoBehaviour {
 			result = "Pve";
 		}else{
 			// Only rules other than Survival, pvp and pve report success or failure.
-			result = "mission-" + ok;
+			result = "mission-" + outcome;
 		}
 		
 		GA3.LogEvent("ModePlayed",result , CourseMission.list[CourseMission.currentMission].missionName + "-car_" + CarInfo.selectedCar, 1 );
@@ -942,9 +942,9 @@ public class StageMaster : MonoBehaviour {
 
 	}
 
-	public void registerAIPlayer(AI_CarState s){
+	public void registerAIPlayer(AI_CarState state){
 
-		listAIPlayer.Add(s);
+		listAIPlayer.Add(state);
 	}
 	
 }
