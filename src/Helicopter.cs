@@ -207,8 +207,8 @@ public class Helicopter : MonoBehaviour
         dropCounter += Time.deltaTime;
         if (dropCounter >= dropCoolDown)
         {
-            int z = (int)(transform.position.x * 10f);
-            switch (z)
+            int xInTenths = (int)(transform.position.x * 10f);
+            switch (xInTenths)
             {
                 case -60:
                     dropCounter = 0f;
@@ -240,7 +240,7 @@ public class Helicopter : MonoBehaviour
         if (gameObject.activeSelf)
         {
             StageMaster.current.heliDestroyCount++;
-            HeatDisplay.current.addHeatEXP(5f);
+            HeatDisplay.current.addHeatEXP(HeatDisplay.HELI_EXP);
         }
         GameObject killEffect =
             Instantiate(heliDestroyed, transform.position, Quaternion.identity) as GameObject;
