@@ -148,21 +148,21 @@ public class PoliceCarV2 : MonoBehaviour {
 
 		switch (mainTech) {
 		case -1:
-			if(listAvailableTec[0])	checkToSetupSpike();
-			if(listAvailableTec[2]) checkToFireMainGun();
-			if(listAvailableTec[1]) checkToFireBackGun();
-			if(listAvailableTec[3]) checkToFireRocket();
+			if(listAvailableTec[TECH_SPIKE])	checkToSetupSpike();
+			if(listAvailableTec[TECH_MAINGUN]) checkToFireMainGun();
+			if(listAvailableTec[TECH_BACKGUN]) checkToFireBackGun();
+			if(listAvailableTec[TECH_ROCKET]) checkToFireRocket();
 			break;
-		case 0:
+		case TECH_SPIKE:
 			checkToSetupSpike();
 			break;
-		case 1:
+		case TECH_BACKGUN:
 			checkToFireBackGun();
 			break;
-		case 2:
+		case TECH_MAINGUN:
 			checkToFireMainGun();
 			break;
-		case 3:
+		case TECH_ROCKET:
 			checkToFireRocket();
 			break;
 		default:
