@@ -139,9 +139,9 @@ public class PoliceCarV2 : MonoBehaviour {
 
 			shadow.rotation = Quaternion.Euler(new Vector3(-90,this.carModel.rotation.eulerAngles.y,0));
 
-			float op = -0.1f*this.carModel.position.y+1f;
+			float alpha = -0.1f*this.carModel.position.y+1f;
 
-			shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f,1f,1f,op));
+			shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f,1f,1f,alpha));
 
 			return;
 		}
@@ -229,10 +229,10 @@ public class PoliceCarV2 : MonoBehaviour {
 		}
 	}
 
-	public float followSpeed(float s){
-		float d = s - currentSpeed;
-		// Moves toward s by the fraction deltaTime of the gap each call.
-		return currentSpeed + Time.deltaTime * d;
+	public float followSpeed(float targetSpeed){
+		float deltaSpeed = targetSpeed - currentSpeed;
+		// Moves toward targetSpeed by the fraction deltaTime of the gap each call.
+		return currentSpeed + Time.deltaTime * deltaSpeed;
 	}
 	
 	public void removeCar () {
@@ -280,8 +280,8 @@ public class PoliceCarV2 : MonoBehaviour {
 		}
 	}
 	
-	private void accelerateToSpeed(float s){
-		float deltaSpeed = s - currentSpeed;
+	private void accelerateToSpeed(float targetSpeed){
+		float deltaSpeed = targetSpeed - currentSpeed;
 		
 		// Within 10 of the target it closes the gap proportionally; otherwise it uses gear
 		// acceleration, or brakes at 10 per second.
@@ -561,11 +561,11 @@ public class PoliceCarV2 : MonoBehaviour {
 		return isSentFlying;
 	}
 	private void removeMuzzleFlare(){
-		foreach(Transform go in this.backGunMuzzle){
-			if(go.childCount > 1){
-				for(int i=go.childCount-1;i>=0;i--){
-					if(!go.GetChild(i).name.Equals("shell_001")){
-						go.GetChild(i).parent = null;
+		foreach(Transform muzzle in this.backGunMuzzle){
+			if(muzzle.childCount > 1){
+				for(int i=muzzle.childCount-1;i>=0;i--){
+					if(!muzzle.GetChild(i).name.Equals("shell_001")){
+						muzzle.GetChild(i).parent = null;
 					}
 				}
 			}
