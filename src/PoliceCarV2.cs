@@ -399,7 +399,7 @@ public class PoliceCarV2 : MonoBehaviour {
 				// gives heat only once.
 				if (!isWrecked ()) {
 					StageMaster.current.policeDestroyCount++;
-					HeatDisplay.current.addHeatEXP (4f);
+					HeatDisplay.current.addHeatEXP (HeatDisplay.POLICE_EXP);
 				}
 		
 		isSentFlying = true;
