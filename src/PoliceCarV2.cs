@@ -68,7 +68,7 @@ public class PoliceCarV2 : MonoBehaviour {
 	public static int HashHitRight = Animator.StringToHash("spinRight");
 	private int ID_CAR_DIRECTION = Animator.StringToHash("direction");
 
-	private Transform pTransform;
+	private Transform playerTransform;
 
 
 	/// <summary>
@@ -127,7 +127,7 @@ public class PoliceCarV2 : MonoBehaviour {
 	}
 	
 	void Start(){
-		pTransform = PlayerCar.instance.transform;
+		playerTransform = PlayerCar.instance.transform;
 	}
 
 	// Update is called once per frame
@@ -245,7 +245,7 @@ public class PoliceCarV2 : MonoBehaviour {
 	}
 	
 	private void calculateSpeed(){
-		float deltaDistance = pTransform.position.z - this.transform.position.z;
+		float deltaDistance = playerTransform.position.z - this.transform.position.z;
 
 		// More than 60 ahead of the player: brake harder the further ahead, e.g. 80 ahead gives 4
 		// per second. Between 40 and 60 ahead the speed is held.
@@ -452,11 +452,11 @@ public class PoliceCarV2 : MonoBehaviour {
 				c.GetComponent<Collider>().transform.parent.GetComponent<Car>().hitByShockWave();
 			}
 			if(c.GetComponent<Collider>().gameObject.tag.Equals("Player")){
-				GameObject p = c.GetComponent<Collider>().transform.parent.gameObject;
+				GameObject playerObject = c.GetComponent<Collider>().transform.parent.gameObject;
 
 				for(int i=0; i < StageMaster.current.listAIPlayer.Count; i++){
 					// Skips the AI player whose transform is this car itself.
-					if(StageMaster.current.listAIPlayer[i].ownerTrans == p.transform && StageMaster.current.listAIPlayer[i].ownerTrans != this.transform){
+					if(StageMaster.current.listAIPlayer[i].ownerTrans == playerObject.transform && StageMaster.current.listAIPlayer[i].ownerTrans != this.transform){
 						StageMaster.current.listAIPlayer[i].takeDamageShockwave(gameObject.name,30f*StageMaster.current.npcDamageMultiplier,19f);
 					}
 				}
