@@ -38,13 +38,13 @@ public class NucBomb : MonoBehaviour {
 				foreach (Car npc in CarGenerator.instance.getListActiveNpcCar()) {
 					npc.hitByShockWave();
 				}
-				foreach (PoliceCarV2 pc in CarGenerator.instance.getListActivePolicecar()) {
-					pc.onWreck();
+				foreach (PoliceCarV2 police in CarGenerator.instance.getListActivePolicecar()) {
+					police.onWreck();
 				}
 				foreach (GameObject obj in GameObject.FindGameObjectsWithTag("CarBlock")) {
-					Roadblock rb = obj.GetComponent<Roadblock>();
-					if(rb)
-						rb.hitFromBehind();
+					Roadblock roadblock = obj.GetComponent<Roadblock>();
+					if(roadblock)
+						roadblock.hitFromBehind();
 				}
 				if(Helicopter.instance.gameObject.activeSelf){
 					Helicopter.instance.getHit();
