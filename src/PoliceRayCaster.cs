@@ -49,7 +49,7 @@ public class PoliceRayCaster : MonoBehaviour {
             else
             {
 
-                if ((hit.collider.tag.Equals("Mark")) || !isDetecting)
+                if ((hit.collider.tag.Equals(TagMark)) || !isDetecting)
                 {
                     return;
                 }
