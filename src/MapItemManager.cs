@@ -48,13 +48,13 @@ public class MapItemManager : MonoBehaviour {
 		
 		int x = Random.Range (-2, 3) * 3;
 		
-		int y =Random.Range(startPos,endPos);
+		int z =Random.Range(startPos,endPos);
 		int randID = -1;
-		float temp = Random.value;
-		if (temp <=0.02f) {
+		float roll = Random.value;
+		if (roll <=0.02f) {
 			// add little bit of diamond
 			randID =idDiamond;
-		} else if( temp <= StageMaster.current.ammoSpawnRate && StageMaster.current.spawnAmmo) {
+		} else if( roll <= StageMaster.current.ammoSpawnRate && StageMaster.current.spawnAmmo) {
 			// add ammo to the item drop
 			randID = idAmmo;
 		} else {
@@ -89,7 +89,7 @@ public class MapItemManager : MonoBehaviour {
 			break;
 		
 		}
-		currentItem.position = new Vector3 (x, 0, y);
+		currentItem.position = new Vector3 (x, 0, z);
 		
 		currentItem.gameObject.SetActive (true);
 		
