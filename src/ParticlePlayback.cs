@@ -2,23 +2,23 @@ using UnityEngine;
 
 public class ParticlePlayback : MonoBehaviour
 {
-	private ParticleSystem p;
+	private ParticleSystem particles;
 	
 	void Start()
 	{
-		p = GetComponent<ParticleSystem>();
+		particles = GetComponent<ParticleSystem>();
 	}
 	
 	void Update()
 	{
 		if(Input.GetKeyDown(KeyCode.K))
 		{
-			p.Play();
+			particles.Play();
 		}
 		
 		if(Input.GetKeyDown(KeyCode.L))
 		{
-			p.Stop();
+			particles.Stop();
 		}
 	}
 }
