@@ -9,16 +9,16 @@ public class PoliceCarController : MonoBehaviour {
 
 	private float deltaDis = 0;
 
-	private Transform pTrans;
+	private Transform playerTrans;
 	// Use this for initialization
 	void Awake () {
 		// PlayerCar.instance must already exist when this object wakes.
-		pTrans = PlayerCar.instance.transform;
+		playerTrans = PlayerCar.instance.transform;
 
 	}
 	public float getDeltaDistance(){
 		// Positive when the police car is ahead of the player.
-		deltaDis = this.transform.position.z - pTrans.position.z;
+		deltaDis = this.transform.position.z - playerTrans.position.z;
 		return deltaDis;
 	}
 }
