@@ -12,9 +12,9 @@ public class RandomChild : MonoBehaviour
 
 	public void activateModelRandom()
 	{
-		foreach(GameObject g in listCarModel)
+		foreach(GameObject model in listCarModel)
 		{
-			g.SetActive(false);
+			model.SetActive(false);
 		}
 		
 		listCarModel[Random.Range(0, listCarModel.Length)].SetActive(true);
