@@ -57,12 +57,12 @@ public class TrackSwaper : MonoBehaviour
     }
 
 
-    public void updateBuilding(Transform tran)
+    public void updateBuilding(Transform block)
     {
         // Moves the given block 100 past the current front, so it becomes the new front block.
         buildingPos += 100;
 
-        tran.position = new Vector3(0, 0, buildingPos);
+        block.position = new Vector3(0, 0, buildingPos);
     }
 
 
