@@ -208,8 +208,8 @@ public class CarCamera : MonoBehaviour
     isSpeedJumped = true;
   }
 
-  public void setShack(float s)
+  public void setShack(float range)
   {
-    shakeRange = s;
+    shakeRange = range;
   }
 }
