@@ -9,9 +9,9 @@ public class TargetFollower : MonoBehaviour
 
 	public bool isOnPolice = false;
 
-	public void setTarget( Transform t)
+	public void setTarget( Transform newTarget)
 	{
-		target = t;
+		target = newTarget;
 	}
 
 	public static Vector3 defaultRotation = new Vector3(0,180,0); 
@@ -53,24 +53,24 @@ public class TargetFollower : MonoBehaviour
 		 if( PhotonMain.instance == null){ return; }
 
 		 	target = null;
-	        foreach (AI_CarState p in StageMaster.current.listAIPlayer)
+	        foreach (AI_CarState racer in StageMaster.current.listAIPlayer)
 	        {
-				if( p == null )
+				if( racer == null )
 				{
 					continue;
 				}
 
-				if( myTransform != p.ownerTrans )
+				if( myTransform != racer.ownerTrans )
 				{
-	            	if (myTransform.position.z > p.ownerTrans.position.z)
+	            	if (myTransform.position.z > racer.ownerTrans.position.z)
 					{
 	               		if (target == null)
 						{
-		                    target = p.ownerTrans;
+		                    target = racer.ownerTrans;
 						}
-		                else if (target.position.z < p.ownerTrans.position.z)
+		                else if (target.position.z < racer.ownerTrans.position.z)
 						{
-		                    target = p.ownerTrans;
+		                    target = racer.ownerTrans;
 						}
 	             	}
 				}
