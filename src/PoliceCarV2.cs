@@ -68,7 +68,7 @@ public class PoliceCarV2 : MonoBehaviour {
 	public static int HashHitRight = Animator.StringToHash("spinRight");
 	private int ID_CAR_DIRECTION = Animator.StringToHash("direction");
 
-	private Transform pTransform;
+	private Transform playerTransform;
 
 
 	/// <summary>
@@ -127,7 +127,7 @@ public class PoliceCarV2 : MonoBehaviour {
 	}
 	
 	void Start(){
-		pTransform = PlayerCar.instance.transform;
+		playerTransform = PlayerCar.instance.transform;
 	}
 
 	// Update is called once per frame
@@ -139,30 +139,30 @@ public class PoliceCarV2 : MonoBehaviour {
 
 			shadow.rotation = Quaternion.Euler(new Vector3(-90,this.carModel.rotation.eulerAngles.y,0));
 
-			float op = -0.1f*this.carModel.position.y+1f;
+			float alpha = -0.1f*this.carModel.position.y+1f;
 
-			shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f,1f,1f,op));
+			shadow.GetComponent<Renderer>().material.SetColor("_Color", new Color(1f,1f,1f,alpha));
 
 			return;
 		}
 
 		switch (mainTech) {
 		case -1:
-			if(listAvailableTec[0])	checkToSetupSpike();
-			if(listAvailableTec[2]) checkToFireMainGun();
-			if(listAvailableTec[1]) checkToFireBackGun();
-			if(listAvailableTec[3]) checkToFireRocket();
+			if(listAvailableTec[TECH_SPIKE])	checkToSetupSpike();
+			if(listAvailableTec[TECH_MAINGUN]) checkToFireMainGun();
+			if(listAvailableTec[TECH_BACKGUN]) checkToFireBackGun();
+			if(listAvailableTec[TECH_ROCKET]) checkToFireRocket();
 			break;
-		case 0:
+		case TECH_SPIKE:
 			checkToSetupSpike();
 			break;
-		case 1:
+		case TECH_BACKGUN:
 			checkToFireBackGun();
 			break;
-		case 2:
+		case TECH_MAINGUN:
 			checkToFireMainGun();
 			break;
-		case 3:
+		case TECH_ROCKET:
 			checkToFireRocket();
 			break;
 		default:
@@ -229,10 +229,10 @@ public class PoliceCarV2 : MonoBehaviour {
 		}
 	}
 
-	public float followSpeed(float s){
-		float d = s - currentSpeed;
-		// Moves toward s by the fraction deltaTime of the gap each call.
-		return currentSpeed + Time.deltaTime * d;
+	public float followSpeed(float targetSpeed){
+		float deltaSpeed = targetSpeed - currentSpeed;
+		// Moves toward targetSpeed by the fraction deltaTime of the gap each call.
+		return currentSpeed + Time.deltaTime * deltaSpeed;
 	}
 	
 	public void removeCar () {
@@ -245,7 +245,7 @@ public class PoliceCarV2 : MonoBehaviour {
 	}
 	
 	private void calculateSpeed(){
-		float deltaDistance = pTransform.position.z - this.transform.position.z;
+		float deltaDistance = playerTransform.position.z - this.transform.position.z;
 
 		// More than 60 ahead of the player: brake harder the further ahead, e.g. 80 ahead gives 4
 		// per second. Between 40 and 60 ahead the speed is held.
@@ -280,8 +280,8 @@ public class PoliceCarV2 : MonoBehaviour {
 		}
 	}
 	
-	private void accelerateToSpeed(float s){
-		float deltaSpeed = s - currentSpeed;
+	private void accelerateToSpeed(float targetSpeed){
+		float deltaSpeed = targetSpeed - currentSpeed;
 		
 		// Within 10 of the target it closes the gap proportionally; otherwise it uses gear
 		// acceleration, or brakes at 10 per second.
@@ -399,7 +399,7 @@ public class PoliceCarV2 : MonoBehaviour {
 				// gives heat only once.
 				if (!isWrecked ()) {
 					StageMaster.current.policeDestroyCount++;
-					HeatDisplay.current.addHeatEXP (4f);
+					HeatDisplay.current.addHeatEXP (HeatDisplay.POLICE_EXP);
 				}
 		
 		isSentFlying = true;
@@ -452,11 +452,11 @@ public class PoliceCarV2 : MonoBehaviour {
 				c.GetComponent<Collider>().transform.parent.GetComponent<Car>().hitByShockWave();
 			}
 			if(c.GetComponent<Collider>().gameObject.tag.Equals("Player")){
-				GameObject p = c.GetComponent<Collider>().transform.parent.gameObject;
+				GameObject playerObject = c.GetComponent<Collider>().transform.parent.gameObject;
 
 				for(int i=0; i < StageMaster.current.listAIPlayer.Count; i++){
 					// Skips the AI player whose transform is this car itself.
-					if(StageMaster.current.listAIPlayer[i].ownerTrans == p.transform && StageMaster.current.listAIPlayer[i].ownerTrans != this.transform){
+					if(StageMaster.current.listAIPlayer[i].ownerTrans == playerObject.transform && StageMaster.current.listAIPlayer[i].ownerTrans != this.transform){
 						StageMaster.current.listAIPlayer[i].takeDamageShockwave(gameObject.name,30f*StageMaster.current.npcDamageMultiplier,19f);
 					}
 				}
@@ -561,11 +561,11 @@ public class PoliceCarV2 : MonoBehaviour {
 		return isSentFlying;
 	}
 	private void removeMuzzleFlare(){
-		foreach(Transform go in this.backGunMuzzle){
-			if(go.childCount > 1){
-				for(int i=go.childCount-1;i>=0;i--){
-					if(!go.GetChild(i).name.Equals("shell_001")){
-						go.GetChild(i).parent = null;
+		foreach(Transform muzzle in this.backGunMuzzle){
+			if(muzzle.childCount > 1){
+				for(int i=muzzle.childCount-1;i>=0;i--){
+					if(!muzzle.GetChild(i).name.Equals("shell_001")){
+						muzzle.GetChild(i).parent = null;
 					}
 				}
 			}

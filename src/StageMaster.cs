@@ -484,7 +484,7 @@ public class StageMaster : MonoBehaviour {
 			// exit.
 			RaceInfo.flg_raceFinished = true;
 			
-			NaviInfo.nextScreen = 8;
+			NaviInfo.nextScreen = NaviInfo.UISCREEN_MULTIPLAYER_DISCONNECT;
 			cleanUp();
 			Application.LoadLevel("TitleScreen");
 		}
@@ -526,15 +526,15 @@ public class StageMaster : MonoBehaviour {
 
 	public void checkRoomState(){
 		//if the room is all dead, end;
-		Room r = PhotonNetwork.room;
-		if(r!=null){
+		Room room = PhotonNetwork.room;
+		if(room!=null){
 			// When only this player is left in the room, this player is broadcast as the top rank
 			// and the race ends after 5 seconds.
-			if(r.playerCount == 1){
+			if(room.playerCount == 1){
 				PhotonMain.instance.photonView.RPC("inputeRankTop",PhotonTargets.All,new object[]{PhotonNetwork.player.name});
 				int result = PhotonMain.instance.getMyRankingAndPrize();
 				onRaceFinished("FINISHED!");
-				StartCoroutine(loadScoreBoardInSec(5f,7));
+				StartCoroutine(loadScoreBoardInSec(5f,NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
 			}
 		}
 	}
@@ -563,7 +563,7 @@ public class StageMaster : MonoBehaviour {
 
 		//do google ic
 
-		string ok = missionResult? "success":"fail";
+		string outcome = missionResult? "success":"fail";
 		string result = string.Empty;
 
 		if(currentGameRule == CourseMission.GameRule.Survival){
@@ -574,7 +574,7 @@ public class StageMaster : MonoBehaviour {
 			result = "Pve";
 		}else{
 			// Only rules other than Survival, pvp and pve report success or failure.
-			result = "mission-" + ok;
+			result = "mission-" + outcome;
 		}
 		
 		GA3.LogEvent("ModePlayed",result , CourseMission.list[CourseMission.currentMission].missionName + "-car_" + CarInfo.selectedCar, 1 );
@@ -761,9 +761,7 @@ public class StageMaster : MonoBehaviour {
 
 			// The cast holds because setMission adds ModeRocket whenever the rule is
 			// RocketMastery. The same applies to the handlers below.
-			ModeRocket temp = (ModeRocket)missionRule;
-
-			temp.onRocketExplosion(count);
+			((ModeRocket)missionRule).onRocketExplosion(count);
 		}
 	}
 
@@ -771,9 +769,7 @@ public class StageMaster : MonoBehaviour {
 
 		if(currentGameRule == CourseMission.GameRule.ShockwaveMastery){
 
-			ModeShock temp = (ModeShock)missionRule;
-			
-			temp.onShockwaveDeployed(policecount,helicount);
+			((ModeShock)missionRule).onShockwaveDeployed(policecount,helicount);
 		}
 
 	}
@@ -781,9 +777,7 @@ public class StageMaster : MonoBehaviour {
 		
 		if(currentGameRule == CourseMission.GameRule.SmoothSailing){
 			
-			ModeSmoothsail temp = (ModeSmoothsail)missionRule;
-			
-			temp.onSlowdown();
+			((ModeSmoothsail)missionRule).onSlowdown();
 		}
 	}
 
@@ -806,7 +800,7 @@ public class StageMaster : MonoBehaviour {
 				currentCourseLength = 2000;
 				checkerMark.position = new Vector3(0f,checkerMark.position.y,infiniteSegmentLength);
 			}else{
-				checkerMark.position = new Vector3(0f,checkerMark.position.y,(int)currentCourseLength);
+				checkerMark.position = new Vector3(0f,checkerMark.position.y,currentCourseLength);
 			}
 
 
@@ -948,9 +942,9 @@ public class StageMaster : MonoBehaviour {
 
 	}
 
-	public void registerAIPlayer(AI_CarState s){
+	public void registerAIPlayer(AI_CarState state){
 
-		listAIPlayer.Add(s);
+		listAIPlayer.Add(state);
 	}
 	
 }
