@@ -7,7 +7,7 @@ public class AcceMeter : MonoBehaviour {
 
 	public Transform needleTrans;
 
-	private int tempGear;
+	private int lastGear;
 	private bool isDialingBack;
 	public UISprite highLight;
 
@@ -19,8 +19,8 @@ public class AcceMeter : MonoBehaviour {
 			return;
 		}
 		var currentGear = PlayerCar.instance.getGear();
-		if (tempGear != currentGear){
-			tempGear = currentGear;
+		if (lastGear != currentGear){
+			lastGear = currentGear;
 			isDialingBack = true;
 		}
 		mSpeedLabel.text = ((int)PlayerCar.instance.milePerHour) + string.Empty;
@@ -50,12 +50,12 @@ public class AcceMeter : MonoBehaviour {
 	public void dialBack(float rpm){
 		// eulerAngles.z is 0 to 360, so the lerp takes the long way around when the target wraps
 		// below 0.
-		var temp = needleTrans.rotation.eulerAngles.z;
-		var temp2 = (-25.2225f * rpm) + 217.18f;
-		var temp3 = Mathf.Lerp(temp, temp2, Time.deltaTime * 12f);
-		needleTrans.rotation = Quaternion.Euler(0f, 0f, temp3);
+		var currentAngle = needleTrans.rotation.eulerAngles.z;
+		var targetAngle = (-25.2225f * rpm) + 217.18f;
+		var easedAngle = Mathf.Lerp(currentAngle, targetAngle, Time.deltaTime * 12f);
+		needleTrans.rotation = Quaternion.Euler(0f, 0f, easedAngle);
 		// Within 2° of the target, the needle switches back to direct tracking.
-		if (Mathf.Abs(temp3 - temp2) < 2f){
+		if (Mathf.Abs(easedAngle - targetAngle) < 2f){
 			isDialingBack = false;
 		}
 	}
