@@ -4,7 +4,7 @@ public class AbilityDisplay : MonoBehaviour {
 
 	public UILabel labelTitle;
 	public UILabel labelContent;
-	private int temCar;
+	private int shownCar;
 
 	void Start () {
 			updateUI ();
@@ -14,12 +14,12 @@ public class AbilityDisplay : MonoBehaviour {
 	/// Polls for a new selection; labels refresh only when the car index changes.
 	/// </summary>
 	void FixedUpdate(){
-		if(temCar != CarInfo.currentCar)
+		if(shownCar != CarInfo.currentCar)
 			updateUI ();
 	}
 
 	void updateUI(){
-		temCar = CarInfo.currentCar;
+		shownCar = CarInfo.currentCar;
 		labelTitle.text = CarInfo.list_ability[CarInfo.currentCar,0];
 		labelContent.text = CarInfo.list_ability[CarInfo.currentCar,1];
 	}
