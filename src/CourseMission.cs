@@ -604,9 +604,9 @@ public class CourseMission
     /// callers get an empty list rather than an exception. The returned array is the shared static
     /// instance, so writing into it changes that tier for every later caller.
     /// </summary>
-    public static int[] getDifficulty(int mId)
+    public static int[] getDifficulty(int diffId)
     {
-        switch(mId)
+        switch(diffId)
         {
         case (0):
             return tutorials;

@@ -162,8 +162,8 @@ public class MissionCategory : MonoBehaviour {
 	public void reset() {
 		Start();
 	}
-	public static bool isDiffCompleted(int mId) {
-		int[] indexes = CourseMission.getDifficulty(mId);
+	public static bool isDiffCompleted(int diffId) {
+		int[] indexes = CourseMission.getDifficulty(diffId);
 		int count =0;
 		for (int i =0;i < indexes.Length ; i++) {
 			if (CourseMission.list[indexes[i]].isCompleted){
@@ -176,8 +176,8 @@ public class MissionCategory : MonoBehaviour {
 		return false;
 	}
 	
-	public static bool isDiffCompletedDaily(int mId) {
-		int[] indexes = CourseMission.getDifficulty(mId);
+	public static bool isDiffCompletedDaily(int diffId) {
+		int[] indexes = CourseMission.getDifficulty(diffId);
 		int count =0;
 		for (int i =0;i < indexes.Length ; i++) {
 			if (CourseMission.list[indexes[i]].isDailyCompleted){
