@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ModeReachspeed : MonoBehaviour , MissionInterface{
 
-    private float kmps; 
+    private float targetSpeed; 
     private bool isGameEnded;
     private int goal = 100;
 
@@ -15,7 +15,7 @@ public class ModeReachspeed : MonoBehaviour , MissionInterface{
         goal = (int)CourseMission.list[CourseMission.currentMission].requirement;
         // Miles per hour becomes the speed unit getSpeed uses; 100 mph gives 100 * 1.60934 / 3.6,
         // about 44.7.
-        kmps = goal * 1.60934f / 3.60f;       //magic number: 1.60934 km in a mile and 3.6 km/h in 1 m/s
+        targetSpeed = goal * 1.60934f / 3.60f;       //magic number: 1.60934 km in a mile and 3.6 km/h in 1 m/s
 
         PauseMenuButton.goalDescr = "REACH " + goal + "MPH TO COMPLETE THE MISSION";
         StartCoroutine(TutorialManager.instance.showErrorMessageForSec(PauseMenuButton.goalDescr,4f));
@@ -28,10 +28,10 @@ public class ModeReachspeed : MonoBehaviour , MissionInterface{
     {
         if (isGameEnded) return;
         // The meter can go above 1 once the car is over the target speed.
-        MissionMeter.setPercentDone(PlayerCar.instance.getSpeed() / kmps , "REACH SPEED");
+        MissionMeter.setPercentDone(PlayerCar.instance.getSpeed() / targetSpeed , "REACH SPEED");
 
 
-        if (PlayerCar.instance.getSpeed() >= kmps)
+        if (PlayerCar.instance.getSpeed() >= targetSpeed)
         {
             isGameEnded = true;
             StageMaster.missionResult = true;
