@@ -17,7 +17,7 @@ public class ModePvp : MonoBehaviour, MissionInterface {
 
 		CourseMission mission = CourseMission.list[CourseMission.currentMission];
 		HeatDisplay.current.isIncreaseOnLead = true;
-		StageMaster.current.setGameRules(4);
+		StageMaster.current.setGameRules(GameRuleType.PvPMultiplayerActual);
 		StageMaster.current.damageMultiplier = 1f;
 		StageMaster.current.ItemManager.placeSingleItemInRange();
 
