@@ -53,7 +53,7 @@ public class RevivePanel : MonoBehaviour
 	
 	public void onCancelBtn()
 	{
-		if(currentMode==0)
+		if(currentMode==modeTimeout)
 		{
 			StageMaster.current.onInfinteRunTimeOut();
 		}
