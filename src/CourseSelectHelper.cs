@@ -227,11 +227,11 @@ public class CourseSelectHelper : MonoBehaviour {
 	public void checkTechAvailableThenStartRace(){
 		var tech1 = RaceInfo.tech[0];
 		var tech2 = RaceInfo.tech[1];
-		// Opens the sell prompt when the carriable count of either equipped tech, or of slot 6,
-		// exceeds what is in inventory.
+		// Opens the sell prompt when the carriable count of either equipped tech, or of the repair
+		// slot, exceeds what is in inventory.
 		if(RaceInfo.techCarriable_Multiplayer[tech1] > RaceInfo.techInventory[tech1] ||
 			RaceInfo.techCarriable_Multiplayer[tech2] > RaceInfo.techInventory[tech2] ||
-			RaceInfo.techCarriable_Multiplayer[6] > RaceInfo.techInventory[6]){
+			RaceInfo.techCarriable_Multiplayer[RaceInfo.KEY_REPAIR] > RaceInfo.techInventory[RaceInfo.KEY_REPAIR]){
 			techSell.Init();
 		}else{
 			// start race

@@ -9,7 +9,7 @@ public class RepairKitCounter : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		if(RaceInfo.techInventory[6] <= 5)
+		if(RaceInfo.techInventory[RaceInfo.KEY_REPAIR] <= 5)
 		{
 			if(!repairRed.activeSelf)
 			{
@@ -23,6 +23,6 @@ public class RepairKitCounter : MonoBehaviour
 			repairGreen.SetActive(true);
 		}
 
-		labelCount.text = RaceInfo.techInventory[6] + "";
+		labelCount.text = RaceInfo.techInventory[RaceInfo.KEY_REPAIR] + "";
 	}
 }
