@@ -266,19 +266,19 @@ public class TutorialManager : MonoBehaviour {
 	public void spawnBomb(){
 		// Spawns 30 units ahead of the player on z, at x 0 and y 0. The last argument picks the
 		// item type, matching the method name.
-		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), 0);
+		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), MapItemManager.idBomb);
 	}
 
 	public void spawnBoost(){
-		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), 1);
+		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), MapItemManager.idBoost);
 	}
 	
 	public void spawnRepairkit(){
-		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), 2);
+		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), MapItemManager.idHeath);
 	}
 	
 	public void spawnDiamond(){
-		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), 3);
+		itemManager.spawnItemAtPos(new Vector3(0, 0, PlayerCar.instance.transform.position.z + 30f), MapItemManager.idDiamond);
 	}
 
 	public void callHeliInSec(){
