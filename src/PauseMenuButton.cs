@@ -56,10 +56,10 @@ public class PauseMenuButton : MonoBehaviour
 			mission.currentGameRule == CourseMission.GameRule.pvp ||
 			mission.currentGameRule == CourseMission.GameRule.pve)
 		{
-			NaviInfo.nextScreen = 1;
+			NaviInfo.nextScreen = NaviInfo.UISCREEN_MODESELECT;
 		}else
 		{
-			NaviInfo.nextScreen = 10;
+			NaviInfo.nextScreen = NaviInfo.UISCREEN_MISSIONSELECT;
 		}
 		Application.LoadLevel("TitleScreen");
 		

@@ -181,7 +181,7 @@ public class SinglePlayerFinish : MonoBehaviour
             labelLapResult.text = "LAPSE RESULT  " + CountdownTimer.getFormatedTimeInString(RaceInfo.raceTime);
         }
 
-        if (NaviInfo.nextScreen == 6)
+        if (NaviInfo.nextScreen == NaviInfo.UISCREEN_CARWRECKED)
         {
             labelLapResult.text = "LAPSE RESULT  CAR WRECKED"; 
         }
