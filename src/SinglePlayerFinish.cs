@@ -297,8 +297,8 @@ public class SinglePlayerFinish : MonoBehaviour
     public void onBackBtn()
     {
         onExit();
-        CourseMission s = CourseMission.list[CourseMission.currentMission];
-        if (s.currentGameRule == CourseMission.GameRule.Survival || s.currentGameRule == CourseMission.GameRule.pve || s.currentGameRule == CourseMission.GameRule.pvp)
+        CourseMission mission = CourseMission.list[CourseMission.currentMission];
+        if (mission.currentGameRule == CourseMission.GameRule.Survival || mission.currentGameRule == CourseMission.GameRule.pve || mission.currentGameRule == CourseMission.GameRule.pvp)
         {
             selectHelper.onEnter();
         }
