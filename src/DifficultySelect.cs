@@ -42,11 +42,11 @@ public class DifficultySelect : MonoBehaviour {
 	
 	public void resetGrid(){
 		BetterList<Transform> listContainers = grid.GetChildList();
-		foreach(Transform i in listContainers){
-			MissionCategory j = i.GetComponent<MissionCategory>();
+		foreach(Transform container in listContainers){
+			MissionCategory category = container.GetComponent<MissionCategory>();
 			// Children without a MissionCategory are skipped.
-			if(j != null){
-				j.reset();
+			if(category != null){
+				category.reset();
 			}
 		}
 	}
