@@ -15,8 +15,8 @@ public class PromptDifficulty : MonoBehaviour {
 		}
 		labelStars.text = stars;
 
-		foreach (GameObject go in carIcons){
-			go.SetActive(false);
+		foreach (GameObject carIcon in carIcons){
+			carIcon.SetActive(false);
 		}
 
 		if (diff>=2){
