@@ -111,9 +111,9 @@ public class CountdownTimer : MonoBehaviour {
 		string sm = "" + m;
 		string ss = (s<10) ? "0"+s : ""+s;
 
-		string num = "+" + sm + ":" + ss + ":" + sds;
+		string bonusText = "+" + sm + ":" + ss + ":" + sds;
 
-        list_bonusPopup.Add(new StringFloat(caption, num));
+        list_bonusPopup.Add(new StringFloat(caption, bonusText));
 
         // Only the first queued popup starts the tween here; later ones wait in the list and are
         // shown by onBonusTimeAniFinish as each animation ends.
