@@ -54,19 +54,19 @@ public class CourseSelectHelper : MonoBehaviour {
 				if(sprite.alpha >= 0.25f && sprite.GetComponent<UIButton>().state != UIButtonColor.State.Hover){
 					sprite.alpha = sprite.alpha - Time.deltaTime*2;}
 				if(sprite.transform.localScale.x > 0.8f){
-					float scaleder = sprite.transform.localScale.x - Time.deltaTime;
-					if(scaleder < 0.8f){
-						scaleder = 0.8f;}
-					sprite.transform.localScale = new Vector3(scaleder, scaleder, 1);}
+					float scale = sprite.transform.localScale.x - Time.deltaTime;
+					if(scale < 0.8f){
+						scale = 0.8f;}
+					sprite.transform.localScale = new Vector3(scale, scale, 1);}
 			}else{
 				// The selected sprite fades in to alpha 1 and grows back to scale 1.
 				if(sprite.alpha < 1f){
 					sprite.alpha = sprite.alpha + Time.deltaTime*2;}
 				if(sprite.transform.localScale.x < 1f){
-					float scaleder = sprite.transform.localScale.x + Time.deltaTime;
-					if(scaleder > 1f){
-						scaleder = 1f;}
-					sprite.transform.localScale = new Vector3(scaleder, scaleder, 1);}}
+					float scale = sprite.transform.localScale.x + Time.deltaTime;
+					if(scale > 1f){
+						scale = 1f;}
+					sprite.transform.localScale = new Vector3(scale, scale, 1);}}
 		}
 	}
 
