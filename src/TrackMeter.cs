@@ -64,11 +64,11 @@ public class TrackMeter : MonoBehaviour
         if (RaceInfo.CourseSelected == 2)
         {//For Infinity
 
-            float pos1 = RaceInfo.currentCourseLength - 2000;
-            float pos2 = RaceInfo.currentCourseLength;
+            float windowStart = RaceInfo.currentCourseLength - 2000;
+            float windowEnd = RaceInfo.currentCourseLength;
 
             //Player Icon
-            playerSprite.localPosition = new Vector3(playerPos.x * 6.666f, (startPos + meterLength * getPercentDone(pos1, pos2, playerPos.z)), playerSprite.localPosition.z);
+            playerSprite.localPosition = new Vector3(playerPos.x * 6.666f, (startPos + meterLength * getPercentDone(windowStart, windowEnd, playerPos.z)), playerSprite.localPosition.z);
 
 
             Transform currentItem = itemManager.getCurrentItem();
@@ -76,11 +76,11 @@ public class TrackMeter : MonoBehaviour
             {
                 if (showPreciseItemLoc)
                 {
-                    itemIcon_known.localPosition = new Vector3(currentItem.position.x * 6.666f, (startPos + meterLength * getPercentDone(pos1, pos2, currentItem.position.z)), playerSprite.localPosition.z);
+                    itemIcon_known.localPosition = new Vector3(currentItem.position.x * 6.666f, (startPos + meterLength * getPercentDone(windowStart, windowEnd, currentItem.position.z)), playerSprite.localPosition.z);
                 }
                 else
                 {
-                    itemIcon_unknown.localPosition = new Vector3(0, (startPos + meterLength * getPercentDone(pos1, pos2, currentItem.position.z)), playerSprite.localPosition.z);
+                    itemIcon_unknown.localPosition = new Vector3(0, (startPos + meterLength * getPercentDone(windowStart, windowEnd, currentItem.position.z)), playerSprite.localPosition.z);
                 }
             }
         }

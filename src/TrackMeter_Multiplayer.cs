@@ -98,11 +98,11 @@ public class TrackMeter_Multiplayer : MonoBehaviour
         if (StageMaster.current.isInfinite)
         {//For Infinity
 
-            float pos1 = RaceInfo.currentCourseLength - 2000;
-            float pos2 = RaceInfo.currentCourseLength;
+            float windowStart = RaceInfo.currentCourseLength - 2000;
+            float windowEnd = RaceInfo.currentCourseLength;
 
             //Player Icon
-            playerMiniCar.localPosition = new Vector3(playerPos.x * 6.666f, (startPos + meterLength * getPercentDone(pos1, pos2, playerPos.z)), playerMiniCar.localPosition.z);
+            playerMiniCar.localPosition = new Vector3(playerPos.x * 6.666f, (startPos + meterLength * getPercentDone(windowStart, windowEnd, playerPos.z)), playerMiniCar.localPosition.z);
             // While airborne the icon spins 360 degrees per second; on landing its rotation is
             // reset.
             if (PlayerCar.state.isGrounded == false)
@@ -136,9 +136,9 @@ public class TrackMeter_Multiplayer : MonoBehaviour
 
                 // Only opponents inside the 2000 unit window are drawn; others fall through to be
                 // parked off the meter.
-                if (mini.transform.position.z < pos2)
+                if (mini.transform.position.z < windowEnd)
                 {
-                    if (mini.transform.position.z > pos1)
+                    if (mini.transform.position.z > windowStart)
                     {
                         if (mini.state.isGrounded == false)
                         {
@@ -149,7 +149,7 @@ public class TrackMeter_Multiplayer : MonoBehaviour
                             mini.sprite.transform.rotation = Quaternion.identity;
                         }
                         mini.sprite.localPosition = new Vector3(mini.transform.position.x * 6.666f,
-                            (startPos + meterLength * getPercentDone(pos1, pos2, mini.transform.position.z)),
+                            (startPos + meterLength * getPercentDone(windowStart, windowEnd, mini.transform.position.z)),
                             mini.sprite.localPosition.z);
 
                         mini.spike.SetActive(mini.state.isSpiked);
@@ -170,11 +170,11 @@ public class TrackMeter_Multiplayer : MonoBehaviour
             {
                 if (showPreciseItemLoc)
                 {
-                    itemIcon_known.localPosition = new Vector3(currentItem.position.x * 6.666f, (startPos + meterLength * getPercentDone(pos1, pos2, currentItem.position.z)), playerMiniCar.localPosition.z);
+                    itemIcon_known.localPosition = new Vector3(currentItem.position.x * 6.666f, (startPos + meterLength * getPercentDone(windowStart, windowEnd, currentItem.position.z)), playerMiniCar.localPosition.z);
                 }
                 else
                 {
-                    itemIcon_unknown.localPosition = new Vector3(0, (startPos + meterLength * getPercentDone(pos1, pos2, currentItem.position.z)), playerMiniCar.localPosition.z);
+                    itemIcon_unknown.localPosition = new Vector3(0, (startPos + meterLength * getPercentDone(windowStart, windowEnd, currentItem.position.z)), playerMiniCar.localPosition.z);
                 }
             }
         }
