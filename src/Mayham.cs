@@ -93,10 +93,10 @@ public class Mayham : MonoBehaviour {
 		}
 		
 		//MODIFY THE FOLLWING NUMBER AS NESSECARY, whenever the bonus logic is changed.
-		scoreCar = (int)((float)(carDestroyCount*20) * bonusMultP);
-		scorePolice = (int)((float)(policeDestroyCount*500) * bonusMultP);
-		scoreHeli = (int)((float)(heliDestroyCount * 1000) * bonusMultP);
-		scoreCombo = (int)((float)comboCpEarned * bonusMultP);
+		scoreCar = (int)(carDestroyCount*RaceInfo.DestroyPrize_Car * bonusMultP);
+		scorePolice = (int)(policeDestroyCount*RaceInfo.DestroyPrize_Police * bonusMultP);
+		scoreHeli = (int)(heliDestroyCount * RaceInfo.DestroyPrize_Heli * bonusMultP);
+		scoreCombo = (int)(comboCpEarned * bonusMultP);
 		totalCredit = scoreCar + scorePolice + scoreHeli + scoreCombo;
 		
 		//Reset animation
