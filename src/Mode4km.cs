@@ -32,7 +32,7 @@ public class Mode4km : MonoBehaviour, MissionInterface
         RaceInfo.flg_raceFinished = true;
         PlayerCar.instance.setWrecked();
         StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5, 4));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5, NaviInfo.UISCREEN_RACEFINISHED));
     }
     public void onDestinationReached()
     {

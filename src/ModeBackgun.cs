@@ -36,7 +36,7 @@ public class ModeBackgun : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = true;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.FinishTag.onEnter("FINISHED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 			CourseMission.onMissionComplete();
 		}
 	}
@@ -50,7 +50,7 @@ public class ModeBackgun : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -63,7 +63,7 @@ public class ModeBackgun : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("FAILED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

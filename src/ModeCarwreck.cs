@@ -40,7 +40,7 @@ public class ModeCarwreck : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.FinishTag.onEnter("FINISHED!!!");
 			CourseMission.onMissionComplete();
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -53,7 +53,7 @@ public class ModeCarwreck : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -67,7 +67,7 @@ public class ModeCarwreck : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("TIME UP!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

@@ -44,7 +44,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 				RaceInfo.flg_raceFinished = true;
 				StageMaster.current.FinishTag.onEnter("FINISHED!!!");
 				CourseMission.onMissionComplete();
-				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 			}
 		} else {
 
@@ -56,7 +56,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 				RaceInfo.flg_raceFinished = true;
 				StageMaster.current.FinishTag.onEnter("FINISHED!!!");
 				CourseMission.onMissionComplete();
-				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 			}
 		}
 	}
@@ -70,7 +70,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -83,7 +83,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 			// same wrecked state as a death.
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("FAILED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -93,7 +93,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("TIME UP!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

@@ -37,7 +37,7 @@ public class ModeCombo : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.FinishTag.onEnter("FINISHED!!!");
 			CourseMission.onMissionComplete();
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -50,7 +50,7 @@ public class ModeCombo : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -61,7 +61,7 @@ public class ModeCombo : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("FAILED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

@@ -75,7 +75,7 @@ public class ModeDeathmatch : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("FAILED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -86,7 +86,7 @@ public class ModeDeathmatch : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("FINISH!!!");
 			CourseMission.onMissionComplete();
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -96,7 +96,7 @@ public class ModeDeathmatch : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("FAILED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -111,7 +111,7 @@ public class ModeDeathmatch : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("TIME UP!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

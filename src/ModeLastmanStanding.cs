@@ -76,7 +76,7 @@ public class ModeLastmanStanding : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("FAILED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -90,7 +90,7 @@ public class ModeLastmanStanding : MonoBehaviour, MissionInterface {
 		RaceInfo.flg_raceFinished = true;
 		PlayerCar.instance.setWrecked();
 		StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-		StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+		StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 	}
 
 	/// <summary>
@@ -123,7 +123,7 @@ public class ModeLastmanStanding : MonoBehaviour, MissionInterface {
 				RaceInfo.flg_raceFinished = true;
 				StageMaster.current.WreckTag.onEnter("FINISH!!!");
 				CourseMission.onMissionComplete();
-				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 			}
 			
 		} else if (lastest.carType == AI_CarState.vehicleType.PLAYER) {
@@ -139,7 +139,7 @@ public class ModeLastmanStanding : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("TIME UP!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

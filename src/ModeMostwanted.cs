@@ -92,7 +92,7 @@ public class ModeMostwanted : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -103,7 +103,7 @@ public class ModeMostwanted : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.FinishTag.onEnter("FINISHED!!!");
 			CourseMission.onMissionComplete();
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

@@ -159,7 +159,7 @@ public class ModePve : MonoBehaviour, MissionInterface {
 		listWinner.Add(PlayerCar.state);
 		registerRank();
 
-		StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, 7));
+		StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
 		PlayerCar.instance.setWrecked();
 		StageMaster.current.WreckTag.onEnter("WRECKED!!!");
 	}
@@ -196,7 +196,7 @@ public class ModePve : MonoBehaviour, MissionInterface {
 				break;
 			}
 
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 7));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
 		}
 	}
 

@@ -58,7 +58,7 @@ public class ModePvp : MonoBehaviour, MissionInterface {
 		// The ranking read right after the RPC is not used for display here.
 		int pos = PhotonMain.instance.getMyRankingAndPrize();
 
-		StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, 7));
+		StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
 		PlayerCar.instance.setWrecked();
 		StageMaster.current.WreckTag.onEnter("WRECKED!!!");
 	}
@@ -102,7 +102,7 @@ public class ModePvp : MonoBehaviour, MissionInterface {
 				break;
 		}
 
-		StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 7));
+		StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
 	}
 
 	public void onTimeup () {

@@ -51,7 +51,7 @@ public class ModePvpInvite : MonoBehaviour , MissionInterface{
         // The rank is taken right after the bottom-rank RPC, whose effect may not have reached it
         // yet.
         int myrank = PhotonMain.instance.getMyRankingAndPrize();
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, 7));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
         PlayerCar.instance.setWrecked();
         StageMaster.current.WreckTag.onEnter("WRECKED!!!");
     }
@@ -86,7 +86,7 @@ public class ModePvpInvite : MonoBehaviour , MissionInterface{
                 break;
         }
 
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,7));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
 
     }
     public void onTimeup()

@@ -39,7 +39,7 @@ public class ModeReachspeed : MonoBehaviour , MissionInterface{
             StageMaster.current.FinishTag.onEnter("FINISHED!!!");
             CourseMission.onMissionComplete();
 
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,4));            
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,NaviInfo.UISCREEN_RACEFINISHED));            
         }
     }
 
@@ -52,7 +52,7 @@ public class ModeReachspeed : MonoBehaviour , MissionInterface{
         RaceInfo.flg_raceFinished = true;
         PlayerCar.instance.setWrecked();
         StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,4));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,NaviInfo.UISCREEN_RACEFINISHED));
     }
     /// <summary>
     /// In this mode reaching the destination is a loss, as the speed was never reached.
@@ -64,7 +64,7 @@ public class ModeReachspeed : MonoBehaviour , MissionInterface{
         StageMaster.missionResult = false;
         RaceInfo.flg_raceFinished = true;
         StageMaster.current.WreckTag.onEnter("FAILED!!!");
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
     }
 
     public void onTimeup()

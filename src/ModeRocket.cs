@@ -37,7 +37,7 @@ public class ModeRocket : MonoBehaviour, MissionInterface {
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.FinishTag.onEnter("FINISHED!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 
@@ -50,7 +50,7 @@ public class ModeRocket : MonoBehaviour, MissionInterface {
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onDestinationReached()
@@ -61,7 +61,7 @@ public class ModeRocket : MonoBehaviour, MissionInterface {
             StageMaster.missionResult = false;
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("FAILED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
 
         }
     }

@@ -35,7 +35,7 @@ public class ModeShield : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.FinishTag.onEnter("FINISHED!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 
@@ -49,7 +49,7 @@ public class ModeShield : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     /// <summary>
@@ -63,7 +63,7 @@ public class ModeShield : MonoBehaviour, MissionInterface
             StageMaster.missionResult = false;
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("FAILED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
 
         }
     }

@@ -55,7 +55,7 @@ public class ModeShock : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.FinishTag.onEnter("FINISHED!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 
@@ -76,7 +76,7 @@ public class ModeShock : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.FinishTag.onEnter("FINISHED!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 
@@ -91,7 +91,7 @@ public class ModeShock : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onDestinationReached()
@@ -102,7 +102,7 @@ public class ModeShock : MonoBehaviour, MissionInterface
             StageMaster.missionResult = false;
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("FAILED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
 
         }
     }

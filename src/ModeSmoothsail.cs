@@ -31,7 +31,7 @@ public class ModeSmoothsail : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("FAILED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 
@@ -45,7 +45,7 @@ public class ModeSmoothsail : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onDestinationReached()
@@ -57,7 +57,7 @@ public class ModeSmoothsail : MonoBehaviour, MissionInterface
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.FinishTag.onEnter("FINISHED!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
 
         }
     }

@@ -31,7 +31,7 @@ public class ModeSurvival : MonoBehaviour, MissionInterface{
         RaceInfo.flg_raceFinished = true;
         PlayerCar.instance.setWrecked();
         StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
     }
     /// <summary>
     /// The destination does nothing here; only a wreck or the clock ends the run.
@@ -48,7 +48,7 @@ public class ModeSurvival : MonoBehaviour, MissionInterface{
         StageMaster.missionResult = true;
         RaceInfo.flg_raceFinished = true;
         StageMaster.current.WreckTag.onEnter("TIME UP!");
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
     }
 
 

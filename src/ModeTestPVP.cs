@@ -62,7 +62,7 @@ public class ModeTestPVP : MonoBehaviour , MissionInterface{
         PhotonMain.instance.photonView.RPC("broadcastWreck", PhotonTargets.Others, PlayerCar.instance.damageRecord.Killer);
         PhotonMain.instance.photonView.RPC("inputeRankBottom", PhotonTargets.All, PhotonNetwork.player.name);
         int myrank = PhotonMain.instance.getMyRankingAndPrize();
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, 7));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(10f, NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
         PlayerCar.instance.setWrecked();
         StageMaster.current.WreckTag.onEnter("WRECKED!!!");
     }
@@ -98,7 +98,7 @@ public class ModeTestPVP : MonoBehaviour , MissionInterface{
         }
 
 
-        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 7));
+        StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_MULTIPLAYER_FINISH));
     }
     public void onTimeup()
     {

@@ -32,7 +32,7 @@ public class ModeTimeAttack : MonoBehaviour , MissionInterface{
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onDestinationReached()
@@ -44,7 +44,7 @@ public class ModeTimeAttack : MonoBehaviour , MissionInterface{
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("FINISH!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     /// <summary>
@@ -58,7 +58,7 @@ public class ModeTimeAttack : MonoBehaviour , MissionInterface{
             StageMaster.missionResult = false;
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("TIME UP!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 

@@ -48,7 +48,7 @@ public class ModeTutorial : MonoBehaviour ,MissionInterface{
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f,NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onDestinationReached()
@@ -60,7 +60,7 @@ public class ModeTutorial : MonoBehaviour ,MissionInterface{
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.FinishTag.onEnter("FINISHED!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onTimeup()

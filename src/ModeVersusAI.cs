@@ -100,7 +100,7 @@ public class ModeVersusAI : MonoBehaviour , MissionInterface{
             StageMaster.missionResult = false;
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("FAILED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 
@@ -113,7 +113,7 @@ public class ModeVersusAI : MonoBehaviour , MissionInterface{
             RaceInfo.flg_raceFinished = true;
             PlayerCar.instance.setWrecked();
             StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onDestinationReached()
@@ -126,7 +126,7 @@ public class ModeVersusAI : MonoBehaviour , MissionInterface{
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("FINISH!!!");
             CourseMission.onMissionComplete();
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
     public void onTimeup()
@@ -137,7 +137,7 @@ public class ModeVersusAI : MonoBehaviour , MissionInterface{
             StageMaster.missionResult = false;
             RaceInfo.flg_raceFinished = true;
             StageMaster.current.WreckTag.onEnter("TIME UP!");
-            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, 4));
+            StartCoroutine(StageMaster.current.loadScoreBoardInSec(5f, NaviInfo.UISCREEN_RACEFINISHED));
         }
     }
 
