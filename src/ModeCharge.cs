@@ -18,9 +18,9 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 		// The target is fixed at Start, so FixedUpdate checks only one of the two counters for the
 		// whole run.
 		targetCars = CourseMission.list[CourseMission.currentMission].target == 0;
-		string T = (CourseMission.list[CourseMission.currentMission].target == 0)? " cars":" police cars";
+		string targetName = (CourseMission.list[CourseMission.currentMission].target == 0)? " cars":" police cars";
 
-		PauseMenuButton.goalDescr = "Use charge attack to destroy "+ goal + T;
+		PauseMenuButton.goalDescr = "Use charge attack to destroy "+ goal + targetName;
 		StartCoroutine(TutorialManager.instance.showErrorMessageForSec(PauseMenuButton.goalDescr, 4.0f));
 
 		StageMaster.current.countUpTimer.enabled = true;
