@@ -95,25 +95,25 @@ public class ModeLastmanStanding : MonoBehaviour, MissionInterface {
 
 	/// <summary>
 	/// Called at each checkpoint: the car with the lowest z among listAIPlayer is treated as last.
-	/// An empty list leaves lastest null and the carType read throws.
+	/// An empty list leaves lastCar null and the carType read throws.
 	/// </summary>
 	public void onDestinationReached () {
-		AI_CarState lastest = null;
+		AI_CarState lastCar = null;
 		for(int i = 0; i < StageMaster.current.listAIPlayer.Count; i++) {
 			AI_CarState ai = StageMaster.current.listAIPlayer[i];
 			
-			if(lastest == null) {
-				lastest = ai;
+			if(lastCar == null) {
+				lastCar = ai;
 				continue;
 			}
 
-			if(lastest.pos.z > ai.pos.z) {
-				lastest = ai;
+			if(lastCar.pos.z > ai.pos.z) {
+				lastCar = ai;
 			}
 		}
 		
-		if(lastest.carType == AI_CarState.vehicleType.AI_PLAYER) {
-			lastest.onDeath(false);
+		if(lastCar.carType == AI_CarState.vehicleType.AI_PLAYER) {
+			lastCar.onDeath(false);
 			
 			// The win needs the death count to equal the spawned AI count exactly, so kills
 			// counted outside this mode can push it past and skip the win.
@@ -126,7 +126,7 @@ public class ModeLastmanStanding : MonoBehaviour, MissionInterface {
 				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 			}
 			
-		} else if (lastest.carType == AI_CarState.vehicleType.PLAYER) {
+		} else if (lastCar.carType == AI_CarState.vehicleType.PLAYER) {
 			if(StageMaster.current.npcDeathcount < totalNpcCount && !isGameEnded) {
 				onAIDestinationReached();
 			}
