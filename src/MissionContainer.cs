@@ -13,7 +13,7 @@ public class MissionContainer : MonoBehaviour {
 	public UISprite btnReceive;
 	
 	private bool isAnimating = false;
-	private float count;
+	private float elapsed;
 	private float endTime;
 	private float destWidth;
 	
@@ -21,11 +21,11 @@ public class MissionContainer : MonoBehaviour {
 		label_receive.alpha = 1- label_reward.alpha;
 		//animate filling bar
 		if (isAnimating) {
-			count+=Time.deltaTime;
-			if (count >=endTime){
+			elapsed+=Time.deltaTime;
+			if (elapsed >=endTime){
 				isAnimating = false;
 			}
-			fillBar.width = (int)Mathf.Lerp(fillBar.width,destWidth,count);
+			fillBar.width = (int)Mathf.Lerp(fillBar.width,destWidth,elapsed);
 		}
 	}
 	
@@ -35,7 +35,7 @@ public class MissionContainer : MonoBehaviour {
 	}
 	
 	public void playFillBarAnimation() {
-		count =0;
+		elapsed =0;
 		fillBar.width = 0;
 		if (node != null)
 			destWidth = node.percentDone * fillBarLength;
