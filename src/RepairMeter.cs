@@ -55,8 +55,8 @@ public class RepairMeter : MonoBehaviour
 				}
 				else
 				{
-					TimeSpan tempDate = DateTime.UtcNow - new DateTime(1970, 1, 1);
-					int secondNow = (int) tempDate.TotalSeconds;
+					TimeSpan sinceEpoch = DateTime.UtcNow - new DateTime(1970, 1, 1);
+					int secondNow = (int) sinceEpoch.TotalSeconds;
 
 					timePassed = secondNow - currentCar.timeCarBroken;
 
