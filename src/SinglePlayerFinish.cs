@@ -258,7 +258,7 @@ public class SinglePlayerFinish : MonoBehaviour
         else
         {
             post_url = Queries.QAddress + "username=" + escapedUsername + "&hash=" + hash
-            + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + 0 + "&rankmin=" + 0 + "&range=" + 0;
+            + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + (int)Queries.QueryType.getRankPerRecord + "&rankmin=" + 0 + "&range=" + 0;
         }
         
         
