@@ -54,19 +54,19 @@ public class CourseSelectHelper : MonoBehaviour {
 				if(sprite.alpha >= 0.25f && sprite.GetComponent<UIButton>().state != UIButtonColor.State.Hover){
 					sprite.alpha = sprite.alpha - Time.deltaTime*2;}
 				if(sprite.transform.localScale.x > 0.8f){
-					float scaleder = sprite.transform.localScale.x - Time.deltaTime;
-					if(scaleder < 0.8f){
-						scaleder = 0.8f;}
-					sprite.transform.localScale = new Vector3(scaleder, scaleder, 1);}
+					float scale = sprite.transform.localScale.x - Time.deltaTime;
+					if(scale < 0.8f){
+						scale = 0.8f;}
+					sprite.transform.localScale = new Vector3(scale, scale, 1);}
 			}else{
 				// The selected sprite fades in to alpha 1 and grows back to scale 1.
 				if(sprite.alpha < 1f){
 					sprite.alpha = sprite.alpha + Time.deltaTime*2;}
 				if(sprite.transform.localScale.x < 1f){
-					float scaleder = sprite.transform.localScale.x + Time.deltaTime;
-					if(scaleder > 1f){
-						scaleder = 1f;}
-					sprite.transform.localScale = new Vector3(scaleder, scaleder, 1);}}
+					float scale = sprite.transform.localScale.x + Time.deltaTime;
+					if(scale > 1f){
+						scale = 1f;}
+					sprite.transform.localScale = new Vector3(scale, scale, 1);}}
 		}
 	}
 
@@ -227,11 +227,11 @@ public class CourseSelectHelper : MonoBehaviour {
 	public void checkTechAvailableThenStartRace(){
 		var tech1 = RaceInfo.tech[0];
 		var tech2 = RaceInfo.tech[1];
-		// Opens the sell prompt when the carriable count of either equipped tech, or of slot 6,
-		// exceeds what is in inventory.
+		// Opens the sell prompt when the carriable count of either equipped tech, or of the repair
+		// slot, exceeds what is in inventory.
 		if(RaceInfo.techCarriable_Multiplayer[tech1] > RaceInfo.techInventory[tech1] ||
 			RaceInfo.techCarriable_Multiplayer[tech2] > RaceInfo.techInventory[tech2] ||
-			RaceInfo.techCarriable_Multiplayer[6] > RaceInfo.techInventory[6]){
+			RaceInfo.techCarriable_Multiplayer[RaceInfo.KEY_REPAIR] > RaceInfo.techInventory[RaceInfo.KEY_REPAIR]){
 			techSell.Init();
 		}else{
 			// start race

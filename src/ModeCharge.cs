@@ -18,9 +18,9 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 		// The target is fixed at Start, so FixedUpdate checks only one of the two counters for the
 		// whole run.
 		targetCars = CourseMission.list[CourseMission.currentMission].target == 0;
-		string T = (CourseMission.list[CourseMission.currentMission].target == 0)? " cars":" police cars";
+		string targetName = (CourseMission.list[CourseMission.currentMission].target == 0)? " cars":" police cars";
 
-		PauseMenuButton.goalDescr = "Use charge attack to destroy "+ goal + T;
+		PauseMenuButton.goalDescr = "Use charge attack to destroy "+ goal + targetName;
 		StartCoroutine(TutorialManager.instance.showErrorMessageForSec(PauseMenuButton.goalDescr, 4.0f));
 
 		StageMaster.current.countUpTimer.enabled = true;
@@ -44,7 +44,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 				RaceInfo.flg_raceFinished = true;
 				StageMaster.current.FinishTag.onEnter("FINISHED!!!");
 				CourseMission.onMissionComplete();
-				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 			}
 		} else {
 
@@ -56,7 +56,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 				RaceInfo.flg_raceFinished = true;
 				StageMaster.current.FinishTag.onEnter("FINISHED!!!");
 				CourseMission.onMissionComplete();
-				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+				StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 			}
 		}
 	}
@@ -70,7 +70,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 			RaceInfo.flg_raceFinished = true;
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("WRECKED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -83,7 +83,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 			// same wrecked state as a death.
 			PlayerCar.instance.setWrecked();
 			StageMaster.current.WreckTag.onEnter("FAILED!!!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 
@@ -93,7 +93,7 @@ public class ModeCharge : MonoBehaviour, MissionInterface {
 			StageMaster.missionResult = false;
 			RaceInfo.flg_raceFinished = true;
 			StageMaster.current.WreckTag.onEnter("TIME UP!");
-			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, 4));
+			StartCoroutine(StageMaster.current.loadScoreBoardInSec(5.0f, NaviInfo.UISCREEN_RACEFINISHED));
 		}
 	}
 

@@ -181,7 +181,7 @@ public class SinglePlayerFinish : MonoBehaviour
             labelLapResult.text = "LAPSE RESULT  " + CountdownTimer.getFormatedTimeInString(RaceInfo.raceTime);
         }
 
-        if (NaviInfo.nextScreen == 6)
+        if (NaviInfo.nextScreen == NaviInfo.UISCREEN_CARWRECKED)
         {
             labelLapResult.text = "LAPSE RESULT  CAR WRECKED"; 
         }
@@ -258,7 +258,7 @@ public class SinglePlayerFinish : MonoBehaviour
         else
         {
             post_url = Queries.QAddress + "username=" + escapedUsername + "&hash=" + hash
-            + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + 0 + "&rankmin=" + 0 + "&range=" + 0;
+            + "&column=" + column + "&id=" + UserInfo.userid + "&querytype=" + (int)Queries.QueryType.getRankPerRecord + "&rankmin=" + 0 + "&range=" + 0;
         }
         
         
@@ -297,8 +297,8 @@ public class SinglePlayerFinish : MonoBehaviour
     public void onBackBtn()
     {
         onExit();
-        CourseMission s = CourseMission.list[CourseMission.currentMission];
-        if (s.currentGameRule == CourseMission.GameRule.Survival || s.currentGameRule == CourseMission.GameRule.pve || s.currentGameRule == CourseMission.GameRule.pvp)
+        CourseMission mission = CourseMission.list[CourseMission.currentMission];
+        if (mission.currentGameRule == CourseMission.GameRule.Survival || mission.currentGameRule == CourseMission.GameRule.pve || mission.currentGameRule == CourseMission.GameRule.pvp)
         {
             selectHelper.onEnter();
         }
