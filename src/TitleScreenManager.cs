@@ -64,38 +64,38 @@ public class TitleScreenManager : MonoBehaviour
             loginMenu.createGuestAccount();
             mTitlePan.onEnter();
         }
-        else if (NaviInfo.nextScreen == 4)//from a single player race
+        else if (NaviInfo.nextScreen == NaviInfo.UISCREEN_RACEFINISHED)//from a single player race
         {
             playerFinish.gameObject.SetActive(true);
             playerFinish.onEnter();
 
         }
-        else if (NaviInfo.nextScreen == 6)//from practice race
+        else if (NaviInfo.nextScreen == NaviInfo.UISCREEN_CARWRECKED)//from practice race
         {
             playerFinish.gameObject.SetActive(true);
             playerFinish.onEnter();
         }
-        else if (NaviInfo.nextScreen == 1)//from practice mode
+        else if (NaviInfo.nextScreen == NaviInfo.UISCREEN_MODESELECT)//from practice mode
         {
             modeHelper.onEnter();
         }
-        else if (NaviInfo.nextScreen == 10)//mission mode
+        else if (NaviInfo.nextScreen == NaviInfo.UISCREEN_MISSIONSELECT)//mission mode
         {
             modeHelper.onEnter();
             missionSelect.onEnterMissionSelect(MissionCategory.lastCategoryId);
         }
-        else if (NaviInfo.nextScreen == 5)//from garage
+        else if (NaviInfo.nextScreen == NaviInfo.UISCREEN_GARAGE)//from garage
         {
             garageManager.gameObject.SetActive(true);
             garageManager.onEnter();
         }
-        else if (NaviInfo.nextScreen == 7)//from multiplayerfinish page
+        else if (NaviInfo.nextScreen == NaviInfo.UISCREEN_MULTIPLAYER_FINISH)//from multiplayerfinish page
         {
             multiplayerPan.disconnectFromRoom();
             multiPlayerFinish.gameObject.SetActive(true);
             multiPlayerFinish.onEnter();
         }
-        else if (NaviInfo.nextScreen == 8)
+        else if (NaviInfo.nextScreen == NaviInfo.UISCREEN_MULTIPLAYER_DISCONNECT)
         {
             TutorialManager.instance.onErrorMessage(
                 "DISCONNECTED FROM SERVER, PLEASE CHECK YOUR INTERNET CONNECTION.");
