@@ -90,7 +90,7 @@ public class TechButton : MonoBehaviour {
 		{
 			if( RaceInfo.techCountInRace[ mTechIndex ] > 0 && !PlayerCar.instance.isWrecked)
 			{
-				if(mTechIndex == 3 && PlayerCar.state.isShielded)
+				if(mTechIndex == RaceInfo.KEY_SHIELD && PlayerCar.state.isShielded)
 					return;
 
 				RaceInfo.techCountInRace[ mTechIndex ] --;
@@ -108,31 +108,31 @@ public class TechButton : MonoBehaviour {
 
 				switch( mTechIndex )
 				{
-					case 0: //turbo
+					case RaceInfo.KEY_TURBO: //turbo
 						MissionGrid.list_missionVar[32] ++;//mission
 						PlayerCar.instance.onTurboButtonClick();
 						break;
-					case 1: //Shock
+					case RaceInfo.KEY_SHOCK: //Shock
 						MissionGrid.list_missionVar[31] ++;//mission
 						PlayerCar.instance.onShockButtonClick();
 						break;
-					case 2: //Rocket
+					case RaceInfo.KEY_ROCKET: //Rocket
 						MissionGrid.list_missionVar[26] ++;//mission
 						PlayerCar.instance.onRocketButtonClick();
 						break;
-					case 3: //Shield
+					case RaceInfo.KEY_SHIELD: //Shield
 						MissionGrid.list_missionVar[27] ++;//mission
 						PlayerCar.instance.onShieldButtonClick();
 						break;
-					case 4: //Mgun
+					case RaceInfo.KEY_MAINGUN: //Mgun
 						MissionGrid.list_missionVar[29] ++;//mission
 						PlayerCar.instance.onMainGun();
 						break;
-					case 5: //Bgun//back gun
+					case RaceInfo.KEY_BACKGUN: //Bgun//back gun
 						MissionGrid.list_missionVar[28] ++;//mission
 						PlayerCar.instance.onBackGun();
 						break;
-					case 6: //Repair
+					case RaceInfo.KEY_REPAIR: //Repair
 						MissionGrid.list_missionVar[30] ++;//mission
 						PlayerCar.instance.onRepairButtonClick();
 						break;
@@ -216,7 +216,7 @@ public class TechButton : MonoBehaviour {
 	{
 		if( techSlot == 3) //slot4
 		{
-			return 6;
+			return RaceInfo.KEY_REPAIR;
 		}
 		
 		return RaceInfo.tech[ techSlot ];
