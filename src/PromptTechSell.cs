@@ -24,7 +24,7 @@ public class PromptTechSell : MonoBehaviour {
 		techIcons1[id1].SetActive(true);
         cost0 = (RaceInfo.techCarriable_Multiplayer[id0]-RaceInfo.techInventory[id0])*ShopMenu.list_itemPrice[id0]; 
 		cost1 = (RaceInfo.techCarriable_Multiplayer[id1]-RaceInfo.techInventory[id1])*ShopMenu.list_itemPrice[id1]; 
-		costRepair = (RaceInfo.techCarriable_Multiplayer[6]-RaceInfo.techInventory[6])*ShopMenu.list_itemPrice[6]; 
+		costRepair = (RaceInfo.techCarriable_Multiplayer[RaceInfo.KEY_REPAIR]-RaceInfo.techInventory[RaceInfo.KEY_REPAIR])*ShopMenu.list_itemPrice[RaceInfo.KEY_REPAIR]; 
 		cost = 0;
 		if (cost0>0)
 			cost += cost0;
@@ -61,7 +61,7 @@ public class PromptTechSell : MonoBehaviour {
 			if (cost1>0)
 			     RaceInfo.techInventory[id1] = RaceInfo.techCarriable_Multiplayer[id1];
 			if (costRepair>0)
-			     RaceInfo.techInventory[6] = RaceInfo.techCarriable_Multiplayer[6];
+			     RaceInfo.techInventory[RaceInfo.KEY_REPAIR] = RaceInfo.techCarriable_Multiplayer[RaceInfo.KEY_REPAIR];
 
 			prompt.onExit();		
 			helper.onLobbyStartBtn();
