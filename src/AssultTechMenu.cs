@@ -62,7 +62,7 @@ public class AssultTechMenu : MonoBehaviour
 				else
 					b.updateButton(false);
 			}
-			else if(b.tech == 6)
+			else if(b.tech == RaceInfo.KEY_REPAIR)
 			{
 				b.updateButton(true);
 			}
@@ -96,7 +96,7 @@ public class AssultTechMenu : MonoBehaviour
 				else
 					b.updateButton(false);
 			}
-			else if(b.tech == 6)
+			else if(b.tech == RaceInfo.KEY_REPAIR)
 			{
 				b.updateButton(true);
 			}
@@ -127,7 +127,7 @@ public class AssultTechMenu : MonoBehaviour
 				b.updateButton(true);
 				AssultTechButtonV2.currentSelectingTech = b;
 			}
-			else if(b.tech == 6)
+			else if(b.tech == RaceInfo.KEY_REPAIR)
 			{
 				b.updateButton(true);
 			}
