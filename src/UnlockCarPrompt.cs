@@ -52,15 +52,15 @@ public class UnlockCarPrompt : MonoBehaviour
 		// Mission 2 counts unlock purchases. Mission 34 is set from a full recount of unlocked
 		// cars.
 		MissionGrid.list_missionVar[2]++;
-		int num = 0;
-		foreach (CarStats listCar in CarInfo.listCars)
+		int unlockedCount = 0;
+		foreach (CarStats car in CarInfo.listCars)
 		{
-			if (listCar.isUnlocked)
+			if (car.isUnlocked)
 			{
-				num++;
+				unlockedCount++;
 			}
 		}
-		MissionGrid.list_missionVar[34] = num;
+		MissionGrid.list_missionVar[34] = unlockedCount;
 		SaveDataManager.saveMissions();
 		SaveDataManager.saveAllCarStats();
 	}
