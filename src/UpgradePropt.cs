@@ -51,16 +51,16 @@ public class UpgradePropt : MonoBehaviour
 		onButtonNoClick();
 		CpDisplay.current.updateCP();
 		MissionGrid.list_missionVar[3]++;
-		int num = 0;
-		foreach (CarStats listCar in CarInfo.listCars)
+		int fullyTunedCount = 0;
+		foreach (CarStats car in CarInfo.listCars)
 		{
 			// Mission 4 is recounted as the number of cars with no tuning points left.
-			if (listCar.tpAvailable == 0)
+			if (car.tpAvailable == 0)
 			{
-				num++;
+				fullyTunedCount++;
 			}
 		}
-		MissionGrid.list_missionVar[4] = num;
+		MissionGrid.list_missionVar[4] = fullyTunedCount;
 		SaveDataManager.saveAll();
 		// Starts a new working copy from the committed stats for further tuning.
 		CarInfo.carStateTemp = CarInfo.listCars[CarInfo.currentCar].makeACopy();
