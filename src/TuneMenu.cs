@@ -89,28 +89,28 @@ public class TuneMenu : MonoBehaviour
     {
 
         // Fill and preview bars start equal, e.g. top speed 30 gives width 150 for both.
-        fillSpeed.width = (int)(CarInfo.listCars[car].topSpeed * 5);
-        tempSpeed.width = (int)(CarInfo.listCars[car].topSpeed * 5);
+        fillSpeed.width = CarInfo.listCars[car].topSpeed * 5;
+        tempSpeed.width = CarInfo.listCars[car].topSpeed * 5;
         labelSpeed.text = "" + CarInfo.listCars[car].topSpeed;
 
-        fillEngine.width = (int)(CarInfo.listCars[car].engine * 5);
-        tempEngine.width = (int)(CarInfo.listCars[car].engine * 5);
+        fillEngine.width = CarInfo.listCars[car].engine * 5;
+        tempEngine.width = CarInfo.listCars[car].engine * 5;
         labelEngine.text = "" + CarInfo.listCars[car].engine;
 
-        fillHealth.width = (int)(CarInfo.listCars[car].health * 5);
-        tempHealth.width = (int)(CarInfo.listCars[car].health * 5);
+        fillHealth.width = CarInfo.listCars[car].health * 5;
+        tempHealth.width = CarInfo.listCars[car].health * 5;
         labelHealth.text = "" + CarInfo.listCars[car].health;
 
-        fillNitro.width = (int)(CarInfo.listCars[car].nitro * 5);
-        tempNitro.width = (int)(CarInfo.listCars[car].nitro * 5);
+        fillNitro.width = CarInfo.listCars[car].nitro * 5;
+        tempNitro.width = CarInfo.listCars[car].nitro * 5;
         labelNitro.text = "" + CarInfo.listCars[car].nitro;
 
-        fillTech.width = (int)(CarInfo.listCars[car].techPower * 5);
-        tempTech.width = (int)(CarInfo.listCars[car].techPower * 5);
+        fillTech.width = CarInfo.listCars[car].techPower * 5;
+        tempTech.width = CarInfo.listCars[car].techPower * 5;
         labelTech.text = "" + CarInfo.listCars[car].techPower;
 
-        fillStun.width = (int)(CarInfo.listCars[car].stunPower * 5);
-        tempStun.width = (int)(CarInfo.listCars[car].stunPower * 5);
+        fillStun.width = CarInfo.listCars[car].stunPower * 5;
+        tempStun.width = CarInfo.listCars[car].stunPower * 5;
         labelStun.text = "" + CarInfo.listCars[car].stunPower;
 
         // Cars 12 and 13 get wider bar backgrounds, 225 and 300, against 200 for the rest, leaving
