@@ -133,7 +133,7 @@ public class AssultTechButtonV2 : MonoBehaviour
     public void resetUsage(int tech)
     {
 		// The background shows carriable out of 6. For example, carriable 3 gives a fill of 0.5.
-		bg.fillAmount = (float)RaceInfo.techCarriable[tech]/(float)6;
+		bg.fillAmount = (float)RaceInfo.techCarriable[tech]/6;
 
 		// fillTo is the smaller of inventory and carriable. Inventory 5 with carriable 3 gives 3.
 		// A result of 0 skips the fill animation.
