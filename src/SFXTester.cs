@@ -17,8 +17,8 @@ public class SFXTester : MonoBehaviour {
 		{
 			bombEffect.Stop();
 			bombEffect.Play();
-			GetComponent<AudioSource>().GetComponent<AudioSource>().clip= listClip[currentClip];
-			GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+			GetComponent<AudioSource>().clip= listClip[currentClip];
+			GetComponent<AudioSource>().Play();
 		}
 		if(Input.GetKeyDown(KeyCode.N))
 		{
@@ -30,8 +30,7 @@ public class SFXTester : MonoBehaviour {
 	{
 		GameObject newMine=(GameObject)Instantiate(mine, Vector3.zero, Quaternion.identity);
 		GameObject newAudio=(GameObject)Instantiate(audioPrefab, Vector3.zero, Quaternion.identity);
-		Mine mm=newMine.GetComponent<Mine>();
-		mm.Destroy();
+		newMine.GetComponent<Mine>().Destroy();
 		
 		newAudio.GetComponent<AudioSource>().clip= listClip[currentClip];
 		newAudio.GetComponent<AudioSource>().Play();
@@ -57,8 +56,8 @@ public class SFXTester : MonoBehaviour {
 	
 	public void PlayCurrentClip()
 	{
-		GetComponent<AudioSource>().GetComponent<AudioSource>().clip= listClip[currentClip];
-		GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+		GetComponent<AudioSource>().clip= listClip[currentClip];
+		GetComponent<AudioSource>().Play();
 	}
 
 	
