@@ -8,16 +8,14 @@ public class AlphaPanel : MonoBehaviour
         // Alpha is zeroed before the tween resets, so the panel never shows a frame at full
         // opacity.
         base.GetComponent<UIPanel>().alpha = 0f;
-        var component = base.GetComponent<TweenAlpha>();
-        component.ResetToBeginning();
-        component.PlayForward();
-        return;
+        var tween = base.GetComponent<TweenAlpha>();
+        tween.ResetToBeginning();
+        tween.PlayForward();
     }
 
     public void onExit()
     {
         // Hides the panel at once, with no fade out.
         base.gameObject.SetActive(false);
-        return;
     }
 }
