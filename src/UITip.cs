@@ -10,9 +10,9 @@ public class UITip : MonoBehaviour
 		gameObject.SetActive(true);
 		// Alpha starts at 0 so the tween fades the tip in from transparent.
 		GetComponent<UIWidget>().alpha = 0f;
-		TweenAlpha component = GetComponent<TweenAlpha>();
-		component.ResetToBeginning();
-		component.PlayForward();
+		TweenAlpha tween = GetComponent<TweenAlpha>();
+		tween.ResetToBeginning();
+		tween.PlayForward();
 	}
 
 	public void onExit()
