@@ -19,27 +19,27 @@ public class InfiniteUIScreenResize : MonoBehaviour
 
     void Start()
     {
-        Vector3 temScale = Vector3.one;
-        Vector3[] temPos = null;
+        Vector3 btnScale = Vector3.one;
+        Vector3[] btnPos = null;
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
-            temScale = btnScale_mobile;
-            temPos = btnPos_mobile;
+            btnScale = btnScale_mobile;
+            btnPos = btnPos_mobile;
             meterWidget.localPosition = new Vector3(0, meterAnchorTop_mobile, 0);
             meterWidget.localScale = meterWidgetScale_mobile;
         }
         else
         {
-            temScale = btnScale_web;
-            temPos = btnPos_web;
+            btnScale = btnScale_web;
+            btnPos = btnPos_web;
             meterWidget.localPosition = new Vector3(0, meterAnchorTop_web, 0);
             meterWidget.localScale = meterWidgetScale_web;
         }
 
         for (int i = 0; i < techBtns.Length; i++)
         {
-            techBtns[i].localScale = temScale;
-            techBtns[i].localPosition = temPos[i];
+            techBtns[i].localScale = btnScale;
+            techBtns[i].localPosition = btnPos[i];
 
         }
 
