@@ -42,15 +42,15 @@ public class TechButton : MonoBehaviour {
 	{
 		if( extraFillAmount >0)
 		{
-			int many = maxTechCount - techCount; //first
-			int mod = many % 2;
-			int half = many/2;
+			int usedCount = maxTechCount - techCount; //first
+			int mod = usedCount % 2;
+			int half = usedCount/2;
 		
 			int left = half;
 
 			if( mod != 0)
 			{
-				left = many - half;
+				left = usedCount - half;
 				playFillerAnimation(6-half-1);
 			}
 			else
@@ -143,9 +143,9 @@ public class TechButton : MonoBehaviour {
 
 	public void setUpBtn()
 	{
-		foreach( GameObject obj in list_icon)
+		foreach( GameObject icon in list_icon)
 		{
-			obj.SetActive(false);
+			icon.SetActive(false);
 		}
 
 		if(getTech() < 7)
