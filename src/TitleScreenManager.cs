@@ -112,8 +112,8 @@ public class TitleScreenManager : MonoBehaviour
         isFirstLaunch = false;
 
         // These buttons are hidden on mobile and shown on other platforms.
-        foreach (GameObject movable in mobileLinkBtn)
-            movable.SetActive(!PlatformInfo.isMobile);
+        foreach (GameObject linkBtn in mobileLinkBtn)
+            linkBtn.SetActive(!PlatformInfo.isMobile);
     }
 
     private void checkForFeebackPrompt()
