@@ -32,7 +32,7 @@ public class UICarModel : MonoBehaviour
 
 	public static UICarModel instance;
 
-	private float currentfRota = 150f;
+	private float currentYaw = 150f;
 
 	private void FixedUpdate()
 	{
@@ -123,11 +123,11 @@ public class UICarModel : MonoBehaviour
 		{
 			// Keeps the current yaw so the next car starts at the same angle instead of jumping
 			// back to 150.
-			this.currentfRota = carmodel.transform.rotation.eulerAngles.y;
+			this.currentYaw = carmodel.transform.rotation.eulerAngles.y;
 			UnityEngine.Object.Destroy(carmodel);
 		}
 		// The path uses car + 1, so car 0 loads "UI_CarModels/Car01".
-		carmodel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI_CarModels/Car0" + (car + 1)), base.transform.position, Quaternion.Euler(new Vector3(0f, currentfRota, 0f)));
+		carmodel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI_CarModels/Car0" + (car + 1)), base.transform.position, Quaternion.Euler(new Vector3(0f, currentYaw, 0f)));
 		carmodel.transform.parent = base.transform;
 	}
 }
