@@ -12,8 +12,8 @@ public class PromptEquip : MonoBehaviour {
 		techId = id;
 		missionId = mId;
 		prompt.onEnter();
-		foreach (GameObject go in techIcons){
-			go.SetActive(false);
+		foreach (GameObject icon in techIcons){
+			icon.SetActive(false);
 		}
 		techIcons[id].SetActive(true);
 	}

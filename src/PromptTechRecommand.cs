@@ -12,11 +12,11 @@ public class PromptTechRecommand : MonoBehaviour {
 	public void Init(int mId0, int mId1, string descr ,  int mMissionId){
 		prompt.onEnter();
 
-		foreach (GameObject go in techIcons0){
-			go.SetActive(false);
+		foreach (GameObject icon in techIcons0){
+			icon.SetActive(false);
 		}
-		foreach (GameObject go in techIcons1){
-			go.SetActive(false);
+		foreach (GameObject icon in techIcons1){
+			icon.SetActive(false);
 		}
 		missionId = mMissionId;
 		id0 = mId0;

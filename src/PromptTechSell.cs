@@ -12,11 +12,11 @@ public class PromptTechSell : MonoBehaviour {
 	public void Init(){
 		prompt.onEnter();
 		
-		foreach (GameObject go in techIcons0){
-			go.SetActive(false);
+		foreach (GameObject icon in techIcons0){
+			icon.SetActive(false);
 		}
-		foreach (GameObject go in techIcons1){
-			go.SetActive(false);
+		foreach (GameObject icon in techIcons1){
+			icon.SetActive(false);
 		}
 		id0 = RaceInfo.tech[0];
 		id1 = RaceInfo.tech[1];
