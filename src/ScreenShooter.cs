@@ -4,7 +4,7 @@ public class ScreenShooter : MonoBehaviour
 {
 
     public static int imageNum = 0;
-    private float deltaTime;
+    private float timeSinceShot;
 
     void Start()
     {
@@ -13,10 +13,10 @@ public class ScreenShooter : MonoBehaviour
 
 	void FixedUpdate()
     {
-        deltaTime += Time.deltaTime;
-        if (deltaTime >= 0.5f)
+        timeSinceShot += Time.deltaTime;
+        if (timeSinceShot >= 0.5f)
         {
-            deltaTime = 0;
+            timeSinceShot = 0;
             imageNum++;
             Application.CaptureScreenshot(Application.persistentDataPath + "/Screenshot" + imageNum + ".png");  
         }	
