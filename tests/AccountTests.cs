@@ -1,4 +1,4 @@
-// T2 register and T3 log in and out, against the web server stand-in.
+// Register, and log in and out, against the web server stand-in.
 using System.Text.RegularExpressions;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// D1: the debug scenes' components, each put into the started program's scene with the host's `add` (the editor's
+// The debug scenes' components, each put into the started program's scene with the host's `add` (the editor's
 // "add component") and driven with its typed commands; and the helpers that no job calls yet.
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
-// The title screen's menus: T6 course and mission select, T7 car select, tech loadout and the refill prompt, T8 tech shop,
-// T11 promo code, T12 garage and the repair timer, T13 achievements, T5 the quit dialogue.
+// The title screen's menus: course and mission select, car select, tech loadout and the refill prompt, tech shop,
+// promo code, garage and the repair timer, achievements, the quit dialogue.
 using System.Linq;
 using UnityEngine;
 using Xunit;

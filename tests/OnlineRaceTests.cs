@@ -1,4 +1,4 @@
-// R9: online races from the title screen; the other player acts through the host's peer commands.
+// Online races from the title screen; the other player acts through the host's peer commands.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// Online play from the title screen: T19 multiplayer lobby and room, T18 IRC friends on a phone.
+// Online play from the title screen: multiplayer lobby and room, IRC friends on a phone.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

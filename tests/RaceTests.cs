@@ -1,4 +1,4 @@
-// R1-R8: races started from the title screen (mission row, single-player pane, start) and played with keys.
+// Races started from the title screen (mission row, single-player pane, start) and played with keys.
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;

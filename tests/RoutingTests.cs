@@ -1,4 +1,4 @@
-// T4 routing back to the title screen by NaviInfo.nextScreen, and T5's prompts that come round every few title starts
+// Routing back to the title screen by NaviInfo.nextScreen, and the prompts that come round every few title starts
 // or after failed missions.
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 7: every mission rule (CourseMission.GameRule, one Mode* component each) played from the title screen to
+// Every mission rule (CourseMission.GameRule, one Mode* component each) played from the title screen to
 // its win and to its loss, read on the finish screen: the race's last tag, the letter (or place) and what was paid.
 using System;
 using System.Linq;

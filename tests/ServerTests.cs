@@ -1,5 +1,5 @@
-// The title screen's jobs that talk to the web server stand-in: T5 daily reward, T14 leaderboard, T15 inbox,
-// T20 version check.
+// The title screen's jobs that talk to the web server stand-in: daily reward, leaderboard, inbox,
+// version check.
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -1,4 +1,4 @@
-// T21 on the title screen: the settings panel and the tutorial's menu tips, read from the scene's objects in-process.
+// On the title screen: the settings panel and the tutorial's menu tips, read from the scene's objects in-process.
 using System.IO;
 using Example;
 using UnityEngine;

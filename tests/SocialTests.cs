@@ -1,4 +1,4 @@
-// The title's social rewards and real-money shop: T16 Facebook, T17 Twitter, T10 free CP, T9 shop, T21 Kongregate start-up.
+// The title's social rewards and real-money shop: Facebook, Twitter, free CP, shop, Kongregate start-up.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;

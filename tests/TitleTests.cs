@@ -1,4 +1,4 @@
-// T1: the first start of the title screen.
+// The first start of the title screen.
 using System.Text.RegularExpressions;
 using Xunit;
 
